@@ -1,0 +1,13 @@
+// DashBoard.dbのコマンドを生成するクラスです。
+
+namespace MainCtrl
+{
+    public class DashBoardDBCommandCreator : SqliteCommandCreator
+    {
+        /// <summary>
+        /// Column names are used both to build queries and as keys into returned rows.
+        /// </summary>
+        public const string CulumnNameFormatVersion = "FormatVersion";
+        public const string CulumnNameMACAddress = "MACAddress";
+    }
+}

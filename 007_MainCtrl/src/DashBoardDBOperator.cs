@@ -1,0 +1,115 @@
+using System.IO;
+using Microsoft.Data.Sqlite;
+using MainCtrl.Common;
+
+
+/// <summary>
+/// DashBoard.dbを操作するクラスです。
+/// </summary>
+namespace MainCtrl
+{
+    public class DashBoardDBOperator : SqliteDBOperator
+    {
+        /// <summary>
+        /// Stays null until CreateInstance is called; Instance does not create it.
+        /// </summary>
+        private static DashBoardDBOperator _instance;
+
+        public static DashBoardDBOperator Instance
+        {
+            get
+            {
+                return _instance;
+            }
+        }
+
+        /// <summary>
+        /// Each call replaces the shared instance with a new one opened on the given file.
+        /// </summary>
+        public static DashBoardDBOperator CreateInstance(string databeseFilePath)
+        {
+            var password = CommonLiterals.DatabasePassword;
+            _instance = new DashBoardDBOperator(databeseFilePath, password);
+            return _instance;
+        }
+
+        private DashBoardDBCommandCreator _CommandCreator = new DashBoardDBCommandCreator();
+
+        private DashBoardDBOperator(string databeseFilePath, string password) : base(databeseFilePath, password)
+        {
+            _DatabaseFilePath = databeseFilePath;
+            _Password = password;
+            // A missing file leaves the connection null without error, so later Open calls can
+            // retry once the file exists.
+            OpenDatabase();
+        }
+
+        /// <summary>
+        /// データベースファイルが存在する場合に開きます。
+        /// </summary>
+        /// <returns>
+        ///　成功:true 失敗:false
+        /// </returns>
+        private bool OpenDatabase()
+        {
+            if (!File.Exists(_DatabaseFilePath))
+            {
+                return false;
+            }
+            if (!Open())
+            {
+                return false;
+            }
+            return true;
+        }
+
+        /// <summary>
+        /// データベースを開きます。
+        /// </summary>
+        /// <returns>
+        ///　成功:true 失敗:false
+        /// </returns>
+        public override bool Open()
+        {
+            // An existing connection is reused, making repeated Open calls harmless.
+            if (_Connection != null)
+            {
+                return true;
+            }
+
+            try
+            {
+                var sqliteCommadCreator = new SqliteCommandCreator();
+                _Connection = new SqliteConnection(sqliteCommadCreator.CreateConnectCommand(_DatabaseFilePath, _Password));
+                // Short command timeout so a locked database fails fast instead of blocking the
+                // caller.
+                _Connection.DefaultTimeout = 1;
+                _Connection.Open();
+
+                using var command = _Connection.CreateCommand();
+                // The journal setting is applied right after opening so it covers every later
+                // command on this connection.
+                command.CommandText = _CommandCreator.CreateSettingJournalCommand();
+                command.ExecuteNonQuery();
+            }
+            catch (Exception ex)
+            {
+                SystemLogger.Info(LogEventType.COMM, ex.ToString());
+                // The connection is reset on failure so the next Open attempts a fresh connection
+                // instead of returning true.
+                _Connection = null;
+                return false;
+            }
+
+            return true;
+        }
+
+        public bool SelectDeviceInfo(string selectCulumnName, out List<Dictionary<string, object>> result)
+        {
+            result = new List<Dictionary<string, object>>();
+
+            var sqlString = _CommandCreator.CreateSelectCommand(selectCulumnName, "device_information");
+            return ExecuteSelectCommand(sqlString, selectCulumnName, out result);
+        }
+    }
+}

@@ -1,0 +1,11 @@
+using System;
+
+namespace prtCloudMgr.Common
+{
+    public class CommonException : Exception
+    {
+        // コンストラクタ
+        public CommonException()
+        { }
+    }
+}
