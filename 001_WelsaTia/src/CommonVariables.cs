@@ -45,8 +45,8 @@ namespace WelsaTia
             // path state is ever used.
             try
             {
-                // Get the root directory of the system (e.g., C:\ )
-                SystemDrive = Path.GetPathRoot(Environment.GetFolderPath(Environment.SpecialFolder.System));
+                // Get the root directory of the system (e.g., C:\ ); the WELSATIA_SYSTEM_ROOT setting gives it where there is no system folder
+                SystemDrive = Environment.GetEnvironmentVariable("WELSATIA_SYSTEM_ROOT") ?? Path.GetPathRoot(Environment.GetFolderPath(Environment.SpecialFolder.System));
 
                 // Get the GaltenexProduct directory
                 SystemDriveGaltenexProduct = Path.Combine(SystemDrive, GaltenexProducts.FolderName);

@@ -112,8 +112,8 @@ namespace WelsaTia
                 json = json.Replace("\"ProductInfo\": {", "\"ProductInfo\": \n  {");
                 json = json.Replace("\"PathInfo\": {", "\"PathInfo\": \n  {");
 
-                // Replace double or more backslashes with a single backslash using a regular expression
-                json = Regex.Replace(json, @"\\+", @"\\");
+                // Replace double or more backslashes with a single backslash, except the leading \\ of a UNC path
+                json = Regex.Replace(json, @"(?<=[^""\\])\\+", @"\\");
 
                 return json;
             }

@@ -37,7 +37,7 @@ namespace WelsaTia
                 },
                 ProductInfo = new ProductInfo()
                 {
-                    Name = !isUpdate? string.IsNullOrEmpty(commonVariables.ProductKey) ? null : commonVariables.ProductKey : !string.IsNullOrEmpty(existingDataRefClass?.ProductInfo?.Name) ? existingDataRefClass?.ProductInfo?.Name : null,
+                    Name = !isUpdate? string.IsNullOrEmpty(commonVariables.ProductName) ? null : commonVariables.ProductName : !string.IsNullOrEmpty(existingDataRefClass?.ProductInfo?.Name) ? existingDataRefClass?.ProductInfo?.Name : null,
                     Code = !isUpdate? string.IsNullOrEmpty(commonVariables.CodeValue) ? null : commonVariables.CodeValue : !string.IsNullOrEmpty(existingDataRefClass?.ProductInfo?.Code) ? existingDataRefClass?.ProductInfo?.Code : null,
                     Version = string.IsNullOrEmpty(commonVariables.VersionValue) ? null : commonVariables.VersionValue
                 },
