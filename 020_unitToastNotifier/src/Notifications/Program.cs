@@ -107,7 +107,7 @@ namespace Notifications
             {
                 // Failures are logged at INFO level; if the log was never opened, the entry is
                 // dropped.
-                SyneZa.Common.Log.InfoLog(ex.ToString());
+                Galtenex.Common.Log.InfoLog(ex.ToString());
             }
         }
 
@@ -148,7 +148,7 @@ namespace Notifications
             }
             catch (Exception ex)
             {
-                SyneZa.Common.Log.InfoLog(ex.ToString());
+                Galtenex.Common.Log.InfoLog(ex.ToString());
             }
         }
 
@@ -184,7 +184,7 @@ namespace Notifications
             }
             catch (Exception ex)
             {
-                SyneZa.Common.Log.InfoLog(ex.ToString());
+                Galtenex.Common.Log.InfoLog(ex.ToString());
             }
         }
 
@@ -231,7 +231,7 @@ namespace Notifications
             }
             catch (Exception ex)
             {
-                SyneZa.Common.Log.InfoLog(ex.ToString());
+                Galtenex.Common.Log.InfoLog(ex.ToString());
             }
         }
 
