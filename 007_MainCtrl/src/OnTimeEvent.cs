@@ -10,7 +10,7 @@ namespace MainCtrl
         public TimeSpan AcqInterval { get; protected set; }
         public TimeSpan AcqTime { get; protected set; }
 
-        protected Timer EventTimer;
+        protected System.Timers.Timer EventTimer;
         protected bool IsPassedFirstTick;
 
         //Action
@@ -49,7 +49,7 @@ namespace MainCtrl
 
             double intervalTime = interval.TotalMilliseconds;
 
-            this.EventTimer = new Timer( intervalTime );
+            this.EventTimer = new System.Timers.Timer( intervalTime );
             this.EventTimer.Elapsed += new ElapsedEventHandler( func );
         }
 

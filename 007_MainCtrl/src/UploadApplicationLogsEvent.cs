@@ -29,7 +29,7 @@ namespace MainCtrl
 
             double intervalTime = interval.TotalMilliseconds;
 
-            this.EventTimer = new Timer(intervalTime);
+            this.EventTimer = new System.Timers.Timer(intervalTime);
             this.EventTimer.Elapsed += new System.Timers.ElapsedEventHandler(this.UploadApplicationLogs);
         }
 
