@@ -20,7 +20,7 @@ namespace MainCtrl
             try
             {
                 // AWSIoTCoreSettingを取得
-                string filePath = Path.Combine("..\\Configs", "AWSIoTCoreSetting");
+                string filePath = Path.Combine("../Configs", "AWSIoTCoreSetting");
                 // A missing or zero-length file is replaced by the full defaults before reading,
                 // so the reader always gets a file.
                 EnsureConfigFileExists(filePath);
@@ -301,9 +301,9 @@ namespace MainCtrl
             public const string Endpoint = "device-endpoint-ats.iot.example";
             public const string DevEndpoint = "device-endpoint-dev-ats.iot.example";
             public const int BrokerPort = 8883;
-            public const string DeviceCAName = @"..\Printers\[printer_name]\device_key\rootCA.pem";
-            public const string DeviceSecurityCertificate = @"..\Printers\[printer_name]\device_key\device_certificate.pem.crt";
-            public const string DevicePrivateKey = @"..\Printers\[printer_name]\device_key\device_private.key";
+            public const string DeviceCAName = @"../Printers/[printer_name]/device_key/rootCA.pem";
+            public const string DeviceSecurityCertificate = @"../Printers/[printer_name]/device_key/device_certificate.pem.crt";
+            public const string DevicePrivateKey = @"../Printers/[printer_name]/device_key/device_private.key";
             /// <summary>
             /// One reconnect attempt, with 5 seconds between attempts. The health check runs every
             /// 3600 seconds, which is one hour.

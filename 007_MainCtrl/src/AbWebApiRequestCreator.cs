@@ -26,6 +26,12 @@ abstract class AbWebApiRequestCreator
     protected abstract string ApiUrlGetCheckPriorityUpload { get; }
     protected abstract string ApiUrlPostUploadHistory { get; }
 
+    /// <summary>
+    /// The MAINCTRL_API_URL setting (e.g. http://127.0.0.1:8085) takes the place of the URL's scheme and host; the path stays.
+    /// </summary>
+    static string ApiUrl( string url ) => System.Environment.GetEnvironmentVariable( "MAINCTRL_API_URL" ) is string baseUrl && baseUrl != ""
+        ? baseUrl.TrimEnd( '/' ) + new System.Uri( url ).PathAndQuery : url;
+
     // ------------------------------------------
     // ヘッダー関係
     // ------------------------------------------
@@ -107,7 +113,7 @@ abstract class AbWebApiRequestCreator
     // ------------------------------------------
     public HttpRequestMessage CreateRequestPostLogin( AuthorizationHeader auth )
     {
-        HttpRequestMessage request = new HttpRequestMessage( HttpMethod.Post, ApiUrlPostLogin );
+        HttpRequestMessage request = new HttpRequestMessage( HttpMethod.Post, ApiUrl( ApiUrlPostLogin ) );
 
         // ------------------------------------------
         // ヘッダー
@@ -123,7 +129,7 @@ abstract class AbWebApiRequestCreator
     {
         string queryString = GetQueryString( query );
 
-        HttpRequestMessage request = new HttpRequestMessage( HttpMethod.Get, ApiUrlGetCheckPriorityUpload + queryString );
+        HttpRequestMessage request = new HttpRequestMessage( HttpMethod.Get, ApiUrl( ApiUrlGetCheckPriorityUpload + queryString ) );
 
         // ------------------------------------------
         // ヘッダー
@@ -136,7 +142,7 @@ abstract class AbWebApiRequestCreator
 
     public HttpRequestMessage CreateRequestPostCreateCertificate( AuthorizationHeader auth, Dictionary<string, object> query )
     {
-        HttpRequestMessage request = new HttpRequestMessage( HttpMethod.Post, ApiUrlPostCreateCertificate );
+        HttpRequestMessage request = new HttpRequestMessage( HttpMethod.Post, ApiUrl( ApiUrlPostCreateCertificate ) );
 
         // ------------------------------------------
         // ヘッダー
@@ -151,7 +157,7 @@ abstract class AbWebApiRequestCreator
 
     public HttpRequestMessage CreateRequestUploadHistory( AuthorizationHeader auth, Dictionary<string, object> query )
     {
-        HttpRequestMessage request = new HttpRequestMessage( HttpMethod.Post, ApiUrlPostUploadHistory );
+        HttpRequestMessage request = new HttpRequestMessage( HttpMethod.Post, ApiUrl( ApiUrlPostUploadHistory ) );
 
         // ------------------------------------------
         // ヘッダー

@@ -19,7 +19,7 @@ namespace MainCtrl
             try
             {
                 // CameraSettingを取得
-                string filePath = Path.Combine("..\\Configs", "CameraSetting");
+                string filePath = Path.Combine("../Configs", "CameraSetting");
                 // A missing or zero-length file gets the full defaults written before it is read.
                 EnsureConfigFileExists(filePath);
                 XmlCameraSettingConfig setting = XmlQuery.ReadXmlCameraSettingConfig(filePath);
@@ -551,7 +551,7 @@ namespace MainCtrl
             public const int FrameRate = 30;
             public const int WidthResolution = 720;
             public const int LengthResolution = 480;
-            public const string ErrorVideoSaveFolder = @"..\ErrorRecord";
+            public const string ErrorVideoSaveFolder = @"../ErrorRecord";
             public const int ErrorLimitVideoCount = 5;
             /// <summary>
             /// By default, retries happen every 10 and stop after 180 attempts. These values are
@@ -562,7 +562,7 @@ namespace MainCtrl
             public const bool ErrorVideoRecord = true;
             public const bool ErrorImageRecord = true;
             public const int LimitImageCount = 5;
-            public const string ErrorImageSaveFolder = @"..\StillImage";
+            public const string ErrorImageSaveFolder = @"../StillImage";
             public const int ErrorLimitImageCount = 5;
             public const int ImageInterval = 60;
             public const int StreamAutoStopSeconds = 60;

@@ -7,14 +7,14 @@ namespace MainCtrl
         // software name
         public const string SoftwareName = "unitTelsaTec";
 
-        public const string CongfigPath = @"..\Configs";
-        public const string LogsPath = @"..\Logs";
+        public const string CongfigPath = @"../Configs";
+        public const string LogsPath = @"../Logs";
         public const string SystemConfigFile = "SystemConfig";
         public const string CameraSettingFile = "CameraSetting";
         public const string AWSIoTCoreSettingFile = "AWSIoTCoreSetting";
-        public const string DeviceRegisterListFile = @"..\Printers\DeviceRegisterList";
-        public const string UploadingAppLogs = @"..\Temp\UploadingAppLogs\";
-        public const string LogsTmp = @"..\Temp\LogsTmp\";
+        public const string DeviceRegisterListFile = @"../Printers/DeviceRegisterList";
+        public const string UploadingAppLogs = @"../Temp/UploadingAppLogs/";
+        public const string LogsTmp = @"../Temp/LogsTmp/";
         public static readonly string RALTENIAUpPath = PathDefine.GetWorkDirectoryPath();
         public static readonly string TelsaTecPath = Path.Combine(PathDefine.GetGaltenexDirectoryPath(), "TelsaTec");
         public static readonly string RunningDataDBPath = Path.Combine(RALTENIAUpPath, "RunningDataDB.db");

@@ -70,12 +70,12 @@ namespace MainCtrl
 
                 foreach (FileInfo file in srcDir.GetFiles())
                 {
-                    file.CopyTo(destDir.FullName + "\\" + file.Name, true);
+                    file.CopyTo(destDir.FullName + "/" + file.Name, true);
                 }
 
                 foreach (DirectoryInfo subDir in srcDir.GetDirectories())
                 {
-                    CopyFiles(subDir.FullName, destDir.FullName + "\\" + subDir.Name);
+                    CopyFiles(subDir.FullName, destDir.FullName + "/" + subDir.Name);
                 }
             }
             catch (Exception ex)
@@ -161,7 +161,7 @@ namespace MainCtrl
                 if (!File.Exists(filePath))
                     return false;
 
-                destFilePath = dirPath + "\\" + Path.GetFileName(filePath);
+                destFilePath = dirPath + "/" + Path.GetFileName(filePath);
                 File.Copy(filePath, destFilePath);
             }
             catch (Exception ex)

@@ -20,7 +20,7 @@ namespace MainCtrl
 
         public static string Tmp
         {
-            get { return Path.Combine(GetWorkDirectoryPath(), "Tmp\\"); }
+            get { return Path.Combine(GetWorkDirectoryPath(), "Tmp/"); }
         }
 
         #region path define
@@ -31,7 +31,8 @@ namespace MainCtrl
         /// <returns></returns>
         public static string GetGaltenexDirectoryPath()
         {
-            string directoryPath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), "Galtenex\\");
+            // The ProgramData setting (Windows sets it to this same folder) points it elsewhere, e.g. on Linux
+            string directoryPath = Path.Combine(Environment.GetEnvironmentVariable("ProgramData") ?? Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), "Galtenex/");
             return directoryPath;
         }
 
@@ -41,7 +42,7 @@ namespace MainCtrl
         /// <returns></returns>
         public static string GetWorkDirectoryPath()
         {
-            string directoryPath = GetGaltenexDirectoryPath() + "RALTENIAUp" + "\\";
+            string directoryPath = GetGaltenexDirectoryPath() + "RALTENIAUp" + "/";
             return directoryPath;
         }
         #endregion

@@ -18,9 +18,9 @@ namespace MainCtrl
         {
             // The flag files are looked up relative to the working directory, so starting the
             // process from another folder silently selects the production environment.
-            bool isDevEnv = File.Exists(Path.Combine("..\\Configs", DevEnvFile));
-            bool isPrdTest = File.Exists(Path.Combine("..\\Configs", PrdTestFile));
-            bool isNewFeature = File.Exists(Path.Combine("..\\Configs", NewFeatureFile));
+            bool isDevEnv = File.Exists(Path.Combine("../Configs", DevEnvFile));
+            bool isPrdTest = File.Exists(Path.Combine("../Configs", PrdTestFile));
+            bool isNewFeature = File.Exists(Path.Combine("../Configs", NewFeatureFile));
 
             LibraryConfiguration.GetInstance().Initialize(isDevEnv, isPrdTest, isNewFeature);
             // The log label checks the flags in the order dev, prd-test, new-feature; if several

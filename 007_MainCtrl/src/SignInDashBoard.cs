@@ -4,7 +4,7 @@ using System.Net.Http;
 
 namespace MainCtrl
 {
-    class SignInDashBoard
+    public class SignInDashBoard
     {
         private AuthorizationHeader _Auth;
 

@@ -47,7 +47,7 @@ namespace MainCtrl
             {
                 // The settings file has no extension and sits in a sibling Configs folder resolved
                 // against the working directory.
-                var systemConfigPath = Path.Combine("..\\Configs", "SystemConfig");
+                var systemConfigPath = Path.Combine("../Configs", "SystemConfig");
                 // This must run before the read so a missing or zero-length file is replaced by a
                 // complete default file rather than failing to parse.
                 EnsureConfigFileExists(systemConfigPath);
@@ -118,7 +118,7 @@ namespace MainCtrl
                 },
                 Log = new XmlSystemConfig.LogSettings
                 {
-                    Path = "..\\Logs",
+                    Path = "../Logs",
                     MaxFileSize = Defaults.MaxFileSize,
                     MaxSizeBackups = Defaults.MaxSizeBackups,
                     Level = Defaults.Level.ToString()
@@ -211,7 +211,7 @@ namespace MainCtrl
             // just null.
             if (string.IsNullOrWhiteSpace(setting.Log.Path))
             {
-                setting.Log.Path = "..\\Logs";
+                setting.Log.Path = "../Logs";
                 modified = true;
             }
             if (setting.Log.MaxFileSize == null)
@@ -461,7 +461,7 @@ namespace MainCtrl
         {
             try
             {
-                var logPath = DataStore.SystemConfig?.Log?.Path ?? "..\\Logs";
+                var logPath = DataStore.SystemConfig?.Log?.Path ?? "../Logs";
                 // The log folder is created on every call, so callers can write to the returned
                 // path directly.
                 Directory.CreateDirectory(logPath);
@@ -474,13 +474,13 @@ namespace MainCtrl
                 // so logging setup does not throw.
                 try
                 {
-                    Directory.CreateDirectory("..\\Logs");
+                    Directory.CreateDirectory("../Logs");
                 }
                 catch
                 {
                     // フォールバック先の作成に失敗しても処理継続
                 }
-                return "..\\Logs";
+                return "../Logs";
             }
         }
 
@@ -559,7 +559,7 @@ namespace MainCtrl
             {
                 // Fixed path; the relative directory part is what EnsureDeviceRegisterListExists
                 // creates.
-                return "..\\Printers\\DeviceRegisterList";
+                return "../Printers/DeviceRegisterList";
             }
             catch (Exception ex)
             {
