@@ -127,9 +127,7 @@ namespace MainCtrl
                 var config = new AmazonS3Config
                 {
                     RegionEndpoint = RegionEndpoint.APNortheast1,
-                    Timeout = TimeSpan.FromSeconds(30),
-                    // An endpoint setting (AWS_ENDPOINT_URL_S3, e.g. the S3 stand-in) takes the bucket in the path
-                    ForcePathStyle = Environment.GetEnvironmentVariable("AWS_ENDPOINT_URL_S3") != null
+                    Timeout = TimeSpan.FromSeconds(30)
                 };
 
                 using (var s3Client = new AmazonS3Client(credentials, config))
