@@ -92,6 +92,7 @@ public sealed class TelsaTecStart : IDisposable
     {
         _s3.Close();
         _api.Close();
+        log4net.LogManager.Shutdown();
         try { Directory.Delete(Root, true); } catch (IOException) { }
     }
 }
