@@ -9,5 +9,6 @@ namespace MainCtrl
         /// </summary>
         public const string CulumnNameFormatVersion = "FormatVersion";
         public const string CulumnNameMACAddress = "MACAddress";
+        public const string TableName_ProcessLastRunTimes = "process_last_run_times";
     }
 }

@@ -104,6 +104,25 @@ namespace MainCtrl
             return true;
         }
 
+        /// <summary>
+        /// 新規でDBを作成し、テーブルを作成する
+        /// </summary>
+        public override bool CreateNewDatabaseFile(bool isOverride = false)
+        {
+            if (!base.CreateNewDatabaseFile(isOverride))
+            {
+                return false;
+            }
+            ExecuteCommand(_CommandCreator.CreateTableCommand(DashBoardDBCommandCreator.TableName_ProcessLastRunTimes, "Key TEXT, DateTime TEXT", "Key"));
+            return true;
+        }
+
+        public bool SelectProcessLastRunTimesTable(string selectCulumnName, out List<Dictionary<string, object>> result)
+        {
+            var sqlString = _CommandCreator.CreateSelectCommand(selectCulumnName, DashBoardDBCommandCreator.TableName_ProcessLastRunTimes);
+            return ExecuteSelectCommand(sqlString, selectCulumnName, out result);
+        }
+
         public bool SelectDeviceInfo(string selectCulumnName, out List<Dictionary<string, object>> result)
         {
             result = new List<Dictionary<string, object>>();

@@ -20,6 +20,10 @@ namespace MainCtrl
         /// byte[]型の値
         /// </summary>
         private byte[] ValueByteArray = null;
+        /// <summary>
+        /// 文字列型の値
+        /// </summary>
+        private string ValueText = null;
 
         /// <summary>
         /// バイナリデータからパラメータを作成
@@ -28,19 +32,27 @@ namespace MainCtrl
         /// <param name="parameterName">SQLコマンド中で使用するパラメータ名</param>
         public SqliteCommandParameter(byte[] value, string parameterName)
         {
-            // Blob is the only type this class sets, and GetValue depends on that.
             Type = SqliteType.Blob;
             ValueByteArray = value;
             ParameterName = parameterName;
         }
 
         /// <summary>
+        /// 文字列からパラメータを作成
+        /// </summary>
+        public SqliteCommandParameter(string value, string parameterName)
+        {
+            Type = SqliteType.Text;
+            ValueText = value;
+            ParameterName = parameterName;
+        }
+
+        /// <summary>
         /// 値を取得
         /// </summary>
-        /// <returns>Blobの場合はバイト配列、それ以外はnull</returns>
+        /// <returns>Blobの場合はバイト配列、Textの場合は文字列</returns>
         public object GetValue()
         {
-            // Type is fixed to Blob in the only constructor, so this branch is always taken.
             if (Type == SqliteType.Blob)
             {
                 // The array reference is returned as it is; a change the caller makes to it before
@@ -48,7 +60,7 @@ namespace MainCtrl
                 return ValueByteArray;
             }
 
-            return null;
+            return ValueText;
         }
     }
 }

@@ -65,7 +65,8 @@ namespace Galtenex.Common
                 {
                     // The machine-wide application data folder, shared by all users rather than
                     // per user.
-                    _programDataRoot = Environment.GetFolderPath(
+                    // The ProgramData setting (Windows sets it to this same folder) points it elsewhere, e.g. on Linux
+                    _programDataRoot = Environment.GetEnvironmentVariable("ProgramData") ?? Environment.GetFolderPath(
                         Environment.SpecialFolder.CommonApplicationData);
                 }
 
@@ -111,19 +112,19 @@ namespace Galtenex.Common
         {
             // The trailing backslash marks this as a folder, so callers can append a file name
             // directly.
-            return Path.Combine(DeviceLogs(deviceNo), "Upload\\");
+            return Path.Combine(DeviceLogs(deviceNo), "Upload/");
         }
 
         public static string DeviceHistory(int deviceNo)
         {
-            return Path.Combine(Devices(deviceNo), "History\\");
+            return Path.Combine(Devices(deviceNo), "History/");
         }
 
         public static string Log
         {
             get
             {
-                return Path.Combine(DocumentRoot, "Logs\\");
+                return Path.Combine(DocumentRoot, "Logs/");
             }
         }
 
@@ -131,7 +132,7 @@ namespace Galtenex.Common
         {
             get
             {
-                return Path.Combine(DocumentRoot, "Configs\\");
+                return Path.Combine(DocumentRoot, "Configs/");
             }
         }
 
@@ -139,7 +140,7 @@ namespace Galtenex.Common
         {
             get
             {
-                return Path.Combine(WorkDirectory, "ExtJobReceive\\");
+                return Path.Combine(WorkDirectory, "ExtJobReceive/");
             }
         }
 
@@ -147,7 +148,7 @@ namespace Galtenex.Common
         {
             get
             {
-                return Path.Combine(WorkDirectory, "AppDataReceive\\");
+                return Path.Combine(WorkDirectory, "AppDataReceive/");
             }
         }
 
@@ -155,7 +156,7 @@ namespace Galtenex.Common
         {
             get
             {
-                return Path.Combine(WorkDirectory, "Tmp\\AppData\\");
+                return Path.Combine(WorkDirectory, "Tmp/AppData/");
             }
         }
 
@@ -163,7 +164,7 @@ namespace Galtenex.Common
         {
             get
             {
-                return Path.Combine(ProgramDataRoot, "Galtenex\\");
+                return Path.Combine(ProgramDataRoot, "Galtenex/");
             }
         }
 
@@ -172,7 +173,7 @@ namespace Galtenex.Common
             get
             {
                 // Plain string concatenation relies on GaltenexDirectory ending with a backslash.
-                return GaltenexDirectory + "RALTENIAUp\\";
+                return GaltenexDirectory + "RALTENIAUp/";
             }
         }
 
@@ -180,7 +181,7 @@ namespace Galtenex.Common
         {
             get
             {
-                return WorkDirectory + "BackupConfig\\";
+                return WorkDirectory + "BackupConfig/";
             }
         }
 

@@ -1,5 +1,5 @@
 using Galtenex.Common;
-using prtSQLiteMgr;
+using DashBoardDBCommandCreator = MainCtrl.DashBoardDBCommandCreator;
 using System;
 using System.Collections.Generic;
 using System.Globalization;

@@ -1,0 +1,69 @@
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using MainCtrl;
+
+namespace Galtenex.Data.Settings
+{
+    /// <summary>
+    /// RunningDataDB の process_last_run_times テーブル(Key, DateTime)の読み書き
+    /// </summary>
+    internal static class DashboardDB
+    {
+        private const string ColumnKey = "Key";
+        private const string ColumnDateTime = "DateTime";
+        private const string KeyDailyAggregateDate = "DailyAggregateDate";
+        private const string KeyCurrentErrorExportDate = "CurrentErrorExportDate";
+        private const string DateFormat = "yyyy-MM-dd HH:mm:ss";
+
+        public static bool RetrieveProcessLastRunTimes(out ProcessLastRunTimes lastRunTimes)
+        {
+            lastRunTimes = null;
+            DashBoardDBOperator db = DashBoardDBOperator.Instance;
+            if (db == null || !db.SelectProcessLastRunTimesTable(ColumnKey + "," + ColumnDateTime, out List<Dictionary<string, object>> records))
+                return false;
+
+            var values = new Dictionary<string, DateTime>();
+            foreach (Dictionary<string, object> record in records)
+            {
+                if (DateTime.TryParseExact(Convert.ToString(record[ColumnDateTime]), DateFormat, CultureInfo.InvariantCulture, DateTimeStyles.None, out DateTime value))
+                    values[Convert.ToString(record[ColumnKey])] = value;
+            }
+
+            if (!values.TryGetValue(KeyDailyAggregateDate, out DateTime dailyAggregateDate) ||
+                !values.TryGetValue(KeyCurrentErrorExportDate, out DateTime currentErrorExportDate))
+                return false;
+
+            lastRunTimes = new ProcessLastRunTimes(dailyAggregateDate, currentErrorExportDate);
+            return true;
+        }
+
+        public static bool DeleteProcessLastRunTimesToDB()
+        {
+            DashBoardDBOperator db = DashBoardDBOperator.Instance;
+            return db != null && db.ExecuteCommand(new DashBoardDBCommandCreator().CreateDeleteCommand(DashBoardDBCommandCreator.TableName_ProcessLastRunTimes)) >= 0;
+        }
+
+        public static bool WriteProcessLastRunTimesToDB(ProcessLastRunTimes lastRunTimes)
+        {
+            DashBoardDBOperator db = DashBoardDBOperator.Instance;
+            if (db == null)
+                return false;
+
+            string command = string.Format("insert into {0} ({1}, {2}) values (@key, @dateTime)",
+                DashBoardDBCommandCreator.TableName_ProcessLastRunTimes, ColumnKey, ColumnDateTime);
+            return Insert(db, command, KeyDailyAggregateDate, lastRunTimes.DailyAggregateDate) &&
+                   Insert(db, command, KeyCurrentErrorExportDate, lastRunTimes.CurrentErrorExportDate);
+        }
+
+        private static bool Insert(DashBoardDBOperator db, string command, string key, DateTime value)
+        {
+            var parameters = new List<SqliteCommandParameter>
+            {
+                new SqliteCommandParameter(key, "@key"),
+                new SqliteCommandParameter(value.ToString(DateFormat, CultureInfo.InvariantCulture), "@dateTime")
+            };
+            return db.ExecuteCommand(command, parameters) == 1;
+        }
+    }
+}
