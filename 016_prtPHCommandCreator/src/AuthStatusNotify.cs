@@ -64,7 +64,7 @@ namespace prtPHCommandCreator
         /// </summary>
         private void SetJsonHeader()
         {
-            // Cmd "STS_notify_auth_status" differs from NotifyCommandName.AuthStatus ("STS_auth").
+            // Cmd matches NotifyCommandName.AuthStatus.
             HEADER = new JsonHeader("FN", "STS_notify_auth_status", 1.ToString("D3"), "N");
         }
     }

@@ -68,7 +68,7 @@ namespace prtPHCommandCreator
             }
             catch (Exception ex)
             {
-                prtPHCommandCreator.Common.Log.InfoLog(ex.ToString());
+                Galtenex.Common.Log.InfoLog(ex.ToString());
             }
             // Also reached when the input is valid JSON but empty or "null", since
             // DeserializeObject then returns null without throwing.
@@ -87,7 +87,7 @@ namespace prtPHCommandCreator
             }
             catch (Exception ex)
             {
-                prtPHCommandCreator.Common.Log.InfoLog(ex.ToString());
+                Galtenex.Common.Log.InfoLog(ex.ToString());
                 result = default(U);
                 return false;
             }
@@ -108,7 +108,7 @@ namespace prtPHCommandCreator
             }
             catch (Exception ex)
             {
-                prtPHCommandCreator.Common.Log.InfoLog(ex.ToString());
+                Galtenex.Common.Log.InfoLog(ex.ToString());
                 result = default(U);
                 return false;
             }

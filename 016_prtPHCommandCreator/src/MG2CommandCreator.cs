@@ -43,7 +43,7 @@ namespace prtPHCommandCreator
             }
             catch (Exception ex)
             {
-                prtPHCommandCreator.Common.Log.InfoLog(ex.ToString());
+                Galtenex.Common.Log.InfoLog(ex.ToString());
                 return null;
             }
         }
@@ -73,7 +73,7 @@ namespace prtPHCommandCreator
                 // one.
                 if (send.Length == 0)
                 {
-                    Log.InfoLog("srcData is empty");
+                    Galtenex.Common.Log.InfoLog("srcData is empty");
                     return;
                 }
 
@@ -83,7 +83,7 @@ namespace prtPHCommandCreator
             }
             catch (Exception ex)
             {
-                prtPHCommandCreator.Common.Log.InfoLog(ex.ToString());
+                Galtenex.Common.Log.InfoLog(ex.ToString());
             }
         }
 

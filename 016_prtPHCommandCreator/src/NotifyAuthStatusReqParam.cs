@@ -1,3 +1,4 @@
+using System;
 using Newtonsoft.Json;
 
 
@@ -62,6 +63,38 @@ namespace prtPHCommandCreator
         {
             Request_type = requestType;
             Updated_at_uts = updatedAtUts;
+        }
+
+        /// <summary>Request_type as its value ("SignIn", "SignOut" or their numbers)</summary>
+        public enum RequestType
+        {
+            None,
+            SignIn,
+            SignOut
+        }
+
+        /// <summary>The parsed Request_type</summary>
+        [JsonIgnore]
+        public RequestType Request { get; private set; }
+
+        /// <summary>The parsed Updated_at_uts (UNIX seconds)</summary>
+        [JsonIgnore]
+        public long Updated { get; private set; }
+
+        /// <summary>
+        /// Reads a request type other than None and a UNIX time.
+        /// </summary>
+        public static bool TryParse(string reqType, string updatedUts, out AuthConfig authConfig)
+        {
+            authConfig = null;
+            if (!Enum.TryParse(reqType, out RequestType request) || !Enum.IsDefined(typeof(RequestType), request)
+                || request == RequestType.None || !long.TryParse(updatedUts, out long updated))
+            {
+                return false;
+            }
+
+            authConfig = new AuthConfig(reqType, updatedUts) { Request = request, Updated = updated };
+            return true;
         }
     }
 }

@@ -10,7 +10,7 @@ namespace prtPHCommandCreator
     {
         public const string MachineStatus = "STS_machine";
         public const string JobInfo = "STS_job";
-        public const string AuthStatus = "STS_auth";
+        public const string AuthStatus = "STS_notify_auth_status";
         public const string UIInfo = "STS_ui";
 
         /// <summary>
