@@ -113,13 +113,22 @@ namespace MainCtrl
             {
                 return false;
             }
-            ExecuteCommand(_CommandCreator.CreateTableCommand(DashBoardDBCommandCreator.TableName_ProcessLastRunTimes, "Key TEXT, DateTime TEXT", "Key"));
+            foreach (string[] table in DashBoardDBCommandCreator.Tables)
+            {
+                ExecuteCommand(_CommandCreator.CreateTableCommand(table[0], table[1], table[2]));
+            }
             return true;
         }
 
         public bool SelectProcessLastRunTimesTable(string selectCulumnName, out List<Dictionary<string, object>> result)
         {
             var sqlString = _CommandCreator.CreateSelectCommand(selectCulumnName, DashBoardDBCommandCreator.TableName_ProcessLastRunTimes);
+            return ExecuteSelectCommand(sqlString, selectCulumnName, out result);
+        }
+
+        public bool SelectUploadFileHashTable(string selectCulumnName, string where, out List<Dictionary<string, object>> result)
+        {
+            var sqlString = _CommandCreator.CreateSelectCommand(selectCulumnName, DashBoardDBCommandCreator.TableName_UploadFileHash, where);
             return ExecuteSelectCommand(sqlString, selectCulumnName, out result);
         }
 

@@ -1,6 +1,6 @@
 using Newtonsoft.Json;
 using prtDBDataCreator;
-using prtExtJobProcessor.Common;
+using Galtenex.Common;
 using System;
 using System.Collections.Concurrent;
 using System.IO;

@@ -1,4 +1,4 @@
-using prtDBDataCreator.Common;
+using Galtenex.Common;
 using System;
 using System.Collections.Generic;
 using System.IO;

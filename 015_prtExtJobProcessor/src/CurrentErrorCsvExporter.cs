@@ -1,6 +1,6 @@
 using prtDBDataCreator;
 using prtDefinitionMgr;
-using prtExtJobProcessor.Common;
+using Galtenex.Common;
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -93,7 +93,7 @@ namespace prtExtJobProcessor
             continue;
           }
 
-          DateTime corrected = DateTimeUtility.OffsetDate(occurredDateTime, hourDiff);
+          DateTime corrected = DateTimeUtility.OffsetDate(occurredDateTime, hourDiff * 3600);
 
           // CurrentError は notify==true かつ 発生日時が閾値から現在までのものをエクスポート対象とする
           ErrorDetail ed = ErrorDefinition.Instance.GetErrorDetail(history.ErrorCode);

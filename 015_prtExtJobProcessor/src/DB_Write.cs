@@ -1,6 +1,6 @@
 using prtDBDataCreator;
-using prtExtJobProcessor.Common;
-using prtSQLiteMgr;
+using Galtenex.Common;
+using MainCtrl;
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -37,7 +37,7 @@ namespace prtExtJobProcessor
                 // 送信元が渡してくる印刷実績情報からテーブル格納用のコマンドを作成
                 string iupJobDatacommand = commandCreator.CreateReplaceCommandToIUPJobData(paramValueSet);
                 Log.InfoLog(iupJobDatacommand);
-                if (DashBoardDBOperator.Instance.ExecuteCommand(iupJobDatacommand) == 0)
+                if (DashBoardDBOperator.Instance.ExecuteCommand(iupJobDatacommand, commandCreator.Parameters) == 0)
                 {
                     // 書き込みが実行されていない場合はエラー
                     return false;
@@ -80,7 +80,7 @@ namespace prtExtJobProcessor
 
                 string iupAppDatacommand = commandCreator.CreateReplaceCommandToIUPAppData(paramValueSet);
                 Log.InfoLog(iupAppDatacommand);
-                if (DashBoardDBOperator.Instance.ExecuteCommand(iupAppDatacommand) == 0)
+                if (DashBoardDBOperator.Instance.ExecuteCommand(iupAppDatacommand, commandCreator.Parameters) == 0)
                 {
                     // 書き込みが実行されていない場合はエラー
                     return false;
@@ -105,10 +105,11 @@ namespace prtExtJobProcessor
 
                 // Pending files are stored with the pending salt; a row counts as uploaded only
                 // when its salt equals the uploaded salt.
-                string command = new DashBoardDBCommandCreator()
+                DashBoardDBCommandCreator commandCreator = new DashBoardDBCommandCreator();
+                string command = commandCreator
                   .CreateInsertUploadFileHashTableCommand(fileName, AppDataPendingSignatureSalt, signature, registeredDate);
 
-                if (DashBoardDBOperator.Instance.ExecuteCommand(command) == 0)
+                if (DashBoardDBOperator.Instance.ExecuteCommand(command, commandCreator.Parameters) == 0)
                 {
                     Log.InfoLog("AppData: Failed to save upload file signature. Filename: " + fileName);
                     return false;

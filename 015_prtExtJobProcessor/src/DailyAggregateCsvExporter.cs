@@ -4,7 +4,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using prtExtJobProcessor.Common;
+using Galtenex.Common;
 
 namespace prtExtJobProcessor
 {

@@ -4,7 +4,7 @@ using System.Collections.Concurrent;
 using System.IO;
 using System.Threading;
 using System.Threading.Tasks;
-using prtExtJobProcessor.Common;
+using Galtenex.Common;
 using prtDBDataCreator;
 using Newtonsoft.Json;
 
@@ -214,7 +214,7 @@ namespace prtExtJobProcessor
                     Log.InfoLog("Saving to database...");
 
                     string jsonData = JsonConvert.SerializeObject(data, Formatting.Indented);
-                    if (ExtJobFileProcessor.WriteIUPJobDataToDB(jsonData, data.Para))
+                    if (DB_Write.WriteIUPJobDataToDB(jsonData, data.Para))
                     {
                         File.Delete(fileFullPath);
                     }

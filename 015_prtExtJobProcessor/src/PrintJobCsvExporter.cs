@@ -1,6 +1,6 @@
 using prtDBDataCreator;
 using prtDefinitionMgr;
-using prtExtJobProcessor.Common;
+using Galtenex.Common;
 using System;
 using System.Collections.Generic;
 using System.Globalization;

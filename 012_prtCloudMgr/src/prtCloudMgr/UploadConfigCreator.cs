@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Xml;
 using System.Xml.Serialization;
-using prtCloudMgr.Common;
+using Galtenex.Common;
 
 namespace prtCloudMgr
 {
