@@ -7,7 +7,7 @@ using prtStatusPortMgr.SearchPrinter;
 using Galtenex.Data.Settings;
 
 using prtDBDataCreator;
-using prtPHEventCtrl.Common;
+using Galtenex.Common;
 
 namespace prtPHEventCtrl
 {
@@ -43,8 +43,8 @@ namespace prtPHEventCtrl
             // difference between the two register-result builders.
             MachineInfoResParam machineInfo = new MachineInfoResParam(result, uploadStatus, true);
             MachineRegisterResponse reqest = new MachineRegisterResponse
-                (HEADER: common.HEADER
-                , PARA: machineInfo);
+                (common.HEADER
+                , machineInfo);
 
             // JSONオブジェクト作成
             string json = reqest.SerializeJsonObject(false);
@@ -79,8 +79,8 @@ namespace prtPHEventCtrl
 
             MachineInfoResParam machineInfo = new MachineInfoResParam(result, uploadStatus, false);
             MachineRegisterResponse reqest = new MachineRegisterResponse
-                (HEADER: common.HEADER
-                , PARA: machineInfo);
+                (common.HEADER
+                , machineInfo);
 
             // JSONオブジェクト作成
             string json = reqest.SerializeJsonObject(false);
@@ -113,8 +113,8 @@ namespace prtPHEventCtrl
 
             MachineInfoResParam machineInfo = new MachineInfoResParam(result, uploadStatus, true);
             MachineInfoResponse reqest = new MachineInfoResponse
-                (HEADER: common.HEADER
-                , PARA: machineInfo);
+                (common.HEADER
+                , machineInfo);
 
             // JSONオブジェクト作成
             string json = reqest.SerializeJsonObject(false);
@@ -146,9 +146,8 @@ namespace prtPHEventCtrl
             CommonResponse common = JsonData<CommonResParam>.Deserialize<CommonResponse>(System.Text.Encoding.ASCII.GetString(data));
 
             List<MachineConfig> machineConfigList = new List<MachineConfig>();
-            // Devices is enumerated without a null check, so a null list throws here rather than
-            // producing an empty reply.
-            foreach (var device in deviceRegisterList.Devices)
+            // The failure and duplicate replies pass no list: they carry an empty one.
+            foreach (var device in deviceRegisterList?.Devices ?? new List<Device>())
             {
                 // 要素を作成
                 MachineConfig machineConfig = new MachineConfig
@@ -165,8 +164,8 @@ namespace prtPHEventCtrl
             // Each device becomes one MachineConfig in the same order; an empty device list yields
             // an empty list in the reply.
             MachineInfoListResponse reqest = new MachineInfoListResponse
-                (HEADER: common.HEADER
-                , PARA: machineInfoResParam);
+                (common.HEADER
+                , machineInfoResParam);
 
             // JSONオブジェクト作成
             string json = reqest.SerializeJsonObject(false);
@@ -200,8 +199,8 @@ namespace prtPHEventCtrl
             // unlike the operation replies above.
             StartPortResParam start = new StartPortResParam(result);
             StartPortResponse reqest = new StartPortResponse
-                (HEADER: common.HEADER
-                , PARA: start);
+                (common.HEADER
+                , start);
 
             // JSONオブジェクト作成
             string json = reqest.SerializeJsonObject(false);
@@ -232,8 +231,8 @@ namespace prtPHEventCtrl
 
             ProcessingResParam processing = new ProcessingResParam(status);
             ProcessingResponse reqest = new ProcessingResponse
-                (HEADER: common.HEADER
-                , PARA: processing);
+                (common.HEADER
+                , processing);
 
             // JSONオブジェクト作成
             string json = reqest.SerializeJsonObject(false);
@@ -263,8 +262,8 @@ namespace prtPHEventCtrl
             // arrives through the operation factory.
             ResultResParam resParam = new ResultResParam(result);
             ResultResponse reqest = new ResultResponse
-                (HEADER: common.HEADER
-                , PARA: resParam);
+                (common.HEADER
+                , resParam);
 
             // JSONオブジェクト作成
             string json = reqest.SerializeJsonObject(false);

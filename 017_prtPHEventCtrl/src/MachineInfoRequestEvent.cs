@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Net;
+using Galtenex.Data.Settings;
 using prtDBDataCreator;
 using prtDBStatPortMgr.DashBoardStatus.ConvertImp;
 using prtPHCommandCreator;

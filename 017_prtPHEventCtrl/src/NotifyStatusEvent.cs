@@ -241,14 +241,12 @@ namespace prtPHEventCtrl
                         {
                             // No response (no command with event notification periodically executed within the specified time） 
                             // At this point, the cause may be that some processing is in progress on the printer side, so no response will be returned for a while.
-                            if (recvResult == RecvResult.NoResponse)
+                            // The loop then pauses 100 ms below with the lock released, so that
+                            // keep-alives and notifications get their turn.
+                            if (recvResult != RecvResult.NoResponse)
                             {
-                                // "continue" skips the 100 ms sleep, so repeated no-response
-                                // results loop at the receive timeout rate.
-                                continue;
+                                throw new StatusNotificationException("Receive failed.");
                             }
-
-                            throw new StatusNotificationException("Receive failed.");
                         }
                     }
                 }

@@ -1,6 +1,6 @@
 using System.Net.Sockets;
 using prtPHCommandCreator;
-using prtPHEventCtrl.Common;
+using Galtenex.Common;
 using static prtPHEventCtrl.OperationEventFactory;
 
 namespace prtPHEventCtrl

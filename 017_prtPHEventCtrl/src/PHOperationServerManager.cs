@@ -4,7 +4,8 @@ using System.Threading.Tasks;
 using prtPHPortMgr;
 using prtPHCommandCreator;
 using RecvResult = prtPHPortMgr.RecvResult;
-using prtPHEventCtrl.Common;
+using Galtenex.Common;
+using prtPHCommandCreator.Common;
 using System.Net.Sockets;
 
 namespace prtPHEventCtrl
@@ -185,8 +186,7 @@ namespace prtPHEventCtrl
                 {
                     Log.InfoLog($"Create request event failed.");
 
-                    // This failure reply uses the Send overload without the client argument.
-                    _Mg2PortOperationSever.Send(failedData);
+                    _Mg2PortOperationSever.Send(client, failedData);
                     return;
                 }
 

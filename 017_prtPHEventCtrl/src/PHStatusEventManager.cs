@@ -7,7 +7,6 @@ using System.Text;
 using System.Threading;
 using System.Threading.Tasks;
 
-using prtDatDef;
 
 using prtDBDataCreator;
 using prtDBStatPortMgr;
@@ -158,7 +157,7 @@ namespace prtPHEventCtrl
                 // duplication response.
                 if (IsExistRunningEvent(reqEvent))
                 {
-                    prtDBDataCreator.Common.Log.InfoLog("Already running. Skip this event.");
+                    Common.Log.InfoLog("Already running. Skip this event.");
 
                     reqEvent.SendDuplicationResponse();
 
@@ -396,7 +395,7 @@ namespace prtPHEventCtrl
             {
                 if (requestType == AuthConfig.RequestType.None)
                 {
-                    prtDBDataCreator.Common.Log.InfoLog("Invalid request type for authentication status notification.");
+                    Common.Log.InfoLog("Invalid request type for authentication status notification.");
 
                     return false;
                 }
@@ -421,7 +420,7 @@ namespace prtPHEventCtrl
             }
             catch (Exception ex)
             {
-                prtDBDataCreator.Common.Log.InfoLog(ex.ToString());
+                Common.Log.InfoLog(ex.ToString());
 
                 return false;
             }
@@ -473,13 +472,13 @@ namespace prtPHEventCtrl
                 // on the same queue.
                 _SendStatusNotifyQueue.Start();
 
-                prtDBDataCreator.Common.Log.InfoLog($"Start Status Notify.");
+                Common.Log.InfoLog($"Start Status Notify.");
 
                 return true;
             }
             catch (Exception ex)
             {
-                prtDBDataCreator.Common.Log.InfoLog(ex.ToString());
+                Common.Log.InfoLog(ex.ToString());
                 return false;
             }
         }
@@ -492,17 +491,17 @@ namespace prtPHEventCtrl
         {
             try
             {
-                // The base Stop throws QueueControlException whenever the queue was never
-                // completed, which the override logs, so this normally returns true.
+                // The base Stop throws QueueControlException when items were left unsent, which the
+                // override logs, so this returns true.
                 _SendStatusNotifyQueue.Stop();
 
-                prtDBDataCreator.Common.Log.InfoLog($"Stop Status Notify.");
+                Common.Log.InfoLog($"Stop Status Notify.");
 
                 return true;
             }
             catch (Exception ex)
             {
-                prtDBDataCreator.Common.Log.InfoLog(ex.ToString());
+                Common.Log.InfoLog(ex.ToString());
                 return false;
             }
         }
@@ -555,19 +554,19 @@ namespace prtPHEventCtrl
                 }
                 else if (items.obj is JobInfoNotify jobInfoNotify)
                 {
-                    stateType = NotifyCommandType.InkJobInfo;
+                    stateType = NotifyCommandType.JobInfo;
 
                     var jObj = jobInfoNotify.SerializeJsonObject(false);
 
                     var jsonBinary = Encoding.UTF8.GetBytes(jObj);
 
                     // Job info is framed with the status notify command but is filtered under its
-                    // own InkJobInfo type.
+                    // own JobInfo type.
                     notifyCommand = creator.NotifyStatusCommand(jsonBinary);
                 }
                 else
                 {
-                    prtDBDataCreator.Common.Log.InfoLog("This command is not supported. " + items.obj.GetType().Name);
+                    Common.Log.InfoLog("This command is not supported. " + items.obj.GetType().Name);
 
                     return;
                 }
@@ -579,7 +578,7 @@ namespace prtPHEventCtrl
                     // Each session chooses which notify types it receives.
                     if (!queue.IsNotifyEnabled(stateType))
                     {
-                        prtDBDataCreator.Common.Log.InfoLog($"Notification [{stateType}] is disabled for this session. Skip.");
+                        Common.Log.InfoLog($"Notification [{stateType}] is disabled for this session. Skip.");
 
                         continue;
                     }
@@ -592,7 +591,7 @@ namespace prtPHEventCtrl
             }
             catch (Exception ex)
             {
-                prtDBDataCreator.Common.Log.InfoLog(ex.ToString());
+                Common.Log.InfoLog(ex.ToString());
 
                 return;
             }

@@ -4,7 +4,8 @@ using System.Threading.Tasks;
 using prtPHPortMgr;
 using prtPHCommandCreator;
 using RecvResult = prtPHPortMgr.RecvResult;
-using prtPHEventCtrl.Common;
+using Galtenex.Common;
+using prtPHCommandCreator.Common;
 using System.Net.Sockets;
 
 namespace prtPHEventCtrl
@@ -165,7 +166,7 @@ namespace prtPHEventCtrl
                 {
                     Log.InfoLog($"Create request event failed.");
 
-                    _Mg2PortStatusSever.Send(failedData);
+                    _Mg2PortStatusSever.Send(client, failedData);
                     return;
                 }
 

@@ -64,9 +64,8 @@ namespace prtPHEventCtrl
         {
             _cancellationTokenSource.Cancel();
 
-            // The queue is never marked as adding-complete, so IsCompleted stays false and this
-            // throws after every cancel.
-            if (!_Queue.IsCompleted)
+            // Items left unprocessed are reported to the caller.
+            if (_Queue.Count > 0)
             {
                 throw new QueueControlException();
             }

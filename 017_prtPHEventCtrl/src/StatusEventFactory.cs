@@ -1,5 +1,5 @@
 using prtPHCommandCreator;
-using prtPHEventCtrl.Common;
+using Galtenex.Common;
 using System.Net.Sockets;
 using System.Text;
 using static prtPHEventCtrl.StatusEventFactory;

@@ -5,7 +5,7 @@ using prtDBDataCreator;
 using prtDBStatPortMgr.DashBoardStatus.ConvertImp;
 using prtPHCommandCreator;
 using prtPHEventCtrl;
-using prtPHEventCtrl.Common;
+using Galtenex.Common;
 using prtPHPortMgr;
 using prtStatusPortMgr.SearchPrinter;
 using static prtPHEventCtrl.PHOperationEventManager;

@@ -1,5 +1,5 @@
-// Stand-in for the printers on the LAN: the printers are read from a JSON file, printers.json beside
-// this assembly or the file named by the environment variable LAN_PRINTERS_FILE.
+// Stand-in for the printers on the LAN: the printers are read from a JSON file, printers.json in the
+// program's folder or the file named by the environment variable LAN_PRINTERS_FILE.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -24,7 +24,7 @@ namespace LanPrinters
     {
         public static string FilePath =>
             Environment.GetEnvironmentVariable("LAN_PRINTERS_FILE")
-            ?? Path.Combine(Path.GetDirectoryName(typeof(SimulatedPrinters).Assembly.Location), "printers.json");
+            ?? Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "printers.json");
 
         /// <summary>The printer answering at the address, or null (the file is read on each call).</summary>
         public static SimulatedPrinter Find(string ip)

@@ -129,7 +129,7 @@ options: --host H (127.0.0.1), --port P (1114, 23333 for ACT_status_init), --sec
         }
 
         /// <summary>'S', body length (big-endian), data type, ExCode 0, format 1, zeros, body, checksum.</summary>
-        private static byte[] Frame(byte type, byte[] body)
+        public static byte[] Frame(byte type, byte[] body)
         {
             var frame = new byte[16 + body.Length + 1];
             frame[0] = (byte)'S';
@@ -145,7 +145,7 @@ options: --host H (127.0.0.1), --port P (1114, 23333 for ACT_status_init), --sec
         }
 
         /// <summary>One frame, or null when the connection is closed.</summary>
-        private static byte[] ReadFrame(NetworkStream stream)
+        public static byte[] ReadFrame(NetworkStream stream)
         {
             var header = new byte[16];
             if (!ReadAll(stream, header))
