@@ -34,6 +34,11 @@ namespace MainCtrl
         /// </summary>
         public List<SqliteCommandParameter> Parameters { get; private set; } = new List<SqliteCommandParameter>();
 
+        public string CreateInsertCommandToProcessLastRunTimes(List<string> recordItems)
+        {
+            return CreateValuesCommand(_InsertCommandHeaderFormat, TableName_ProcessLastRunTimes, recordItems);
+        }
+
         public string CreateReplaceCommandToIUPJobData(List<string> recordItems)
         {
             return CreateValuesCommand(_ReplaceCommandHeaderFormat, TableName_IUPJobData, recordItems);

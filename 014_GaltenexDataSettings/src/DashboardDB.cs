@@ -47,23 +47,17 @@ namespace Galtenex.Data.Settings
         public static bool WriteProcessLastRunTimesToDB(ProcessLastRunTimes lastRunTimes)
         {
             DashBoardDBOperator db = DashBoardDBOperator.Instance;
-            if (db == null)
-                return false;
-
-            string command = string.Format("insert into {0} ({1}, {2}) values (@key, @dateTime)",
-                DashBoardDBCommandCreator.TableName_ProcessLastRunTimes, ColumnKey, ColumnDateTime);
-            return Insert(db, command, KeyDailyAggregateDate, lastRunTimes.DailyAggregateDate) &&
-                   Insert(db, command, KeyCurrentErrorExportDate, lastRunTimes.CurrentErrorExportDate);
+            return db != null &&
+                   Insert(db, KeyDailyAggregateDate, lastRunTimes.DailyAggregateDate) &&
+                   Insert(db, KeyCurrentErrorExportDate, lastRunTimes.CurrentErrorExportDate);
         }
 
-        private static bool Insert(DashBoardDBOperator db, string command, string key, DateTime value)
+        private static bool Insert(DashBoardDBOperator db, string key, DateTime value)
         {
-            var parameters = new List<SqliteCommandParameter>
-            {
-                new SqliteCommandParameter(key, "@key"),
-                new SqliteCommandParameter(value.ToString(DateFormat, CultureInfo.InvariantCulture), "@dateTime")
-            };
-            return db.ExecuteCommand(command, parameters) == 1;
+            var commandCreator = new DashBoardDBCommandCreator();
+            string command = commandCreator.CreateInsertCommandToProcessLastRunTimes(
+                new List<string> { key, value.ToString(DateFormat, CultureInfo.InvariantCulture) });
+            return db.ExecuteCommand(command, commandCreator.Parameters) == 1;
         }
     }
 }
