@@ -132,7 +132,8 @@ namespace TelsaTec
             {
                 Icon = iconObj,
                 Text = "unitTelsaTec",
-                ContextMenuStrip = menu
+                ContextMenuStrip = menu,
+                Visible = true
             };
 
             // ★★★★★ 名前付きパイプサーバーを開始 ★★★★★

@@ -1,11 +1,6 @@
-using ColorHelper;
 using MainCtrl;
-using MainCtrl.SAL;
-using MainCtrl.SAL.WinUSB;
 using MainCtrl.Streaming;
-using TelsaTec.Models;
 using TelsaTec.Properties;
-using TelsaTec.View;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
@@ -264,7 +259,7 @@ namespace TelsaTec.ViewModels
         /// 呼び出し元から渡された情報をクラス内で保持する
         /// </summary>
         /// <param name="item"></param>
-        public SelectedCameraWindowViewModel(CameraDeviceItem? item) : base(requireBrush: false)
+        public SelectedCameraWindowViewModel(CameraDeviceItem? item) : base(pIsSubscribeEvent: false)
         {
             _initialSelectedCamera = item;
 
