@@ -20,6 +20,16 @@ public abstract class AbWzdCtrl
     protected int      propIijiNextPanelPageNo = -1;
     protected int      propIijiPanelPageNo     = -1;
 
+    /// <summary>
+    /// Page numbers with a meaning for the progress count (AbWzdCtrlManager.getNextPanelPage):
+    /// going to PNLPAGE_BACK is a step back, going to PNLPAGE_INPUT_AGAIN an input made again.
+    /// </summary>
+    public enum PNLPAGE_NO
+    {
+        PNLPAGE_BACK,
+        PNLPAGE_INPUT_AGAIN,
+    }
+
     #region  メンバー変数
     protected UserControl      WzdPanelPage;          // WizardCtrlに乗せる、PageのユーザコントロールEXの新規作成インスタンス
     /// <summary>
@@ -39,6 +49,7 @@ public abstract class AbWzdCtrl
     protected String   m_BackButtonName     = "";
     protected String   m_CancelButtonName   = "";
     protected bool     m_IsDisplayBackCtrl  = true;
+    protected String   m_FocusCtrlName      = "";
 
     #endregion  メンバー変数
 
@@ -180,6 +191,14 @@ MiwsException cls_mie  = new MiwsException(m_classname + "(initWzdCtrl)");
     {
         get { return m_IsDisplayBackCtrl; }
         set { m_IsDisplayBackCtrl = value; }
+    }
+    /// <summary>
+    /// Name of the main form's control to focus when the page is shown (e.g. AbWzdCtrlManager.BUTTON_NEXT).
+    /// </summary>
+    public string propFocusCtrlName
+    {
+        get { return m_FocusCtrlName; }
+        set { m_FocusCtrlName = value; }
     }
     #endregion プロパティーメソッドホルダー
 

@@ -17,6 +17,11 @@ namespace BelroRa
         /// </summary>
         private string m_strClsName = "AbWzdCtrlManager";
 
+        /// <summary>
+        ///     [Fld] 次ボタンのコントロール名
+        /// </summary>
+        public const string BUTTON_NEXT = "btnNext";
+
         /// <summary> 
         ///     [Fld] プロパティの内部メモリ
         /// </summary>

@@ -58,14 +58,14 @@ namespace TelriVikCom.Initialize
 
         /// <summary>
         /// Finds the GaltenexProducts folder and reads the user's proxy settings. The system drive root is
-        /// WELSATIA_SYSTEM_ROOT where it is set (as for 001), else the root of the system folder.
+        /// WELSATIA_SYSTEM_ROOT where it is set (as for 001), else the root of the system folder ("/" under Mono).
         /// </summary>
         public virtual bool InitilizeClientApp()
         {
             try
             {
                 InitData data = InitData.Instance;
-                string root = Environment.GetEnvironmentVariable("WELSATIA_SYSTEM_ROOT") ?? Path.GetPathRoot(Environment.GetFolderPath(Environment.SpecialFolder.System));
+                string root = Environment.GetEnvironmentVariable("WELSATIA_SYSTEM_ROOT") ?? Path.GetPathRoot(Environment.GetFolderPath(Environment.SpecialFolder.System) + Path.DirectorySeparatorChar);
                 data.GaltenexProductsPath = Path.Combine(root, "GaltenexProducts");
                 data.XmlParmIOInstance = new XmlParamIO(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "Galtenex", "Miws"));
                 data.ParamProxyInstance = data.XmlParmIOInstance.LoadXmlParam<XmlParamProxy>();

@@ -226,10 +226,9 @@ namespace BelroRa.DataGridView
             // Values are written from column cntEx on, leaving the first cntEx cells empty.
             columStartPoint = cntEx;
 
-            // The loop runs while i <= valueCnt, so how many cells it fills depends on cntEx;
-            // example: 4 columns, 3 values gives cntEx 1, so i runs 1 to 3 and writes all three
-            // values into columns 1 to 3.
-            for (int i = columStartPoint, j = 0; i <= valueCnt; i++, j++)
+            // The values fill the last columns; example: 5 columns, 3 values gives cntEx 2, so i
+            // runs 2 to 4 and writes all three values into columns 2 to 4.
+            for (int i = columStartPoint, j = 0; i < ColumnCount; i++, j++)
             {
                 Rows[rowCnt].Cells[i].Value = rowValue[j];
             }

@@ -7,7 +7,7 @@ using TelriVikCom.Initialize;
 using TelriVikCom.License.Confirm;
 using TelriVikCom.MiwsExcept;
 using TelriVikCom.Properties.Resource;
-using TelriVikCom.Code.CodeCtrl;
+using TelriVikCom.Code;
 using TelriVikCom.ComConst;
 
 

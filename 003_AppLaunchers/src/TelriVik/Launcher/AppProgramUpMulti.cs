@@ -7,7 +7,7 @@ using System.Reflection;
 
 using AppLaunchers;
 using TelriVikCom.Archive;
-using TelriVikCom.Code.CodeCtrl;
+using TelriVikCom.Code;
 using TelriVikCom.ComConst;
 using TelriVikCom.Initialize;
 using TelriVikCom.License.Confirm;

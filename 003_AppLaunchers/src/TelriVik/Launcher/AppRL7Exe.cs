@@ -14,7 +14,7 @@ using TelriVikCom.MiwsExcept;
 using TelriVikCom.RegFile;
 using TelriVikCom.Properties.Resource;
 using TelriVikCom.Archive;
-using TelriVikCom.Code.CodeCtrl;
+using TelriVikCom.Code;
 using TelriVikCom.Localize;
 
 namespace TelriVik.Launcher
