@@ -1,6 +1,6 @@
 // Stand-in for the cloud's REST web API (007 MainCtrl SignInDashBoard and WebAPIs): an HTTP server on 127.0.0.1.
 // It takes the four calls under any environment prefix (/prd, /stg, /prd-test, /new-feature), checks the headers
-// and parameters each needs, and answers from what it was sent: sign-in gives an organisation per access key and a
+// and parameters each needs, and answers from what it was sent: sign-in gives an organisation per user and a
 // token; the printer calls must name that organisation. Errors answer "(code) reason", as the code reads them.
 // Start: dotnet stubs/CloudApi/bin/Debug/CloudApi.dll <port>; the code is pointed at it with MAINCTRL_API_URL.
 using System.Collections.Concurrent;
@@ -51,7 +51,7 @@ public class CloudApiServer
         string accessKey = request.Headers["Authorization"], user = request.Headers["User"], password = request.Headers["Password"];
         if (string.IsNullOrEmpty(accessKey) || string.IsNullOrEmpty(user) || string.IsNullOrEmpty(password))
             return Fail(401, "Unauthorized");
-        string organizationId = OrganizationOf(accessKey);
+        string organizationId = OrganizationOf(user);
         string call = Calls.FirstOrDefault(c => request.Url.AbsolutePath.EndsWith(c, StringComparison.Ordinal));
         if (call == null) return Fail(404, "Not Found");
         if (request.HttpMethod != (call == Judge ? "GET" : "POST")) return Fail(405, "Method Not Allowed");
@@ -87,8 +87,8 @@ public class CloudApiServer
 
     static (int, object) Fail(int status, string reason) => (status, new { message = $"({status}) {reason}" });
 
-    static string OrganizationOf(string accessKey) =>
-        "org-" + Convert.ToHexString(SHA256.HashData(Encoding.UTF8.GetBytes(accessKey)))[..12].ToLowerInvariant();
+    static string OrganizationOf(string user) =>
+        "org-" + Convert.ToHexString(SHA256.HashData(Encoding.UTF8.GetBytes(user)))[..12].ToLowerInvariant();
 
     static Dictionary<string, string> Parameters(string text) =>
         text.Split('&', StringSplitOptions.RemoveEmptyEntries).Select(pair => pair.Split('=', 2))
