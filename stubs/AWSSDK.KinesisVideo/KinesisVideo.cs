@@ -100,7 +100,7 @@ namespace Amazon.KinesisVideo
 
         public async Task<JsonElement> PostAsync(string path, object body, CancellationToken cancellationToken)
         {
-            using var request = new HttpRequestMessage(HttpMethod.Post, path) { Content = JsonContent.Create(body) };
+            using var request = new HttpRequestMessage(HttpMethod.Post, path) { Content = new StringContent(JsonSerializer.Serialize(body), System.Text.Encoding.UTF8, "application/json") };
             var credentials = _credentials?.GetCredentials();
             if (credentials != null)
             {
