@@ -2,7 +2,7 @@
 // 006 KVSManager calls. It negotiates for real at the SDP level: it takes an offer, answers each of its media lines
 // (video with the added track's formats, the others rejected), gathers host candidates from this machine's IPv4
 // addresses after setLocalDescription and adds them to the local description. There is no ICE connectivity check,
-// DTLS or SRTP: after the answer the connection stays "connecting", frames given to SendVideo are counted, and close()
+// DTLS or SRTP: after the answer the connection stays "connecting", frames given to SendVideo go nowhere, and close()
 // ends it.
 using System.Net;
 using System.Net.NetworkInformation;
@@ -96,10 +96,7 @@ public class RTCPCompoundPacket { public RTCPFeedback Feedback; }
 
 public class RTPSession : IDisposable
 {
-    /// <summary>Video frames handed over for sending.</summary>
-    public int VideoFramesSent { get; protected set; }
-
-    public virtual void SendVideo(uint durationRtpUnits, byte[] sample) => VideoFramesSent++;
+    public virtual void SendVideo(uint durationRtpUnits, byte[] sample) { }
 
     public virtual void Dispose() { }
 }
@@ -108,7 +105,6 @@ public class RTCPeerConnection : RTPSession
 {
     readonly RTCConfiguration _config;
     readonly List<MediaStreamTrack> _tracks = new();
-    readonly List<RTCIceCandidateInit> _remoteCandidates = new();
     readonly string _iceUfrag = RandomText(4), _icePwd = RandomText(24);
 
     public RTCPeerConnectionState connectionState { get; private set; } = RTCPeerConnectionState.@new;
@@ -205,16 +201,6 @@ public class RTCPeerConnection : RTPSession
     public void addIceCandidate(RTCIceCandidateInit candidate)
     {
         if (string.IsNullOrEmpty(candidate?.candidate)) throw new ArgumentException("Empty ICE candidate.");
-        lock (_remoteCandidates) _remoteCandidates.Add(candidate);
-    }
-
-    /// <summary>Remote ICE candidates taken so far.</summary>
-    public int RemoteCandidateCount { get { lock (_remoteCandidates) return _remoteCandidates.Count; } }
-
-    public override void SendVideo(uint durationRtpUnits, byte[] sample)
-    {
-        if (connectionState is RTCPeerConnectionState.connecting or RTCPeerConnectionState.connected)
-            base.SendVideo(durationRtpUnits, sample);
     }
 
     public void close()
