@@ -1,5 +1,4 @@
-// VIDEO_START/STOP_REQUEST through 006's KvsStreamingService. Joins when 006 builds: CommandManager.csproj compiles this
-// file and references 006_KVSManager/KVSManager.csproj once that project exists.
+// VIDEO_START/STOP_REQUEST through 006's KvsStreamingService.
 using KVSManager;
 using MainCtrl;
 using MainCtrl.Streaming;
