@@ -55,11 +55,12 @@ class CloudAuthenticationCreator : CloudAuthentication
         }
     }
 
-    public CloudAuthentication CreateFromFile()
+    public CloudAuthentication CreateFromFile( string filePath = null )
     {
-        if( !File.Exists( _EncryptedCertificationFilePath ) ) { return null; }
+        filePath ??= _EncryptedCertificationFilePath;
+        if( !File.Exists( filePath ) ) { return null; }
 
-        string fileString = DecryptFromBinaryFile( _EncryptedCertificationFilePath, _Key, _IV );
+        string fileString = DecryptFromBinaryFile( filePath, _Key, _IV );
         if( string.IsNullOrEmpty( fileString ) )
         {
             SystemLogger.Error( LogEventType.COMM, "Failed to decrypt authentication file." );
@@ -110,5 +111,42 @@ class CloudAuthenticationCreator : CloudAuthentication
         return CreateInstance( json.EmailAddress, json.Password, json.OrganizationId, json.OrganizationName,
                                json.UserId, json.Token, tokenExpiry, authDate, updated,
                                isAuthError );
+    }
+
+    /// <summary>
+    /// 認証用データを暗号化して保存します（<see cref="CreateFromFile"/>が読む形式）。
+    /// </summary>
+    public bool SaveToFile( CloudAuthentication auth, long updated )
+    {
+        var json = new CloudAuthenticationJson
+        {
+            EmailAddress = auth.EmailAddress, Password = auth.Password, OrganizationId = auth.OrganizationId,
+            OrganizationName = auth.OrganizationName, UserId = auth.UserId, Token = auth.Token,
+            TokenExpiry = auth.TokenExpiry.ToString(), AuthDate = auth.AuthDate.ToString(), Updated = updated.ToString(),
+            IsAuthenticationError = auth.IsAuthenticationError.ToString().ToLowerInvariant(),
+        };
+        try
+        {
+            byte[] plain = Encoding.UTF8.GetBytes( json.Serialize() );
+            using var aes = Aes.Create();
+            using var encryptor = aes.CreateEncryptor( _Key, _IV );
+            Directory.CreateDirectory( Path.GetDirectoryName( _EncryptedCertificationFilePath ) );
+            File.WriteAllBytes( _EncryptedCertificationFilePath, encryptor.TransformFinalBlock( plain, 0, plain.Length ) );
+        }
+        catch( Exception ex )
+        {
+            SystemLogger.Error( LogEventType.COMM, $"Encryption failed: {ex.Message}" );
+            return false;
+        }
+        return true;
+    }
+
+    /// <summary>
+    /// サインインの応答（organization_id, user_id, token, token_expiry）から認証用データを作ります。
+    /// </summary>
+    public CloudAuthentication CreateFromSignIn( string emailAddress, string password, Newtonsoft.Json.Linq.JObject login, long now )
+    {
+        return CreateInstance( emailAddress, password, (string)login["organization_id"], (string)login["organization_name"] ?? string.Empty,
+                               (string)login["user_id"], (string)login["token"], (long?)login["token_expiry"] ?? -1, now, now, false );
     }
 }

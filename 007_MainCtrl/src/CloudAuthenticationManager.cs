@@ -95,4 +95,98 @@ public class CloudAuthenticationManager
         }
         return _Auth.OrganizationId;
     }
+
+    /// <summary>
+    /// REST API のアクセスキー（製品の値は持たない: プレースホルダー）。
+    /// </summary>
+    const string _AccessKey = "ACCESS_KEY_PLACEHOLDER";
+
+    /// <summary>
+    /// RALTENIA Hub がサインインしたアカウントを共有するファイル（同じ形式）。
+    /// </summary>
+    static readonly string _SharedAuthFilePath = Path.Combine( PathDefine.GetGaltenexDirectoryPath(), "RALTENIAHub", "ZenravikDeviceParam.dat" );
+
+    public bool GetIsAuthenticationError()
+    {
+        if( _Auth == null && !Load() ) { return false; }
+        return _Auth.IsAuthenticationError;
+    }
+
+    public string GetStoredAuthOrganizaionName()
+    {
+        if( _Auth == null && !Load() ) { return string.Empty; }
+        return _Auth.OrganizationName;
+    }
+
+    /// <summary>
+    /// 指定の更新時刻（UNIX秒）が保存済みの認証用データより新しいかを判定します。
+    /// </summary>
+    public bool IsNeedUpdate( long updated )
+    {
+        if( _Auth == null && !Load() ) { return true; }
+        return updated > _Auth.Updated;
+    }
+
+    /// <summary>
+    /// RALTENIA Hub と共有する認証用データを読み込みます。
+    /// </summary>
+    public bool LoadSharedAuthFile( out CloudAuthentication sharedAuth )
+    {
+        sharedAuth = new CloudAuthenticationCreator().CreateFromFile( _SharedAuthFilePath );
+        return sharedAuth != null;
+    }
+
+    public bool IsAuthEqualToCurrent( CloudAuthentication auth )
+    {
+        if( _Auth == null && !Load() ) { return false; }
+        return _Auth.EmailAddress == auth.EmailAddress && _Auth.Password == auth.Password && _Auth.OrganizationId == auth.OrganizationId;
+    }
+
+    public void UpdateAuthDateTime( long updated )
+    {
+        if( _Auth == null && !Load() ) { return; }
+        new CloudAuthenticationCreator().SaveToFile( _Auth, updated );
+        Load();
+    }
+
+    /// <summary>
+    /// 認証用データを置き換えます。
+    /// </summary>
+    public bool UpdateAuthentication( CloudAuthentication auth )
+    {
+        return new CloudAuthenticationCreator().SaveToFile( auth, auth.Updated ) && Load();
+    }
+
+    /// <summary>
+    /// クラウドにサインインし、成功すれば認証用データを保存します。
+    /// </summary>
+    public bool TrySignIn( string emailAddress, string password, bool showMessage )
+    {
+        if( !new SignInDashBoard( new AuthorizationHeader( _AccessKey, emailAddress, password ) ).SignIn( out string response, out DateTimeOffset receivedAt ) )
+        {
+            SystemLogger.Info( LogEventType.COMM, "Sign-in failed: " + response );
+            return false;
+        }
+        var creator = new CloudAuthenticationCreator();
+        var login = Newtonsoft.Json.Linq.JObject.Parse( response );
+        return creator.SaveToFile( creator.CreateFromSignIn( emailAddress, password, login, receivedAt.ToUnixTimeSeconds() ), receivedAt.ToUnixTimeSeconds() ) && Load();
+    }
+
+    /// <summary>
+    /// 認証用データを削除してサインアウトします。
+    /// </summary>
+    public bool SignOut( bool showMessage )
+    {
+        try
+        {
+            File.Delete( Path.Combine( CommonConst.RALTENIAUpPath, "ZenravikDeviceParam.dat" ) );
+        }
+        catch( Exception ex )
+        {
+            SystemLogger.Info( LogEventType.COMM, ex.ToString() );
+            return false;
+        }
+        _Auth = null;
+        return true;
+    }
 }

@@ -46,6 +46,37 @@ namespace MainCtrl
             return directoryPath;
         }
         #endregion
+
+        /// <summary>
+        /// RALTENIA Hub の情報ファイル: あれば RALTENIA Hub からの起動
+        /// </summary>
+        public static string RALTENIAHubInfoFile
+        {
+            get { return Path.Combine(GetGaltenexDirectoryPath(), "RALTENIAHub", "RALTENIAHubInfo.json"); }
+        }
+
+        /// <summary>
+        /// 送信待ちデータのフォルダ（RALTENIA Up の作業フォルダの下）
+        /// </summary>
+        public static string StatusData
+        {
+            get { return Path.Combine(GetWorkDirectoryPath(), "StatusData/"); }
+        }
+
+        public static string PeriodicData
+        {
+            get { return Path.Combine(GetWorkDirectoryPath(), "PeriodicData/"); }
+        }
+
+        public static string JobData
+        {
+            get { return Path.Combine(GetWorkDirectoryPath(), "JobData/"); }
+        }
+
+        public static string CutJobData
+        {
+            get { return Path.Combine(GetWorkDirectoryPath(), "CutJobData/"); }
+        }
     }
 
     /// <summary>

@@ -82,6 +82,28 @@ namespace Galtenex.Common
             }
         }
 
+        /// <summary>
+        /// The images of the windows
+        /// </summary>
+        public static string Images
+        {
+            get
+            {
+                return Path.Combine(Resources, "Images");
+            }
+        }
+
+        /// <summary>
+        /// The folder of TelsaTec.exe, beside the program's folder (TelsaTec reads ../Printers as RALTENIA Up writes it)
+        /// </summary>
+        public static string TelsaTec
+        {
+            get
+            {
+                return Path.Combine(DocumentRoot, "TelsaTec");
+            }
+        }
+
         public static string Printers
         {
             get

@@ -2,15 +2,11 @@ using Microsoft.Win32;
 using Galtenex.Data.Settings;
 using Galtenex.UI.AppLinkage;
 using Galtenex.UI.Common;
-using Galtenex.UI.Common.Scheme;
 using Galtenex.UI.Properties;
 using Galtenex.UI.Sources;
 using Galtenex.UI.Tools;
-using Galtenex.UI.Tools.ErrorWarning;
-using prtMainCtrl;
-using prtMainCtrl.AppLinkage;
-using prtMainCtrl.Cloud;
-using prtMainCtrl.Printer;
+using MainCtrl;
+using MainCtrl.Printer;
 using prtPHEventCtrl;
 using prtStatusPortMgr.SearchPrinter;
 using System;
@@ -263,7 +259,7 @@ namespace Galtenex.UI
 
 			// The presence of this file marks a start driven by the hub, which skips both the
 			// sign-in prompt and the startup printer search below.
-			bool fromRALTENIAHub = File.Exists(prtMainCtrl.Common.PathDefine.RALTENIAHubInfoFile);
+			bool fromRALTENIAHub = File.Exists(prtMainCtrl.PathDefine.RALTENIAHubInfoFile);
 
 			/***************************************/
 			/* If authentication file does not exsit,
@@ -304,13 +300,13 @@ namespace Galtenex.UI
 			if (this.signFileWatcher == null)
 			{
 				this.cloudSettingsWatcher = new FileSystemWatcher();
-				this.CreateFileChangeWatcher(ref this.cloudSettingsWatcher, prtMainCtrl.Common.PathDefine.StatusData);
+				this.CreateFileChangeWatcher(ref this.cloudSettingsWatcher, prtMainCtrl.PathDefine.StatusData);
 			}
 
 			if (this.signFileWatcher == null)
 			{
 				this.signFileWatcher = new FileSystemWatcher();
-				this.CreateFileChangeWatcher(ref this.signFileWatcher, prtMainCtrl.Common.PathDefine.PeriodicData);
+				this.CreateFileChangeWatcher(ref this.signFileWatcher, prtMainCtrl.PathDefine.PeriodicData);
 			}
 
 			// This field is checked twice: once it has been created for JobData, the CutJobData
@@ -318,19 +314,19 @@ namespace Galtenex.UI
 			if (this.cloudDataWatcher == null)
 			{
 				this.cloudDataWatcher = new FileSystemWatcher();
-				this.CreateFileChangeWatcher(ref this.cloudDataWatcher, prtMainCtrl.Common.PathDefine.JobData);
+				this.CreateFileChangeWatcher(ref this.cloudDataWatcher, prtMainCtrl.PathDefine.JobData);
 			}
 
 			if (this.cloudDataWatcher == null)
 			{
 				this.cloudDataWatcher = new FileSystemWatcher();
-				this.CreateFileChangeWatcher(ref this.cloudDataWatcher, prtMainCtrl.Common.PathDefine.CutJobData);
+				this.CreateFileChangeWatcher(ref this.cloudDataWatcher, prtMainCtrl.PathDefine.CutJobData);
 			}
 
 			if (this.dataWatcher == null)
 			{
 				this.dataWatcher = new FileSystemWatcher();
-				this.CreateFileChangeWatcher(ref this.dataWatcher, prtMainCtrl.Common.PathDefine.GetWorkDirectoryPath(), DEVICE_CACHE_SAVE_FILE_NAME);
+				this.CreateFileChangeWatcher(ref this.dataWatcher, prtMainCtrl.PathDefine.GetWorkDirectoryPath(), DEVICE_CACHE_SAVE_FILE_NAME);
 			}
 
 			// Status polling runs every 30 s (30000 ms). The Elapsed handler fires on a pool
@@ -1958,7 +1954,7 @@ namespace Galtenex.UI
 					signInDialog.ShowDialog();
 					isDontWatch = false;
 
-					if (prtMainCtrl.Cloud.CloudAuthenticationManager.GetInstance().IsAuthenticated())
+					if (prtMainCtrl.CloudAuthenticationManager.GetInstance().IsAuthenticated())
 					{
 						SetStatusDisplayForSignin();
 						Upload();

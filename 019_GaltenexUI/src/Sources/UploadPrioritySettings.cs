@@ -1,7 +1,7 @@
 using System;
 using System.Windows.Forms;
 using Galtenex.Data.Settings;
-using prtMainCtrl.Printer;
+using MainCtrl.Printer;
 using Galtenex.UI.Common;
 using Galtenex.UI.Properties;
 

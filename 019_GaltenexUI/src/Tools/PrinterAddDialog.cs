@@ -1,0 +1,16 @@
+using System.Collections.Generic;
+using prtStatusPortMgr.SearchPrinter;
+using System.Windows.Forms;
+
+namespace Galtenex.UI.Tools
+{
+    /// <summary>
+    /// Minimal form with the members its callers use; its content comes with the dialogs' issue.
+    /// </summary>
+    public class PrinterAddDialog : Form
+    {
+        public PrinterAddDialog(List<SearchPrinter.ConnectionInfo> connectionList)
+        {
+        }
+    }
+}
