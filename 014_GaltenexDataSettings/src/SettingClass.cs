@@ -78,7 +78,7 @@ namespace Galtenex.Data.Settings
                 Log.InfoLog(FILE_NAME + "set to default.");
 
             //読み込み後にファイル出力を行ない、新しい項目を反映させる
-            if (!File.Exists(Path.Combine(PathDefine.Printers, FILE_NAME)))
+            if (!File.Exists(Path.Combine(PathDefine.Configs, FILE_NAME)))
             {
                 _instance.SaveFile();
             }

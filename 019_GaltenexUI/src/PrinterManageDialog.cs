@@ -104,6 +104,7 @@ namespace Galtenex.UI
 		/// </summary>
 		protected override void OnHandleCreated(EventArgs e)
 		{
+			base.OnHandleCreated(e);
 
 			if(NativeFunctions.DwmSetWindowAttribute(this.Handle, 19, new[] { 1 }, 4) != 0)
 			{
@@ -1716,10 +1717,9 @@ namespace Galtenex.UI
                 if(device != null)
                 {
                     prtMainCtrl.Printer.PrinterRegisterManager.GetInstance().DeletePrinterObserverList(device);
+                    RegdDeviceInfo.Instance.DeleteDeviceInfo(device.DisplayOrder);
                 }
 
-                // device is dereferenced here even when the null check above failed.
-                RegdDeviceInfo.Instance.DeleteDeviceInfo(device.DisplayOrder);
 				SettingManager.DeletePrinterSetting(modelName, serialNo);
 				this.listViewPrinterList.Items.Remove(litem);
 				RemotePrintLockManager.GetInsntance().DeletePrinterToDB(serialNo);

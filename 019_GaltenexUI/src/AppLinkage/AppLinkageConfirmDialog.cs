@@ -27,6 +27,7 @@ namespace Galtenex.UI.AppLinkage
 
         protected override void OnHandleCreated(System.EventArgs e)
         {
+            base.OnHandleCreated(e);
             // タイトルバーをダークモードにする（属性 19 が失敗した場合は 20 で再試行）
             if (NativeFunctions.DwmSetWindowAttribute(this.Handle, 19, new int[] { 1 }, 4) != 0)
             {

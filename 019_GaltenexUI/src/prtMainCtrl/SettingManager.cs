@@ -7,14 +7,14 @@ namespace MainCtrl
     public static class SettingManager
     {
         /// <summary>
-        /// Deletes the settings folder of the printer of that model and serial number, if it is still registered.
+        /// Deletes the settings kept for the printer of that model and serial number (folder Printers/&lt;model&gt;_&lt;serial&gt;).
         /// </summary>
         public static void DeletePrinterSetting(string model, string serial)
         {
-            Galtenex.Data.Settings.Device device = RegdDeviceInfo.Instance.GetDeviceBySerial(serial);
-            if (device != null && device.Model == model && Directory.Exists(Galtenex.Common.PathDefine.DeviceSettings(device.DeviceNo)))
+            string dir = Path.Combine(Galtenex.Common.PathDefine.Printers, model + "_" + serial);
+            if (Directory.Exists(dir))
             {
-                Directory.Delete(Galtenex.Common.PathDefine.DeviceSettings(device.DeviceNo), true);
+                Directory.Delete(dir, true);
             }
         }
     }
