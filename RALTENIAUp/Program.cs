@@ -24,23 +24,26 @@ namespace RALTENIAUp
         {
             Log.Open(PathDefine.Log, "RALTENIAUp");
             Localize.Initialize();
-            if (!Start())
+            Start();
+            Application.EnableVisualStyles();
+            // The window subscribes its hub handlers before the servers take requests.
+            var window = new PrinterManageDialog();
+            if (!StartHubServers())
             {
                 Log.InfoLog("RALTENIA Up could not start its hub servers.");
             }
-            Application.EnableVisualStyles();
-            Application.Run(new PrinterManageDialog());
+            Application.Run(window);
         }
 
         /// <summary>
-        /// Everything but the window; false when a hub server does not start.
+        /// The settings, the database and the file watchers.
         /// </summary>
-        internal static bool Start()
+        private static void Start()
         {
             CloudSettings.CreateInstance();
             AppSetting.CreateInstance();
             StartupPrinterSettings.CreateInstance();
-            var ports = PortSettings.CreateInstance();
+            PortSettings.CreateInstance();
             var jobSettings = OutputLocalDataSettings.CreateInstance();
             var appSettings = AppDataReceiveSettings.CreateInstance();
 
@@ -56,10 +59,6 @@ namespace RALTENIAUp
             }
             MainCtrl.SettingConfigurator.InitializeConnectionToCloud();
 
-            bool started = PHStatusEventManager.GetInstance().Initialize() &&
-                PHOperationServerManager.GetInstance().Initialize(ports.GetMG2OperationPortNo()) &&
-                PHStatusServerManager.GetInstance().Initialize(ports.GetMG2StatusPortNo());
-
             ExtJobFileWatcher.CreateInstance(jobSettings.JobDirectory).StartWatching();
             var appWatcher = AppDataFileWatcher.CreateInstance(appSettings.WatchDirectory, PathDefine.AppDataPendingUpload,
                 appSettings.FileAccessMaxRetries, appSettings.FileAccessRetryDelayMs);
@@ -70,7 +69,16 @@ namespace RALTENIAUp
             appWatcher.CreateUploadFileName = (kind, code, atData) =>
                 "IUP_APPDATA_" + code + "_" + kind + "_" + new string(atData.Where(char.IsDigit).ToArray()) + ".json";
             appWatcher.StartWatching();
+        }
 
+        /// <summary>
+        /// The hub servers on the PortSettings ports and the acquisition that feeds the status sessions; false when a server does not start.
+        /// </summary>
+        private static bool StartHubServers()
+        {
+            bool started = PHStatusEventManager.GetInstance().Initialize() &&
+                PHOperationServerManager.GetInstance().Initialize(PortSettings.Instance.GetMG2OperationPortNo()) &&
+                PHStatusServerManager.GetInstance().Initialize(PortSettings.Instance.GetMG2StatusPortNo());
             MainCtrl.AcqDevInfoScheduleManager.GetInstance().Start(AcquisitionIntervalMs);
             return started;
         }
