@@ -1,7 +1,7 @@
 namespace TelriVikCom.ComConst
 {
     /// <summary>
-    /// Constants shared by the programs. Folder names start with a backslash, as the callers append them to
+    /// Constants shared by the programs. Folder names start with a separator, as the callers append them to
     /// a base path. The split Basic-auth values are coded secrets that are not shipped: they stay empty.
     /// </summary>
     public abstract class AbComConst
@@ -21,10 +21,10 @@ namespace TelriVikCom.ComConst
         public const string MODE_PROGRAMDL_LATEST = "latestdl";
 
         // Folders and files under the client folder
-        public const string DOWNLOAD_FOLDER_PROGRAM = "\\Download\\Program";
-        public const string DOWNLOAD_FOLDER_PROFILE = "\\Download\\Profile";
-        public const string BACKUP_PROGRAM_FOLDER = "\\Backup\\Program";
-        public const string TEMP_FOLDER = "\\Temp";
+        public const string DOWNLOAD_FOLDER_PROGRAM = "/Download/Program";
+        public const string DOWNLOAD_FOLDER_PROFILE = "/Download/Profile";
+        public const string BACKUP_PROGRAM_FOLDER = "/Backup/Program";
+        public const string TEMP_FOLDER = "/Temp";
         public const string PROFILE_INSTALL_LIST = "List.txt";
         public const string PARAM_NOTIFY_FILE = "NotifySetting.xml";
         public const string PARAM_PROFILE_FILE = "ProfileSetting.xml";

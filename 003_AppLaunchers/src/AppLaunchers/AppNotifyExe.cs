@@ -46,7 +46,7 @@ namespace AppLaunchers
                 miwsEx.NtLogOut(1, "Start--->");
 
 				//Path to the Programs and executables.
-				path = AppSettings.Instance.MmkClientPath + "\\Bin\\" + APPNAME_NOTIFY;
+				path = AppSettings.Instance.MmkClientPath + "/Bin/" + APPNAME_NOTIFY;
 							
 				Trace.WriteLine(path);
 

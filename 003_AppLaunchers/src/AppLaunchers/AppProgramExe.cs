@@ -37,7 +37,7 @@ namespace AppLaunchers
                 miwsEx.NtLogOut(1, "Start--->");
 
 				//Path to the Programs and executables.
-				path = AppSettings.Instance.MmkClientPath + "\\Bin\\" + APPNAME_PROGRAM;
+				path = AppSettings.Instance.MmkClientPath + "/Bin/" + APPNAME_PROGRAM;
 
 				//Argument to be passed to the program is set forth.
 				//

@@ -40,12 +40,12 @@ namespace AppLaunchers
                 string strDayNow;
                 strDayNow = saveDay.ToString(AppSettings.dtFormat);
                 string pathBackup;
-                pathBackup = AppSettings.Instance.MmkClientPath + AbComConst.BACKUP_PROGRAM_FOLDER + "\\" + strDayNow;
+                pathBackup = AppSettings.Instance.MmkClientPath + AbComConst.BACKUP_PROGRAM_FOLDER + "/" + strDayNow;
                 Directory.CreateDirectory(pathBackup);
 
                 //File copy.
                 string strFileName = Path.GetFileName(AppSettings.Instance.DLProgramPath);
-                string pathDLNewFile = pathBackup + "\\" + strFileName;
+                string pathDLNewFile = pathBackup + "/" + strFileName;
                 File.Copy(AppSettings.Instance.DLProgramPath, pathDLNewFile);
 
                 AppSettings.Instance.BackupProgramFilePath = pathDLNewFile;

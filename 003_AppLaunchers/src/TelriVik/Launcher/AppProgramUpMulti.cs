@@ -156,7 +156,7 @@ namespace TelriVik.Launcher
                 {
                     //既定はlauncherと同一フォルダ
                     string lcoation = Assembly.GetExecutingAssembly().Location;
-                    installConfigPath = Path.GetDirectoryName(lcoation) + @"\" + installConfigPath;
+                    installConfigPath = Path.GetDirectoryName(lcoation) + "/" + installConfigPath;
                     if (!File.Exists(installConfigPath))
                     {
                         // 設定ファイルなし
@@ -212,7 +212,7 @@ namespace TelriVik.Launcher
 
                 if (!Directory.Exists(UpDir))
                 {
-                    UpDir = AppSettings.Instance.ZenravikClientPath + AbComConst.DOWNLOAD_FOLDER_PROGRAM + @"\" + UpDir;
+                    UpDir = AppSettings.Instance.ZenravikClientPath + AbComConst.DOWNLOAD_FOLDER_PROGRAM + "/" + UpDir;
                 }
 
                 if (Directory.Exists(UpDir))
@@ -255,7 +255,7 @@ namespace TelriVik.Launcher
 
                 if (!Directory.Exists(UpDir))
                 {
-                    UpDir = AppSettings.Instance.ZenravikClientPath + AbComConst.DOWNLOAD_FOLDER_PROGRAM + @"\" + UpDir;
+                    UpDir = AppSettings.Instance.ZenravikClientPath + AbComConst.DOWNLOAD_FOLDER_PROGRAM + "/" + UpDir;
                 }
 
                 if (Directory.Exists(UpDir))
@@ -294,7 +294,7 @@ namespace TelriVik.Launcher
                     //既定はダウンロードフォルダ配下
                     if (!Directory.Exists(UpDir))
                     {
-                        UpDir = AppSettings.Instance.ZenravikClientPath + AbComConst.DOWNLOAD_FOLDER_PROGRAM + @"\" + UpDir;
+                        UpDir = AppSettings.Instance.ZenravikClientPath + AbComConst.DOWNLOAD_FOLDER_PROGRAM + "/" + UpDir;
                     }
 
                     if (Directory.Exists(UpDir))
@@ -311,7 +311,7 @@ namespace TelriVik.Launcher
                             foreach (string temp in searchFiles)
                             {
                                 string unCompressPath = Path.GetTempPath()
-                                                        + AbComConst.UNZIP_TEMP_FOLDER + @"\"
+                                                        + AbComConst.UNZIP_TEMP_FOLDER + "/"
                                                         + updateLaunchCtrl.UpdateDir.ToUpperInvariant();
                                 //展開先ディレクトリがあれば、ファイルごと削除
                                 if (Directory.Exists(unCompressPath))

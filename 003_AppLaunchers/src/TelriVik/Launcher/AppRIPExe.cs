@@ -356,7 +356,7 @@ namespace TelriVik.Launcher
                 miwsEx.NtLogOut(1, "Start--->");
 
                 //Path update program.
-                pathDLProgram = AppSettings.Instance.MmkClientPath + AbComConst.DOWNLOAD_FOLDER_PROGRAM + "\\" + InitData.Instance.ArgRegRLP;
+                pathDLProgram = AppSettings.Instance.MmkClientPath + AbComConst.DOWNLOAD_FOLDER_PROGRAM + "/" + InitData.Instance.ArgRegRLP;
                 String strfileName = "*" + AbComConst.UPDATE_FILE_NAME_EXTENSION; //For Update package.
 					
                 if (Directory.Exists(pathDLProgram))
@@ -376,13 +376,13 @@ namespace TelriVik.Launcher
                             }
 
                             pathDLFile = Path.GetFileName(files[i]);
-                            pathBackUp = AppSettings.Instance.MmkClientPath + AbComConst.BACKUP_PROGRAM_FOLDER + "\\";
+                            pathBackUp = AppSettings.Instance.MmkClientPath + AbComConst.BACKUP_PROGRAM_FOLDER + "/";
 
                             //Directory creation of Instance save.
                             pathBackUp = pathBackUp + DateTime.Now.ToString(AppSettings.dtFormat);
                             Directory.CreateDirectory(pathBackUp);
 
-                            string pathNewFile = pathBackUp + "\\" + pathDLFile;
+                            string pathNewFile = pathBackUp + "/" + pathDLFile;
 
                             // Copy the file.
                             File.Copy(files[i], pathNewFile);

@@ -113,7 +113,7 @@ namespace TelriVik.Launcher
 
                     string curapp = string.Empty;
                     string curapper = string.Empty;
-                    curapp = AppSettings.Instance.ZenravikClientPath + @"\Bin\" + downloadSetting;
+                    curapp = AppSettings.Instance.ZenravikClientPath + "/Bin/" + downloadSetting;
 
                     //最新プログラムのダウンロード
                     curapper = string.Format(AppSettings.ARG_REG_RIP, InitData.Instance.ArgRegRLP)
