@@ -42,7 +42,7 @@ namespace AppLaunchers
             {
                 oMiwsException.NtLogOut((int)MiwsException.LOGLV.LOG_DBG, "Start--->");
 
-                curapp = AppSettings.Instance.ZenravikClientPath + @"\Bin\" + curLicenseFile;
+                curapp = AppSettings.Instance.ZenravikClientPath + "/Bin/" + curLicenseFile;
                 string curargs = string.Format(AppSettings.ARG_REG_RIP, InitData.Instance.ArgRegRLP)
                                  + string.Format(AppSettings.ARG_REG_WEB, InitData.Instance.ArgRegWeb)
                                  + string.Format(AppSettings.ARG_PRODUCTINFO, InitData.Instance.ProductsInfoDirPath);
