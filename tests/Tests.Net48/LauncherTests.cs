@@ -35,7 +35,7 @@ namespace Tests.Net48
                 Directory.CreateDirectory(Path.Combine(Client, "Bin"));
                 Directory.CreateDirectory(ProductInfo);
                 File.WriteAllText(Path.Combine(ProductInfo, "InstallDir"), Rip);
-                Key = @"SOFTWARE\Tests\" + Path.GetFileName(Root);
+                Key = Path.GetFileName(Root);
                 using (RegistryKey key = Registry.LocalMachine.CreateSubKey(Key))
                 {
                     key.SetValue("InstallDir", Client);
@@ -68,6 +68,17 @@ namespace Tests.Net48
             Assert.Empty(made.Errors);
         }
 
+        /// <summary>The arguments that the program made by MakeProgram recorded, once it has run.</summary>
+        private static string Recorded(string record)
+        {
+            for (int i = 0; i < 100 && !File.Exists(record); i++)
+            {
+                Thread.Sleep(100);
+            }
+            Thread.Sleep(100);
+            return File.ReadAllText(record).Split('\n')[1];
+        }
+
         private static string Package(string dir, string name, string updater, string updaterName)
         {
             string content = Path.Combine(dir, name + "-content");
@@ -87,11 +98,7 @@ namespace Tests.Net48
                 MakeProgram(Path.Combine(install.Client, "Bin", "AppWebcProgram.exe"), record);
 
                 Assert.Equal(0, Program.Main(new[] { "-miwsmode:Program", "-regrip:RIP7", "-regweb:" + install.Key, "-appsettingpath:/a b/ProgramDownloadSetting.xml" }));
-                for (int i = 0; i < 100 && !File.Exists(record); i++)
-                {
-                    Thread.Sleep(100);
-                }
-                Assert.Equal("-regrip:RIP7|-appsettingpath:/a b/ProgramDownloadSetting.xml", File.ReadAllText(record).Split('\n')[1]);
+                Assert.Equal("-regrip:RIP7|-appsettingpath:/a b/ProgramDownloadSetting.xml", Recorded(record));
 
                 Assert.Equal(1, Program.Main(new[] { "-miwsmode:Other", "-regweb:" + install.Key }));
             }
@@ -125,15 +132,22 @@ namespace Tests.Net48
             }
         }
 
+        private static void StartUpdater()
+        {
+            AppSettings.Instance.BackupProgramFilePath = (string)AppDomain.CurrentDomain.GetData("backup");
+            AppDomain.CurrentDomain.SetData("started", new AppProgramUpExe().processStart());
+        }
+
         [Fact]
-        public void PendingUpdate_IsUnpackedBackedUpAndRemoved()
+        public void PendingUpdate_IsUnpackedBackedUpAndRemoved_AndItsUpdaterStarted()
         {
             using (var install = new Install())
             {
                 string downloads = install.Client + "/Download/Program/RIP7";
                 Directory.CreateDirectory(downloads);
                 File.WriteAllText(Path.Combine(downloads, "20240101.rlarp"), "not a package");
-                File.WriteAllText(Path.Combine(install.Root, "updater.exe"), "updater");
+                string record = Path.Combine(install.Root, "record.txt");
+                MakeProgram(Path.Combine(install.Root, "updater.exe"), record);
                 string package = Package(downloads, "20240201.rlarp", Path.Combine(install.Root, "updater.exe"), "AppWebcUpdate.exe");
 
                 bool applied = false;
@@ -144,10 +158,20 @@ namespace Tests.Net48
                 Assert.True(File.Exists(Path.Combine(backup, "20240101.rlarp")));
                 Assert.Equal(package, AppSettings.Instance.DLProgramPath);
 
-                // Its processStart starts the unpacked AppWebcUpdate.exe with the launcher's own path (the entry assembly, none in a test run).
-                Assert.True(File.Exists(Path.Combine(Path.GetTempPath(), "MiwsUnzip", "Updater", "AppWebcUpdate.exe")));
                 var update = new AppProgramUpExe();
                 Assert.True(update.initializeApp());
+
+                // processStart hands the updater the launcher's own path, the entry assembly: it runs where the launcher is one.
+                AppDomain launcher = AppDomain.CreateDomain("launcher", null, AppDomain.CurrentDomain.SetupInformation);
+                string launcherExe = typeof(AppSettings).Assembly.Location;
+                launcher.ExecuteAssembly(launcherExe, new[] { "-regrip:RIP7", "-regweb:" + install.Key });
+                launcher.SetData("backup", AppSettings.Instance.BackupProgramFilePath);
+                launcher.DoCallBack(StartUpdater);
+                Assert.True((bool)launcher.GetData("started"));
+                AppDomain.Unload(launcher);
+                Assert.Equal("-miwsmode:Rip|-regrip:RIP7|-regweb:" + install.Key + "|-backuppath:" + AppSettings.Instance.BackupProgramFilePath +
+                    "|-keyword:miwsupdate|-thispath:" + launcherExe + "|-hide", Recorded(record));
+
                 update.processFinish();
                 Assert.False(File.Exists(package));
                 Assert.True(File.Exists(AppSettings.Instance.BackupProgramFilePath));
