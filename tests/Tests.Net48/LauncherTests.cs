@@ -40,6 +40,7 @@ namespace Tests.Net48
                 {
                     key.SetValue("InstallDir", Client);
                 }
+                Reset();
                 new TestAppInitialize().ArgNativeInitilize("Tests", new[] { "-regrip:RIP7", "-regweb:" + Key, "-miwsmode:Rip", "-productinfo:" + ProductInfo, "-f:Rip.exe" });
                 InitData.Instance.LogOutInstance = Log;
             }
@@ -52,6 +53,11 @@ namespace Tests.Net48
             public void Dispose()
             {
                 Registry.LocalMachine.DeleteSubKeyTree(Key);
+                Reset();
+            }
+
+            private static void Reset()
+            {
                 InitData data = InitData.Instance;
                 data.ArgRegRLP = data.RegRLP = data.ArgRegWeb = data.RegWeb = data.ModeMiws = data.ProductsInfoDirPath = data.ArgBat = data.AppSettingPath = null;
                 data.AcsHKLM = true;
