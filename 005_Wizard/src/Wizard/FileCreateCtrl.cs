@@ -14,6 +14,18 @@ namespace Wizard
         // +++ Fix Value.
         private string MyName;
 
+        public FileCreateCtrl()
+        {
+            propIijiPanelPageNo = (int)WzdCtrlManager.wzdPanelPage.pnOptionMethod;
+            m_IsDisplayBackCtrl = false;
+        }
+
+        protected override bool createPanelPage()
+        {
+            WzdPanelPage = WzdPages.Blank();
+            return true;
+        }
+
         // +++ Intruct is checked by wizard judgement.
         public override bool postProcessing()
         {

@@ -14,6 +14,21 @@ namespace Wizard
         // +++ Declare initial parameter
         private string MyName = "WzdCtrlStart";
 
+        public StartCtrl()
+        {
+            propIijiPanelPageNo = (int)WzdCtrlManager.wzdPanelPage.pnStart;
+            propIijiNextPanelPageNo = (int)WzdCtrlManager.wzdPanelPage.pnSearch;
+            WzdPages.SetButtons(this, true, false, true);
+        }
+
+        protected override bool createPanelPage()
+        {
+            TelriVik.Program.WzdPanelPageStart page = new TelriVik.Program.WzdPanelPageStart();
+            page.setWzdCtrlInstance(this);
+            WzdPanelPage = page;
+            return true;
+        }
+
         // +++ Wizard control reload display.
         public override bool preProcessing()
         {

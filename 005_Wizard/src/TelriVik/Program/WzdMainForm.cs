@@ -76,6 +76,8 @@ namespace TelriVik.Program
             //--------------------------------------------
             // +++ Proerty setting
             propMainFormCtrl.create();
+            // The first page is shown without a Next step, so its preProcessing runs here.
+            propWzdCtrlManager.preProcessing();
 
         }
 
