@@ -163,6 +163,9 @@ namespace BelroRa.DataGridView
             DataGridViewLinkColumn col = new DataGridViewLinkColumn();
             col.HeaderText = HeaderTitle;
             col.Name = "Link1";
+            // Added before its link settings: Mono's link column needs its grid for them.
+            //列をDataGridViewに加える
+            Columns.Add(col);
             col.Text = linkword;
             col.LinkColor = LinkColor;
             // Every cell shows the same linkword instead of its own value.
@@ -171,8 +174,6 @@ namespace BelroRa.DataGridView
             col.LinkBehavior = LinkBehavior.HoverUnderline;
             //訪問過去の色を変えるか
             col.TrackVisitedState = true;
-            //列をDataGridViewに加える
-            Columns.Add(col);
         }
 
         // カラムの左に、On/Offのチェックボックスを作る。
