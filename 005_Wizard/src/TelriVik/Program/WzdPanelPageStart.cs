@@ -26,7 +26,12 @@ namespace TelriVik.Program
                 Location = new Point(40, 340),
                 Size = new Size(180, 25),
             };
-            btnProxy.Click += (sender, e) => wzdCtrlInstance.GenerateEvent(EVENTID_CLICK_OPT_PROXY, sender, e);
+            btnProxy.Click += (sender, e) =>
+            {
+                // The start page's next step is then the proxy page (StartCtrl.postProcessing).
+                ActionInfoProgram.Instance.ActionMode = ActionInfoProgram.ACTION_MODE_OPTION;
+                wzdCtrlInstance.GenerateEvent(EVENTID_CLICK_OPT_PROXY, sender, e);
+            };
             Size = new Size(926, 424);
             Controls.Add(lbMessage);
             Controls.Add(btnProxy);
