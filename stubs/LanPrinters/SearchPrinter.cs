@@ -74,9 +74,14 @@ namespace prtStatusPortMgr.SearchPrinter
             }
         }
 
-        /// <summary>Adds the printer found at ip to the list.</summary>
+        /// <summary>Adds the printer found at ip to the list; at the broadcast address, every printer answers.</summary>
         public void Search(string ip, List<ConnectionInfo> connectionInfos)
         {
+            if (ip == IPAddress.Broadcast.ToString())
+            {
+                SimulatedPrinters.All().ForEach(printer => Search(printer.Ip, connectionInfos));
+                return;
+            }
             var cInfo = new ConnectionInfo { ipAddress = ip };
             if (TrySearch(ip, cInfo, out _))
             {

@@ -29,8 +29,12 @@ namespace LanPrinters
         /// <summary>The printer answering at the address, or null (the file is read on each call).</summary>
         public static SimulatedPrinter Find(string ip)
         {
-            var printers = JsonConvert.DeserializeObject<List<SimulatedPrinter>>(File.ReadAllText(FilePath));
-            return printers?.FirstOrDefault(p => p.Ip == ip);
+            return All().FirstOrDefault(p => p.Ip == ip);
+        }
+
+        public static List<SimulatedPrinter> All()
+        {
+            return JsonConvert.DeserializeObject<List<SimulatedPrinter>>(File.ReadAllText(FilePath)) ?? new List<SimulatedPrinter>();
         }
     }
 }

@@ -59,7 +59,7 @@ namespace Galtenex.UI.Sources
                 List<SearchPrinter.ConnectionInfo> mCInfoList = new List<SearchPrinter.ConnectionInfo>();
                 (searchPrinter).Search(this.m_TextBoxIpAddress.Text, mCInfoList);
 
-                this.CheckSupportDashBoard(ref mCInfoList);
+                CheckSupportDashBoard(ref mCInfoList);
 
                 if (mCInfoList.Count != 0)
                 {
@@ -143,7 +143,7 @@ namespace Galtenex.UI.Sources
         /// modelFullName filled in. Unsupported entries are removed only after all tasks finish,
         /// because removing from cInfos while it is being enumerated would throw.
         /// </summary>
-        private void CheckSupportDashBoard(ref List<SearchPrinter.ConnectionInfo> cInfos)
+        internal static void CheckSupportDashBoard(ref List<SearchPrinter.ConnectionInfo> cInfos)
         {
             var sw = new
             {

@@ -1,11 +1,20 @@
+using System.Reflection;
 using System.Windows.Forms;
+using Galtenex.UI.Common;
 
 namespace Galtenex.UI.Tools
 {
     /// <summary>
-    /// Minimal form with the members its callers use; its content comes with the dialogs' issue.
+    /// The program's name and version.
     /// </summary>
     public class AboutDialog : Form
     {
+        public AboutDialog()
+        {
+            DialogLayout.Setup(this, "About RALTENIA Up", 320, 110);
+            Assembly program = Assembly.GetEntryAssembly() ?? Assembly.GetExecutingAssembly();
+            DialogLayout.Add(this, new Label { AutoSize = true }, 12, 16, 296, "RALTENIA Up\r\nVersion " + program.GetName().Version);
+            DialogLayout.AddButtons(this, () => true, "OK", null);
+        }
     }
 }

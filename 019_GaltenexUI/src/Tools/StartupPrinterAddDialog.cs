@@ -1,16 +1,16 @@
 using System.Collections.Generic;
 using prtStatusPortMgr.SearchPrinter;
-using System.Windows.Forms;
 
 namespace Galtenex.UI.Tools
 {
     /// <summary>
-    /// Minimal form with the members its callers use; its content comes with the dialogs' issue.
+    /// The printer search shown at start (StartupPrinterSettings.StartupPrinterSearch; Preferences turns it off).
     /// </summary>
-    public class StartupPrinterAddDialog : Form
+    public class StartupPrinterAddDialog : PrinterAddDialog
     {
-        public StartupPrinterAddDialog(List<SearchPrinter.ConnectionInfo> connectionList)
+        public StartupPrinterAddDialog(List<SearchPrinter.ConnectionInfo> connectionList) : base(connectionList)
         {
+            Text = "Printers found on the network";
         }
     }
 }
