@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Windows.Forms;
 using Galtenex.Data.Settings;
 using Galtenex.UI.Common;
@@ -7,13 +8,14 @@ using Galtenex.UI.Common;
 namespace Galtenex.UI.Tools
 {
     /// <summary>
-    /// A printer's device settings (014 DeviceInfoSettings): the daily backup and acquisition times. OK saves them and moves
-    /// the printer's entry of the acquisition schedule, as pasting copied settings does.
+    /// A printer's device settings (014 DeviceInfoSettings): the daily backup and acquisition times (HH:mm; OK stays disabled
+    /// while one is not a time of day). OK saves them and moves the printer's entry of the acquisition schedule, as pasting
+    /// copied settings does.
     /// </summary>
     public class DeviceSettingsDialog : Form
     {
-        internal readonly DateTimePicker pickerBackupTime;
-        internal readonly DateTimePicker pickerAcquisitionTime;
+        internal readonly TextBox textBoxBackupTime;
+        internal readonly TextBox textBoxAcquisitionTime;
 
         /// <summary>
         /// null when there is no printer or no settings to show.
@@ -26,12 +28,12 @@ namespace Galtenex.UI.Tools
         private DeviceSettingsDialog(Device device, DeviceInfoSettings settings)
         {
             DialogLayout.Setup(this, "Device settings: " + device.DeviceName, 360, 140);
-            pickerBackupTime = AddTime("Backup time", 12, settings.BackupTime);
-            pickerAcquisitionTime = AddTime("Acquisition time", 46, settings.AcquisitionTime);
-            DialogLayout.AddButtons(this, () =>
+            textBoxBackupTime = DialogLayout.AddField(this, "Backup time", 12, settings.BackupTime);
+            textBoxAcquisitionTime = DialogLayout.AddField(this, "Acquisition time", 44, settings.AcquisitionTime);
+            Button ok = DialogLayout.AddButtons(this, () =>
             {
-                settings.BackupTime = pickerBackupTime.Value.ToString("HH:mm");
-                settings.AcquisitionTime = pickerAcquisitionTime.Value.ToString("HH:mm");
+                settings.BackupTime = textBoxBackupTime.Text;
+                settings.AcquisitionTime = textBoxAcquisitionTime.Text;
                 int deviceNo = device.DeviceNo;
                 if (!RegdDeviceInfo.Instance.IsMatchSetting(settings, deviceNo))
                 {
@@ -46,14 +48,14 @@ namespace Galtenex.UI.Tools
                 }
                 return true;
             });
+            EventHandler changed = (s, e) => ok.Enabled = IsTime(textBoxBackupTime.Text) && IsTime(textBoxAcquisitionTime.Text);
+            textBoxBackupTime.TextChanged += changed;
+            textBoxAcquisitionTime.TextChanged += changed;
         }
 
-        private DateTimePicker AddTime(string label, int y, string time)
+        private static bool IsTime(string text)
         {
-            DialogLayout.Add(this, new Label { AutoSize = true }, 12, y + 3, 130, label);
-            var picker = new DateTimePicker { Format = DateTimePickerFormat.Custom, CustomFormat = "HH:mm", ShowUpDown = true };
-            picker.Value = DateTime.Today + TimeSpan.Parse(time);
-            return DialogLayout.Add(this, picker, 150, y, 100);
+            return TimeSpan.TryParseExact(text, @"hh\:mm", CultureInfo.InvariantCulture, out _);
         }
     }
 }
