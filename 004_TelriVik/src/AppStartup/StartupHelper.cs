@@ -125,7 +125,7 @@ namespace AppStartup
 
             string strFilePath = null;
             if (p_strParamFile != null) 
-                strFilePath = exePath + "\\Env\\" + p_strParamFile;
+                strFilePath = exePath + "/Env/" + p_strParamFile;
             miwsException.NtLogOut(1, "End <---");
 
             return strFilePath;
@@ -479,8 +479,8 @@ namespace AppStartup
         public static string GetProfileDownloadPath()
         {
             string path = null;
-            // The result ends in a backslash, so callers can append file names directly.
-            path = GetFileDownloadBasePath() + ComConst.AbComConst.DOWNLOAD_FOLDER_PROFILE + ComConst.AbComConst.TEMP_FOLDER + "\\";
+            // The result ends in a separator, so callers can append file names directly.
+            path = GetFileDownloadBasePath() + ComConst.AbComConst.DOWNLOAD_FOLDER_PROFILE + ComConst.AbComConst.TEMP_FOLDER + "/";
             return path;
         }
 
@@ -488,7 +488,7 @@ namespace AppStartup
         {
             string path = null;
 
-            path = GetFileDownloadBasePath() + ComConst.AbComConst.DOWNLOAD_FOLDER_PROFILE + "\\" + ComConst.AbComConst.PROFILE_INSTALL_LIST;
+            path = GetFileDownloadBasePath() + ComConst.AbComConst.DOWNLOAD_FOLDER_PROFILE + "/" + ComConst.AbComConst.PROFILE_INSTALL_LIST;
 
             return path;
         }
