@@ -51,7 +51,7 @@ namespace Tests.Net48
             Directory.Delete(dir, true);
         }
 
-        private static int FreePort()
+        internal static int FreePort()
         {
             TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
             listener.Start();
