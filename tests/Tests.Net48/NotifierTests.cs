@@ -44,8 +44,8 @@ namespace Tests.Net48
             File.WriteAllText(Path.Combine(client, "Env", "NotifySetting.xml"),
                 "<DataNotifySetting><FinalProfileDate>2024-01-01T00:00:00</FinalProfileDate><TypeProfile>2</TypeProfile></DataNotifySetting>");
             File.WriteAllText(Path.Combine(client, "Env", "ProfileSetting.xml"), "<ArrayOfDataMachineInfo>"
-                + "<DataMachineInfo><MachineCode>JV300</MachineCode><InkCode>SS21</InkCode><IsUpdate>true</IsUpdate></DataMachineInfo>"
-                + "<DataMachineInfo><MachineCode>JV150</MachineCode><InkCode>SS21</InkCode></DataMachineInfo></ArrayOfDataMachineInfo>");
+                + "<DataMachineInfo><MachineCode>SIM100</MachineCode><InkCode>INK1</InkCode><IsUpdate>true</IsUpdate></DataMachineInfo>"
+                + "<DataMachineInfo><MachineCode>JV150</MachineCode><InkCode>INK1</InkCode></DataMachineInfo></ArrayOfDataMachineInfo>");
         }
 
         public void Dispose()
@@ -60,7 +60,7 @@ namespace Tests.Net48
         {
             MiwsMethod miws = new MiwsMethod();
             Assert.True(miws.StartMiws());
-            return miws.GetNewProfile("RIP7", "7.0.0", "en-US", machine, "", "", machine, "SS21", "SS21", null, "ALL", since);
+            return miws.GetNewProfile("RIP7", "7.0.0", "en-US", machine, "", "", machine, "INK1", "INK1", null, "ALL", since);
         }
 
         [Fact]
@@ -69,7 +69,7 @@ namespace Tests.Net48
             DataNotifySetting setting = SettingFile.LoadNotifySetting();
             Assert.Equal(new DateTime(2024, 1, 1), setting.FinalProfileDate);
             Assert.Equal(2, setting.TypeProfile);
-            Assert.Equal(new[] { "JV300" }, SettingFile.LoadProfileSetting().FindAll(m => m.IsUpdate).Select(m => m.MachineCode));
+            Assert.Equal(new[] { "SIM100" }, SettingFile.LoadProfileSetting().FindAll(m => m.IsUpdate).Select(m => m.MachineCode));
 
             Directory.Delete(Path.Combine(client, "Env"), true);
             Assert.Equal(0, SettingFile.LoadNotifySetting().TypeProfile);
@@ -79,17 +79,17 @@ namespace Tests.Net48
         [Fact]
         public void ProfileSearch_FindsTheNewerProfile_NoneNewerOrForOtherPrinters_AndKnowsTheInstalledOnes()
         {
-            DataNewProfileInfo found = Search("JV300", "20240102").Single();
-            Assert.Equal(server.Url.Replace("miws.asmx", "download/JV300_SS21_PVC01.zip"), found.InfoUrl);
+            DataNewProfileInfo found = Search("SIM100", "20240102").Single();
+            Assert.Equal(server.Url.Replace("miws.asmx", "download/SIM100_INK1_MEDIA1.zip"), found.InfoUrl);
             Assert.Equal("1.2", found.Version);
-            Assert.Empty(Search("JV300", "20240302"));
+            Assert.Empty(Search("SIM100", "20240302"));
             Assert.Empty(Search("JV150", "20240102"));
 
-            File.WriteAllLines(Path.Combine(dir, "GaltenexProducts", "RIP7", ProfilemdbCtrl.PROFILE_LIST_FILE), new[] { "JV300_SS21_PVC01.cot" });
+            File.WriteAllLines(Path.Combine(dir, "GaltenexProducts", "RIP7", ProfilemdbCtrl.PROFILE_LIST_FILE), new[] { "SIM100_INK1_MEDIA1.cot" });
             ProfilemdbCtrl db = new ProfilemdbCtrl();
             db.ConnectDB();
-            Assert.True(db.IsInstalled("JV300_SS21_PVC01.cot"));
-            Assert.False(db.IsInstalled("JV300_SS21_PVC01.icc"));
+            Assert.True(db.IsInstalled("SIM100_INK1_MEDIA1.cot"));
+            Assert.False(db.IsInstalled("SIM100_INK1_MEDIA1.icc"));
         }
 
         [Fact]
@@ -99,15 +99,15 @@ namespace Tests.Net48
             Directory.CreateDirectory(temp);
             File.WriteAllText(Path.Combine(temp, "old.zip"), "");
 
-            List<string> files = AppStartup.Program.DownloadProfiles(new List<List<DataNewProfileInfo>> { Search("JV300", "20240102") });
+            List<string> files = AppStartup.Program.DownloadProfiles(new List<List<DataNewProfileInfo>> { Search("SIM100", "20240102") });
 
-            string profile = temp + "/JV300_SS21_PVC01.zip";
+            string profile = temp + "/SIM100_INK1_MEDIA1.zip";
             Assert.Equal(new[] { profile }, files);
             Assert.Equal(new[] { profile }, Directory.GetFiles(temp));
             Assert.Equal(new[] { profile }, File.ReadAllLines(Path.Combine(client, "Download", "Profile", "List.txt")));
             using (ZipArchive zip = ZipFile.OpenRead(profile))
             {
-                Assert.Equal("JV300_SS21_PVC01.icc", zip.Entries.Single().FullName);
+                Assert.Equal("SIM100_INK1_MEDIA1.icc", zip.Entries.Single().FullName);
             }
         }
     }
