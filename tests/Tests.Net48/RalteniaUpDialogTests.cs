@@ -7,6 +7,7 @@ using System.Threading;
 using System.Windows.Forms;
 using Galtenex.Common;
 using Galtenex.Data.Settings;
+using Galtenex.UI.AppLinkage;
 using Galtenex.UI.Sources;
 using Galtenex.UI.Tools;
 using Xunit;
@@ -173,8 +174,8 @@ namespace Tests.Net48
             Assert.Equal("SIM20001", found.Single().serialNo);
         }
 
-        [Fact]
-        public void SignInNeedsAPasswordAndSignsInAtTheCloud()
+        /// <summary>Runs act with the code pointed at a started CloudApi stand-in; signs out and stops it after.</summary>
+        internal static void AtTheCloud(Action act)
         {
             int port = new Random().Next(20000, 30000);
             string api = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../../stubs/CloudApi/bin/Debug/CloudApi.dll"));
@@ -184,16 +185,7 @@ namespace Tests.Net48
                 {
                     cloud.StandardOutput.ReadLine();
                     Environment.SetEnvironmentVariable("MAINCTRL_API_URL", "http://127.0.0.1:" + port);
-                    CloudSettings.Instance.ConsentFormAgreed = true;
-                    Assert.Equal(DialogResult.OK, Run(() => new SignInDialog(), d =>
-                    {
-                        d.textBoxMailAddress.Text = "user@example.com";
-                        Assert.False(d.buttonSignIn.Enabled);
-                        d.textBoxPassword.Text = "pw";
-                        Ok(d);
-                    }));
-                    Assert.True(MainCtrl.CloudAuthenticationManager.GetInstance().IsAuthenticated());
-                    Assert.True(CloudSettings.CreateInstance().UploadEnable);
+                    act();
                 }
                 finally
                 {
@@ -202,6 +194,51 @@ namespace Tests.Net48
                     cloud.Kill();
                 }
             }
+        }
+
+        [Fact]
+        public void SignInNeedsAPasswordAndSignsInAtTheCloud()
+        {
+            AtTheCloud(() =>
+            {
+                CloudSettings.Instance.ConsentFormAgreed = true;
+                Assert.Equal(DialogResult.OK, Run(() => new SignInDialog(), d =>
+                {
+                    d.textBoxMailAddress.Text = "user@example.com";
+                    Assert.False(d.buttonSignIn.Enabled);
+                    d.textBoxPassword.Text = "pw";
+                    Ok(d);
+                }));
+                Assert.True(MainCtrl.CloudAuthenticationManager.GetInstance().IsAuthenticated());
+                Assert.True(CloudSettings.CreateInstance().UploadEnable);
+            });
+        }
+
+        [Fact]
+        public void AppLinkageSavesTheCheckedApplicationsOnlyWhenConfirmed()
+        {
+            AppDataReceiveSettings.CreateInstance();
+            DialogResult confirm = DialogResult.Cancel;
+            Action<AppLinkageListDialog> uncheckAndOk = d =>
+            {
+                // The confirmation opens modally from OK; a timer on this thread answers it.
+                var answer = new System.Windows.Forms.Timer { Interval = 200 };
+                answer.Tick += (s, e) =>
+                {
+                    foreach (var dialog in Application.OpenForms.OfType<AppLinkageConfirmDialog>().ToList())
+                        (confirm == DialogResult.OK ? (IButtonControl)dialog.Controls["btnOK"] : dialog.CancelButton).PerformClick();
+                };
+                answer.Start();
+                d.listApps.SetItemChecked(0, false);
+                Ok(d);
+                answer.Stop();
+            };
+            Assert.Equal(DialogResult.Cancel, Run(() => new AppLinkageListDialog(), d => { uncheckAndOk(d); Assert.True(d.Visible); Cancel(d); }));
+            Assert.True(AppDataReceiveSettings.CreateInstance().IsApplicationEnabled("3101"));
+
+            confirm = DialogResult.OK;
+            Assert.Equal(DialogResult.OK, Run(() => new AppLinkageListDialog(), uncheckAndOk));
+            Assert.False(AppDataReceiveSettings.CreateInstance().IsApplicationEnabled("3101"));
         }
     }
 }

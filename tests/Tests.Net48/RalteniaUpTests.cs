@@ -84,8 +84,23 @@ namespace Tests.Net48
                 throw new Exception("on the UI thread", failure);
         }
 
-        private static ListView PrinterList(PrinterManageDialog form) =>
-            (ListView)typeof(PrinterManageDialog).GetField("listViewPrinterList", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form);
+        private static T Field<T>(PrinterManageDialog form, string name) =>
+            (T)typeof(PrinterManageDialog).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form);
+
+        private static ListView PrinterList(PrinterManageDialog form) => Field<ListView>(form, "listViewPrinterList");
+
+        /// <summary>Answers each message box the window opens while the returned timer runs, with the button of that text.</summary>
+        private static System.Windows.Forms.Timer AnswerMessageBoxes(PrinterManageDialog form, string button)
+        {
+            var answer = new System.Windows.Forms.Timer { Interval = 200 };
+            answer.Tick += (s, e) =>
+            {
+                foreach (Form box in Application.OpenForms.Cast<Form>().Where(f => f != form).ToList())
+                    box.Controls.OfType<Button>().First(b => b.Text.Replace("&", "") == button).PerformClick();
+            };
+            answer.Start();
+            return answer;
+        }
 
         private static object Call(PrinterManageDialog form, string method, params object[] args) =>
             typeof(PrinterManageDialog).GetMethod(method, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(form, args);
@@ -274,6 +289,50 @@ namespace Tests.Net48
                 Assert.Equal(ShowScreenResult.UnsupportedScreenType, shown);
                 Assert.False(form.ShowScreenFromRALTENIAHub("RALTENIAUp_DeviceSetting", "SIM10001", "", out shown));
                 Assert.Equal(ShowScreenResult.InternalError, shown);
+            });
+        }
+
+        [Fact]
+        public void ReloadWhenSignedInAsksAboutPrintersRegisteredElsewhereAndShowsTheAccount()
+        {
+            RalteniaUpDialogTests.AtTheCloud(() =>
+            {
+                OnUiThread(form =>
+                {
+                    Assert.True(form.AddPrinterFromRALTENIAHub(Sim100(), out _));
+                    Assert.True(MainCtrl.CloudAuthenticationManager.GetInstance().TrySignIn("user@example.com", "pw", false));
+                    using (AnswerMessageBoxes(form, "Yes"))
+                        Call(form, "btnReload_Click", null, EventArgs.Empty);
+                    RegdDeviceInfo.Instance.UpdateDeviceInformation();
+                    Device device = RegdDeviceInfo.Instance.GetDeviceBySerial("SIM10001");
+                    Assert.True(device.IsPriorityUpload);
+                    Assert.False(device.IsNeedWarningMultipleRegister);
+                    Assert.Equal("user@example.com", Field<Label>(form, "lblSignInStatus").Text);
+                    Assert.Equal("Sign out", Field<LinkLabel>(form, "linkSignInStatus").Text);
+                });
+            });
+        }
+
+        [Fact]
+        public void SignOutForgetsTheAccountAndUploadsFromEveryPrinterAgain()
+        {
+            RalteniaUpDialogTests.AtTheCloud(() =>
+            {
+                OnUiThread(form =>
+                {
+                    Assert.True(form.AddPrinterFromRALTENIAHub(Sim100(), out _));
+                    RegdDeviceInfo.Instance.UpdateIsDeletedPrinterAll(true);
+                    Assert.True(MainCtrl.CloudAuthenticationManager.GetInstance().TrySignIn("user@example.com", "pw", false));
+                    using (AnswerMessageBoxes(form, "OK"))
+                        Call(form, "linklblSignInStatus_LinkClicked", null, null);
+                    Assert.False(MainCtrl.CloudAuthenticationManager.GetInstance().IsAuthenticated());
+                    RegdDeviceInfo.Instance.UpdateDeviceInformation();
+                    Device device = RegdDeviceInfo.Instance.GetDeviceBySerial("SIM10001");
+                    Assert.True(device.IsPriorityUpload);
+                    Assert.False(device.IsDeletedPrinter);
+                    Assert.Equal("Not signed in", Field<Label>(form, "lblSignInStatus").Text);
+                    Assert.Equal("Sign in", Field<LinkLabel>(form, "linkSignInStatus").Text);
+                });
             });
         }
 
