@@ -23,6 +23,13 @@ using ConnectionInfo = prtStatusPortMgr.SearchPrinter.SearchPrinter.ConnectionIn
 namespace Tests.Net48
 {
     /// <summary>
+    /// The tests on PathDefine's folders run alone: their windows and dialogs would otherwise meet the other collections'
+    /// (Dialogs.Run closes every modal form of the process).
+    /// </summary>
+    [CollectionDefinition("PathDefine folders", DisableParallelization = true)]
+    public class PathDefineFolders { }
+
+    /// <summary>
     /// RALTENIA Up: its start run as its users run it (mono, /h, under Xvfb), and the main window's hub jobs driven
     /// through the window's own handlers (the printers of stubs/LanPrinters).
     /// </summary>
@@ -95,8 +102,8 @@ namespace Tests.Net48
             var answer = new System.Windows.Forms.Timer { Interval = 200 };
             answer.Tick += (s, e) =>
             {
-                foreach (Form box in Application.OpenForms.Cast<Form>().Where(f => f != form).ToList())
-                    box.Controls.OfType<Button>().First(b => b.Text.Replace("&", "") == button).PerformClick();
+                foreach (Form box in Application.OpenForms.Cast<Form>().Where(f => f != form && !f.InvokeRequired).ToList())
+                    box.Controls.OfType<Button>().FirstOrDefault(b => b.Text.Replace("&", "") == button)?.PerformClick();
             };
             answer.Start();
             return answer;
