@@ -39,7 +39,7 @@ namespace Tests.Net48
             Assert.True(PHStatusServerManager.GetInstance().Initialize(StatusPort));
         }
 
-        private static int FreePort()
+        internal static int FreePort()
         {
             var listener = new TcpListener(IPAddress.Loopback, 0);
             listener.Start();

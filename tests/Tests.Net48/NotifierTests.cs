@@ -27,7 +27,7 @@ namespace Tests.Net48
 
         public NotifierTests()
         {
-            server = new MiwsServer(WizardTests.FreePort(), Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "miws-data.xml"));
+            server = new MiwsServer(HubServerTests.FreePort(), Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "miws-data.xml"));
             TelriVik.AppWebcInfoNotify.Properties.Settings.Default["AppWebcNotify_miws_miws"] = server.Url;
             client = Path.Combine(dir, "client");
             Directory.CreateDirectory(Path.Combine(client, "Env"));

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
-using System.Net;
 using System.Net.Sockets;
 using System.Reflection;
 using System.Text;
@@ -48,15 +47,6 @@ namespace Tests.Net48
             // A start from the hub: the window asks for no sign-in and no printer search.
             Directory.CreateDirectory(Path.GetDirectoryName(MainCtrl.PathDefine.RALTENIAHubInfoFile));
             File.WriteAllText(MainCtrl.PathDefine.RALTENIAHubInfoFile, "{}");
-        }
-
-        private static int FreePort()
-        {
-            var listener = new TcpListener(IPAddress.Loopback, 0);
-            listener.Start();
-            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
-            listener.Stop();
-            return port;
         }
 
         private static byte[] Request(string cmd, JObject para) =>
@@ -129,7 +119,7 @@ namespace Tests.Net48
                 File.Copy(file, target);
             }
             PortSettings ports = PortSettings.CreateInstance();
-            int operationPort = FreePort(), statusPort = FreePort();
+            int operationPort = HubServerTests.FreePort(), statusPort = HubServerTests.FreePort();
             ports.MG2OperationPortNo = operationPort.ToString();
             ports.MG2StatusPortNo = statusPort.ToString();
             ports.SaveFile();

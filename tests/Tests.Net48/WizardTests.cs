@@ -2,8 +2,6 @@ using System;
 using System.IO;
 using System.IO.Compression;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
 using System.Reflection;
 using System.Windows.Forms;
 using BelroRa;
@@ -30,7 +28,7 @@ namespace Tests.Net48
         public WizardTests()
         {
             string data = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "miws-data.xml");
-            server = new MiwsServer(FreePort(), data);
+            server = new MiwsServer(HubServerTests.FreePort(), data);
             TelriVik.Program.Properties.Settings.Default["AppWebcProgram_miws_miws"] = server.Url;
             SetProduct("7.0.0");
             InitData.Instance.GaltenexProductsPath = Path.Combine(dir, "GaltenexProducts");
@@ -49,15 +47,6 @@ namespace Tests.Net48
             mainFormField.SetValue(null, previousMainForm);
             server.Dispose();
             Directory.Delete(dir, true);
-        }
-
-        internal static int FreePort()
-        {
-            TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
-            listener.Start();
-            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
-            listener.Stop();
-            return port;
         }
 
         private void SetProduct(string version)
