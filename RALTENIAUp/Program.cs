@@ -26,8 +26,10 @@ namespace RALTENIAUp
             Localize.Initialize();
             Start();
             Application.EnableVisualStyles();
-            // The window subscribes its hub handlers before the servers take requests.
+            // The window subscribes its hub handlers and has its handle before the servers take requests, so that the
+            // handlers reach the window's thread.
             var window = new PrinterManageDialog();
+            _ = window.Handle;
             if (!StartHubServers())
             {
                 Log.InfoLog("RALTENIA Up could not start its hub servers.");

@@ -156,7 +156,8 @@ namespace Tests.Net48
                         stream.Write(frame, 0, frame.Length);
                         Assert.Equal(0x06, ReadFrame(stream)[5]);
                         JObject reply;
-                        while ((string)(reply = Json(ReadFrame(stream)))["HEADER"]["Res"] == "M") { }
+                        while ((string)(reply = Json(ReadFrame(stream)))["HEADER"]["Res"] == "M")
+                            Assert.True(DateTime.Now < deadline.AddSeconds(60), "registration not answered");
                         Assert.Equal("S", (string)reply["PARA"]["Result"]["Value"]);
                     }
                     Assert.Contains("SIM10001", File.ReadAllText(Path.Combine(root, "Printers", "DeviceRegisterList")));
@@ -171,6 +172,7 @@ namespace Tests.Net48
                         var commands = new List<string>();
                         while (!commands.Contains("STS_machine"))
                         {
+                            Assert.True(DateTime.Now < deadline.AddSeconds(120), "no STS_machine");
                             byte[] received = ReadFrame(stream);
                             JObject json = Json(received);
                             if (json == null) continue;
@@ -188,6 +190,10 @@ namespace Tests.Net48
                     Assert.False(File.Exists(job));
                     var db = MainCtrl.DashBoardDBOperator.CreateInstance(Path.Combine(work, "RunningDataDB.db"));
                     Assert.Equal("J1", db.ExecuteScalar("select JobId from iup_job_data"));
+                }
+                catch (Exception ex)
+                {
+                    throw new Exception(ex.Message + "\nRALTENIA Up's log:\n" + string.Join("\n", Directory.GetFiles(Path.Combine(root, "Logs")).Select(File.ReadAllText)), ex);
                 }
                 finally
                 {
