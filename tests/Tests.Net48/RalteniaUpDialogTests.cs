@@ -177,7 +177,7 @@ namespace Tests.Net48
         /// <summary>Runs act with the code pointed at a started CloudApi stand-in; signs out and stops it after.</summary>
         internal static void AtTheCloud(Action act)
         {
-            int port = new Random().Next(20000, 30000);
+            int port = HubServerTests.FreePort();
             string api = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../../stubs/CloudApi/bin/Debug/CloudApi.dll"));
             using (Process cloud = Process.Start(new ProcessStartInfo("dotnet", api + " " + port) { UseShellExecute = false, RedirectStandardOutput = true }))
             {
