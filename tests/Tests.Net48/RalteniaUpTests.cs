@@ -193,7 +193,7 @@ namespace Tests.Net48
                 }
                 catch (Exception ex)
                 {
-                    throw new Exception(ex.Message + "\nRALTENIA Up's log:\n" + string.Join("\n", Directory.GetFiles(Path.Combine(root, "Logs")).Select(File.ReadAllText)), ex);
+                    throw new Exception(ex.Message + "\nRALTENIA Up's log:\n" + string.Join("\n", Directory.GetFiles(root, "*.log", SearchOption.AllDirectories).Select(File.ReadAllText)), ex);
                 }
                 finally
                 {
