@@ -213,18 +213,27 @@ namespace Tests.Net48
         }
 
         [Fact]
-        public void LicensedOnlyLaunchers_WithoutLicence_RunTheLicenceProgram_AndStopWhenItCannotStart()
+        public void LicensedOnlyLaunchers_WithoutLicence_StartNothing_WhenTheLicenceProgramEndsUnlicensedOrCannotStart()
         {
             using (var install = new Install())
             {
                 string licence = install.Client + "/Bin/AppWebcLicense.exe -regrip:RIP7 -regweb:" + install.Key + " -productinfo:\"" + install.ProductInfo + "\" -miwsmode:";
+                string record = Path.Combine(install.Root, "record.txt"), licenceExe = install.Client + "/Bin/AppWebcLicense.exe";
+                MakeProgram(licenceExe, record);
+                string package = install.Client + "/Download/Program/RIP7/20240201.rlarp";
+                Directory.CreateDirectory(Path.GetDirectoryName(package));
+                File.WriteAllText(package, "pending");
                 AbAppExecute rip = new AppRIPExe();
                 Assert.True(rip.initializeApp());
                 Assert.False(AppSettings.Instance.CheckLicense);
                 Assert.False(rip.processStart());
                 Assert.EndsWith(licence + "Rip , waits", install.Started(licence));
+                Assert.True(File.Exists(record));
                 Assert.Contains("AppRIPExe(processStart) Error: Error : License.", install.Log.Lines);
+                Assert.True(File.Exists(package));
                 Assert.Null(install.Started(install.Rip));
+
+                File.Delete(licenceExe);
 
                 install.Log.Lines.Clear();
                 InitData.Instance.ModeMiws = "SimplePop";

@@ -1,3 +1,6 @@
+using TelriVikCom.License.Confirm;
+using TelriVikCom.Properties.Resource;
+
 namespace AppLaunchers
 {
     /// <summary>
@@ -5,5 +8,12 @@ namespace AppLaunchers
     /// </summary>
     class LicenseCheckExe : LicenseRegistrationExe
     {
+        /// <summary>
+        /// True only when the licence program ended and the licence data, read again, is licensed.
+        /// </summary>
+        public override bool processStart()
+        {
+            return base.processStart() && new PropResourceIO().SetupPropCopyCat() && new ConfirmLicense().IsLicense();
+        }
     }
 }

@@ -90,10 +90,10 @@ namespace AppLaunchers
                 if (!AppSettings.Instance.CheckLicense)
                 {
                     // ライセンスチェック
-                    AbAppExecute oApplication = new LicenseRegistrationExe();
+                    AbAppExecute oApplication = new LicenseCheckExe();
                     if (!oApplication.processStart())
                     {
-                        // LicenseRegistrationExe起動エラー
+                        // LicenseCheckExe起動エラー
                         oMiwsException.SetParameter(MiwsException.OUT_MODE_ERROUT, "Error : License.");
                         throw oMiwsException;
                     }

@@ -10,6 +10,7 @@ using TelriVik.AppWebcInfoNotify;
 using TelriVik.AppWebcInfoNotify.Dialog;
 using TelriVik.AppWebcInfoNotify.Profile;
 using TelriVikCom.MiwsExcept;
+using TelriVikCom.Properties.Resource;
 
 namespace AppStartup
 {
@@ -31,14 +32,25 @@ namespace AppStartup
                 {
                     return;
                 }
+                // The licence data, as the launchers load it before they read it.
+                new PropResourceIO().SetupPropCopyCat();
                 CheckProfileUpdate check = new CheckProfileUpdate();
-                if (!check.GetNewProfileAnyUpdate())
+                bool found = check.GetNewProfileAnyUpdate();
+                if (found)
+                {
+                    Application.EnableVisualStyles();
+                    DownloadProfiles(check.GetNewProfile());
+                }
+                else
                 {
                     mex.NtLogOut(1, "No new profile.");
-                    return;
                 }
-                Application.EnableVisualStyles();
-                DownloadProfiles(check.GetNewProfile());
+                if (check.NeedUpdateCheckDate)
+                {
+                    DataNotifySetting setting = SettingFile.LoadNotifySetting();
+                    setting.FinalProfileDate = DateTime.Today;
+                    SettingFile.SaveNotifySetting(setting);
+                }
             }
             catch (MiwsException ex)
             {

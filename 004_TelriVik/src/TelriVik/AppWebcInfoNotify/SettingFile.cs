@@ -19,7 +19,7 @@ namespace TelriVik.AppWebcInfoNotify
     }
 
     /// <summary>
-    /// Reads the notifier's settings files in the client's Env folder (StartupHelper's setting paths). A file
+    /// Reads (and saves the check date to) the notifier's settings files in the client's Env folder (StartupHelper's setting paths). A file
     /// that is not there gives the defaults: no check made yet, no printers listed.
     /// </summary>
     public static class SettingFile
@@ -27,6 +27,17 @@ namespace TelriVik.AppWebcInfoNotify
         public static DataNotifySetting LoadNotifySetting()
         {
             return Load(StartupHelper.GetUpdateSettingFilePath(), new DataNotifySetting());
+        }
+
+        /// <summary>Saves the notify settings (the last check date) to NotifySetting.xml.</summary>
+        public static void SaveNotifySetting(DataNotifySetting setting)
+        {
+            string path = StartupHelper.GetUpdateSettingFilePath();
+            Directory.CreateDirectory(Path.GetDirectoryName(path));
+            using (FileStream stream = File.Create(path))
+            {
+                new XmlSerializer(typeof(DataNotifySetting)).Serialize(stream, setting);
+            }
         }
 
         /// <summary>The printers and inks listed for the profile check (ProfileSetting.xml).</summary>
