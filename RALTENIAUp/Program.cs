@@ -23,6 +23,11 @@ namespace RALTENIAUp
         static void Main()
         {
             Log.Open(PathDefine.Log, "RALTENIAUp");
+            // 007's log (its file in the program's ../Logs, its level in ../Configs/SystemConfig), as TelsaTec's start makes it;
+            // 007's paths are relative to the program's folder.
+            Environment.CurrentDirectory = AppDomain.CurrentDomain.BaseDirectory;
+            MainCtrl.SystemConfigCtrl.Initialize();
+            MainCtrl.SystemLogger.Initialize();
             Localize.Initialize();
             Start();
             Application.EnableVisualStyles();

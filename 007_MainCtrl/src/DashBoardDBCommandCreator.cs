@@ -49,6 +49,11 @@ namespace MainCtrl
             return CreateValuesCommand(_ReplaceCommandHeaderFormat, TableName_IUPAppData, recordItems);
         }
 
+        public string CreateInsertCommandToDeviceInfo(string macAddress)
+        {
+            return CreateValuesCommand(_InsertCommandHeaderFormat, TableName_DeviceInfo, new List<string> { macAddress });
+        }
+
         public string CreateInsertUploadFileHashTableCommand(string fileName, string salt, string signature, string registeredDate)
         {
             // 同じファイル名で再度保留された場合は置き換える

@@ -117,6 +117,8 @@ namespace MainCtrl
             {
                 ExecuteCommand(_CommandCreator.CreateTableCommand(table[0], table[1], table[2]));
             }
+            // This PC's device code, which the cloud calls read back (NetworkUtility.GetDeviceCodeFromDB).
+            ExecuteCommand(_CommandCreator.CreateInsertCommandToDeviceInfo(NetworkUtility.GetClientDeviceMACAddress()), _CommandCreator.Parameters);
             return true;
         }
 

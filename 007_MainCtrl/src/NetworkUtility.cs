@@ -84,6 +84,16 @@ namespace MainCtrl
             {
                 SystemLogger.Info(LogEventType.COMM, ex.ToString());
             }
+            catch (Exception ex) when (ex is NotImplementedException || ex is PlatformNotSupportedException)
+            {
+                // No WMI (Mono, .NET on Linux): the first adapter that is up, from the network interfaces.
+                foreach (NetworkInterface adapter in NetworkInterface.GetAllNetworkInterfaces())
+                {
+                    string mac = adapter.GetPhysicalAddress().ToString();
+                    if (adapter.NetworkInterfaceType != NetworkInterfaceType.Loopback && adapter.OperationalStatus == OperationalStatus.Up && mac.Length == 12)
+                        return mac;
+                }
+            }
 
             return string.Empty;
         }

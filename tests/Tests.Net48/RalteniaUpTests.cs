@@ -86,14 +86,17 @@ namespace Tests.Net48
 
         private static ListView PrinterList(PrinterManageDialog form) => Field<ListView>(form, "listViewPrinterList");
 
-        /// <summary>Answers each message box the window opens while the returned timer runs, with the button of that text.</summary>
-        private static System.Windows.Forms.Timer AnswerMessageBoxes(PrinterManageDialog form, string button)
+        /// <summary>Answers each message box the window opens while the returned timer runs, with the button of that text (their captions go to answered).</summary>
+        private static System.Windows.Forms.Timer AnswerMessageBoxes(PrinterManageDialog form, string button, List<string> answered = null)
         {
             var answer = new System.Windows.Forms.Timer { Interval = 200 };
             answer.Tick += (s, e) =>
             {
-                foreach (Form box in Application.OpenForms.Cast<Form>().Where(f => f != form && !f.InvokeRequired).ToList())
+                foreach (Form box in Application.OpenForms.Cast<Form>().Where(f => f != form && !f.InvokeRequired && f.Visible).ToList())
+                {
+                    answered?.Add(box.Text);
                     box.Controls.OfType<Button>().FirstOrDefault(b => b.Text.Replace("&", "") == button)?.PerformClick();
+                }
             };
             answer.Start();
             return answer;
@@ -296,20 +299,30 @@ namespace Tests.Net48
         }
 
         [Fact]
-        public void ReloadWhenSignedInAsksAboutPrintersRegisteredElsewhereAndShowsTheAccount()
+        public void ReloadWhenSignedInAsksOnlyAboutPrintersAnotherPcUploadsAndShowsTheAccount()
         {
             RalteniaUpDialogTests.AtTheCloud(() =>
             {
+                string db = Path.Combine(Path.GetTempPath(), "printers-tests", "RunningDataDB.db");
+                MainCtrl.DashBoardDBOperator.CreateInstance(db).CreateNewDatabaseFile(true);
+                Assert.Matches("^[0-9A-F]{12}$", MainCtrl.NetworkUtility.GetDeviceCodeFromDB());
                 OnUiThread(form =>
                 {
-                    Assert.True(form.AddPrinterFromRALTENIAHub(Sim100(), out _));
-                    Assert.True(MainCtrl.CloudAuthenticationManager.GetInstance().TrySignIn("user@example.com", "pw", false));
-                    using (AnswerMessageBoxes(form, "Yes"))
+                    var sim200 = new ConnectionInfo { modelName = "SIM-200", serialNo = "SIM20001", ipAddress = "127.0.0.3" };
+                    Assert.True(form.AddPrinterFromRALTENIAHub(Sim100(), out _) && form.AddPrinterFromRALTENIAHub(sim200, out _));
+                    var account = MainCtrl.CloudAuthenticationManager.GetInstance();
+                    Assert.True(account.TrySignIn("user@example.com", "pw", false));
+                    // Another PC asked about SIM20001 first: it uploads that printer's data.
+                    Assert.True(MainCtrl.WebAPIs.CheckPriorityUpload(new MainCtrl.AuthorizationHeader("key", "user@example.com", "pw"),
+                        account.GetStoredAuthOrganizaionId(), "SIM20001", "0000AAAA0000", out _));
+                    var asked = new List<string>();
+                    using (AnswerMessageBoxes(form, "No", asked))
                         Call(form, "btnReload_Click", null, EventArgs.Empty);
+                    Assert.Single(asked);
                     RegdDeviceInfo.Instance.UpdateDeviceInformation();
-                    Device device = RegdDeviceInfo.Instance.GetDeviceBySerial("SIM10001");
-                    Assert.True(device.IsPriorityUpload);
-                    Assert.False(device.IsNeedWarningMultipleRegister);
+                    Assert.True(RegdDeviceInfo.Instance.GetDeviceBySerial("SIM10001").IsPriorityUpload);
+                    Assert.False(RegdDeviceInfo.Instance.GetDeviceBySerial("SIM20001").IsPriorityUpload);
+                    Assert.All(RegdDeviceInfo.Instance.GetDeviceRegisterList().Devices, d => Assert.False(d.IsNeedWarningMultipleRegister));
                     Assert.Equal("user@example.com", Field<Label>(form, "lblSignInStatus").Text);
                     Assert.Equal("Sign out", Field<LinkLabel>(form, "linkSignInStatus").Text);
                 });

@@ -1,8 +1,10 @@
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Text;
 using Galtenex.Common;
 using Galtenex.Data.Settings;
+using Newtonsoft.Json.Linq;
 using ConnectionInfo = prtStatusPortMgr.SearchPrinter.SearchPrinter.ConnectionInfo;
 
 namespace MainCtrl.Printer
@@ -60,11 +62,32 @@ namespace MainCtrl.Printer
         }
 
         /// <summary>
-        /// The cloud's list of printers; nothing to merge without a signed-in account.
+        /// Asks the cloud, for each printer with the several-PCs warning, whether this PC uploads its data: where it
+        /// does, the printer takes this PC and the warning is cleared. False without a signed-in account or an answer.
         /// </summary>
         public bool UpdateCloudPrinterList()
         {
-            return CloudAuthenticationManager.GetInstance().IsAuthenticated();
+            CloudAuthenticationManager account = CloudAuthenticationManager.GetInstance();
+            if (!account.IsAuthenticated())
+            {
+                return false;
+            }
+            prtCloudEncrypter.AuthorizationKeyCreator.CreateAccessKey(out string accessKey);
+            var auth = new AuthorizationHeader(accessKey, account.GetStoredAuthEmailAddresss(), account.GetStoredAuthPassword());
+            string deviceCode = NetworkUtility.GetDeviceCodeFromDB();
+            foreach (Galtenex.Data.Settings.Device device in RegdDeviceInfo.Instance.GetDeviceRegisterList().Devices.Where(d => d.IsNeedWarningMultipleRegister).ToList())
+            {
+                if (!WebAPIs.CheckPriorityUpload(auth, account.GetStoredAuthOrganizaionId(), device.Serial, deviceCode, out string response))
+                {
+                    SystemLogger.Info(LogEventType.COMM, "Priority upload check failed: " + response);
+                    return false;
+                }
+                if ((bool)JObject.Parse(response)["is_priority_upload"])
+                {
+                    UpdatePriorityUpload(device);
+                }
+            }
+            return true;
         }
 
         /// <summary>Every registered printer is observed again (after a change of the list or of its flags).</summary>
