@@ -19,6 +19,9 @@ namespace RALTENIAUp
         /// <summary>Every interval the registered printers' status goes to the hub's status sessions.</summary>
         private const int AcquisitionIntervalMs = 10000;
 
+        /// <summary>Looks at the app-data files again that were skipped (still locked, database busy, application not enabled).</summary>
+        private static System.Threading.Timer _rescan;
+
         [STAThread]
         static void Main()
         {
@@ -76,6 +79,8 @@ namespace RALTENIAUp
             appWatcher.CreateUploadFileName = (kind, code, atData) =>
                 "IUP_APPDATA_" + code + "_" + kind + "_" + new string(atData.Where(char.IsDigit).ToArray()) + ".json";
             appWatcher.StartWatching();
+            int rescanMs = appSettings.UploadIntervalSeconds * 1000;
+            _rescan = new System.Threading.Timer(_ => appWatcher.RescanWatchDirectory(), null, rescanMs, rescanMs);
         }
 
         /// <summary>

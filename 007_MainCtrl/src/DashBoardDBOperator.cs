@@ -134,6 +134,22 @@ namespace MainCtrl
             return ExecuteSelectCommand(sqlString, selectCulumnName, out result);
         }
 
+        /// <summary>The external job file (JsonData of iup_job_data) with the job id, or null.</summary>
+        public string SelectIUPJobDataJson(string jobId)
+        {
+            if (_Connection == null && !Open())
+            {
+                return null;
+            }
+            lock (_Lock)
+            {
+                using var command = _Connection.CreateCommand();
+                command.CommandText = "select JsonData from " + DashBoardDBCommandCreator.TableName_IUPJobData + " where JobId = @p0";
+                command.Parameters.AddWithValue("@p0", jobId);
+                return command.ExecuteScalar() as string;
+            }
+        }
+
         public bool SelectDeviceInfo(string selectCulumnName, out List<Dictionary<string, object>> result)
         {
             result = new List<Dictionary<string, object>>();

@@ -1,5 +1,9 @@
-// Stand-in for the printer's dashboard status port: the status is the simulated printer's entry as JSON.
+// Stand-in for the printer's dashboard status port: the status is the simulated printer's entry as JSON, the job
+// records are its records that ended after the date asked for.
 using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
 using System.Net;
 using System.Text;
 using LanPrinters;
@@ -23,6 +27,14 @@ namespace prtDBStatPortMgr
             var printer = SimulatedPrinters.Find(_address.ToString());
             status = printer == null ? null : Encoding.UTF8.GetBytes(JsonConvert.SerializeObject(printer));
             return status != null;
+        }
+
+        /// <summary>The printer's job records that ended after since; false when no printer answers at the address.</summary>
+        public bool AskJobData(DateTime since, out List<prtDBDataCreator.JsonJobData> jobs)
+        {
+            jobs = SimulatedPrinters.Find(_address.ToString())?.Jobs.Where(job =>
+                DateTimeOffset.TryParse(job.PrintEndTime, CultureInfo.InvariantCulture, DateTimeStyles.None, out DateTimeOffset end) && end > since).ToList();
+            return jobs != null;
         }
 
         public void Dispose()

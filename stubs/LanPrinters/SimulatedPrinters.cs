@@ -9,7 +9,7 @@ using prtDBDataCreator;
 
 namespace LanPrinters
 {
-    /// <summary>One simulated printer: address, model, serial, machine state and error history.</summary>
+    /// <summary>One simulated printer: address, model, serial, machine state, error history and job records.</summary>
     public class SimulatedPrinter
     {
         public string Ip { get; set; }
@@ -18,6 +18,7 @@ namespace LanPrinters
         public string Serial { get; set; }
         public int State { get; set; }
         public List<DashBoardStatus.ErrorHistory> Errors { get; set; } = new List<DashBoardStatus.ErrorHistory>();
+        public List<JsonJobData> Jobs { get; set; } = new List<JsonJobData>();
     }
 
     public static class SimulatedPrinters

@@ -52,7 +52,7 @@ namespace Tests.Net48
         }
 
         [Fact]
-        public void AppDataFileBecomesRowPendingFileAndHash_EachCheckRejectsItsCase()
+        public void AppDataFileBecomesRowPendingFileAndHash_EachCheckRejectsItsCase_ADisabledOneIsTakenOnTheRescanOnceEnabled()
         {
             string dir = Path.Combine(root, "AppDataReceive"), pending = Path.Combine(root, "Pending");
             Directory.CreateDirectory(dir);
@@ -82,11 +82,19 @@ namespace Tests.Net48
             watcher.StartWatching();
 
             WaitUntil(() => !File.Exists(good) && Array.TrueForAll(rejected, f => !File.Exists(f)));
-            watcher.StopWatching();
             Assert.False(File.Exists(good));
             Assert.All(rejected, f => Assert.False(File.Exists(f)));
             Assert.True(File.Exists(disabled));
             Assert.Equal(1L, Count("iup_app_data"));
+
+            // The skipped file is taken on the rescan once its application is enabled.
+            AppDataReceiveSettings.Instance.SetApplicationEnabled("3102", true);
+            watcher.RescanWatchDirectory();
+            WaitUntil(() => !File.Exists(disabled));
+            watcher.StopWatching();
+            AppDataReceiveSettings.Instance.SetApplicationEnabled("3102", false);
+            Assert.False(File.Exists(disabled));
+            Assert.Equal(2L, Count("iup_app_data"));
             string pendingFile = Path.Combine(pending, "IUP_APPDATA_3101_Usage.json");
             Assert.True(File.Exists(pendingFile));
             Assert.Equal(AppDataSignatureUtility.CalculateSignature(File.ReadAllBytes(pendingFile)),

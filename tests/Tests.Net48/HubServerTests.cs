@@ -281,5 +281,64 @@ namespace Tests.Net48
                 Assert.False(all.Closed || none.Closed);
             }
         }
+
+        [Fact]
+        public void AcquisitionOfJobRecordsNotifiesTheHubAndWritesTheLocalDataFilesOnceEach()
+        {
+            string root = Path.Combine(Path.GetTempPath(), "acquisition-" + Guid.NewGuid().ToString("N")), output = Path.Combine(root, "out");
+            Directory.CreateDirectory(root);
+            string end = DateTimeOffset.Now.AddMinutes(-30).ToString("yyyy-MM-ddTHH:mm:sszzz");
+            File.WriteAllText(Path.Combine(root, "printers.json"), "[{'Ip':'127.0.0.2','Model':'SIM-100','Serial':'SIM10001','State':3," +
+                "'Errors':[{'Level':'E','Code':'0101','Detail':'Ink end','Date':'" + end + "'}],'Jobs':[{'JobID':'J1','Result':'1','PrintEndTime':'" + end +
+                "','PrintSize':{'Width':'1000','Length':'2000'},'InkUsageInfo':{'InkUsage':[{'ColorCode':'1','Usage':'1.5'}]}}]}]");
+            Environment.SetEnvironmentVariable("LAN_PRINTERS_FILE", Path.Combine(root, "printers.json"));
+            MainCtrl.DashBoardDBOperator.CreateInstance(Path.Combine(root, "RunningDataDB.db")).CreateNewDatabaseFile();
+            var commands = new MainCtrl.DashBoardDBCommandCreator();   // the job file's row, as a job file gives it
+            string row = commands.CreateReplaceCommandToIUPJobData(new List<string> { "J1", "3101", "1", "2", "", "0", "1", "Sign", "{'HEADER':{},'PARA':{'JobId':'J1','JobCount':2}}" });
+            Assert.Equal(1, MainCtrl.DashBoardDBOperator.Instance.ExecuteCommand(row, commands.Parameters));
+            AppSetting.CreateInstance();
+            OutputLocalDataSettings settings = OutputLocalDataSettings.CreateInstance();
+            settings.SetSaveDirectory(output);
+            settings.SetLocalDataOutputEnable(false);
+            if (Directory.Exists(Galtenex.Common.PathDefine.Printers))
+                Directory.Delete(Galtenex.Common.PathDefine.Printers, true);
+            RegdDeviceInfo.Instance.UpdateDeviceInformation();
+            var device = new Device { Model = "SIM-100", Serial = "SIM10001", Address = "127.0.0.2", IsSupportDashBoard = true };
+            RegdDeviceInfo.Instance.AddDevice(ref device);
+            List<TimeSpan> times = RegdDeviceInfo.Instance.GetTimeSpanList(device.DeviceNo);
+            var acquisition = MainCtrl.AcqDevInfoScheduleManager.GetInstance();
+            try
+            {
+                using (var hub = new HubSession(JObject.Parse("{'Default':false,'Overrides':{'STS_job':true}}")))
+                {
+                    Assert.True(WaitFor(() => hub.Count("ACT_status_init") == 1));
+                    acquisition.AcquireJobData(Tuple.Create(times[0], times[1]));
+                    Assert.True(WaitFor(() => hub.Count("STS_job") == 1));
+                    Assert.False(Directory.Exists(output));
+
+                    // The history moved on: the same record is not acquired again, until the history goes back.
+                    acquisition.AcquireJobData(Tuple.Create(times[0], times[1]));
+                    AcqDevInfoHistory history = AcqDevInfoHistory.CreateInstance(device.DeviceNo);
+                    history.AcquisitionLastDate = DateTime.Now.AddDays(-1).ToString("yyyy/MM/dd HH:mm:ss");
+                    history.SaveFile();
+                    settings.SetLocalDataOutputEnable(true);
+                    acquisition.AcquireJobData(Tuple.Create(times[0], times[1]));
+                    Assert.True(WaitFor(() => hub.Count("STS_job") == 2));
+                    Thread.Sleep(500);
+                    Assert.Equal(2, hub.Count("STS_job"));
+                }
+                string[] files = Directory.GetFiles(output).Select(Path.GetFileName).OrderBy(f => f).ToArray();
+                Assert.Equal(3, files.Length);
+                Assert.StartsWith("CurrentErrorData_", files[0]);
+                Assert.Equal("DailyAggregateData_SIM10001_" + DateTimeOffset.Parse(end).LocalDateTime.ToString("yyyyMMdd") + ".csv", files[1]);
+                Assert.Equal("JobData_J1_001.csv", files[2]);
+                Assert.EndsWith(",1,2", File.ReadAllLines(Path.Combine(output, files[2]))[1]);
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("LAN_PRINTERS_FILE", null);
+                RegdDeviceInfo.Instance.DeleteDeviceInfo(device.DisplayOrder);
+            }
+        }
     }
 }

@@ -1,9 +1,15 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
 using System.Net;
 using System.Threading;
+using System.Threading.Tasks;
 using Galtenex.Common;
 using Galtenex.Data.Settings;
+using Newtonsoft.Json;
+using prtDBDataCreator;
+using prtExtJobProcessor;
 using prtPHEventCtrl;
 
 namespace MainCtrl
@@ -11,7 +17,8 @@ namespace MainCtrl
     /// <summary>
     /// Acquisition of the registered printers' device information: every interval, each observed printer's dashboard
     /// status goes to the hub's status sessions (PHStatusEventManager.AddQueue). The backup/acquisition times of the
-    /// device settings are kept as the schedule entries.
+    /// device settings are the schedule entries: at an entry's acquisition time the job records of its printers are
+    /// acquired (AcquireJobData).
     /// </summary>
     public class AcqDevInfoScheduleManager
     {
@@ -20,15 +27,25 @@ namespace MainCtrl
         private readonly HashSet<string> _observed = new HashSet<string>();
         private Timer _timer;
         private int _intervalMs;
+        private DateTime _lastCheck;
+
+        /// <summary>AcqDevInfoHistory.AcquisitionLastDate's format.</summary>
+        private const string HistoryDateFormat = "yyyy/MM/dd HH:mm:ss";
 
         public static AcqDevInfoScheduleManager GetInstance() => _instance;
 
-        /// <summary>Starts the acquisition of the registered printers.</summary>
+        /// <summary>Starts the acquisition of the registered printers, with their schedule entries.</summary>
         public void Start(int intervalMs)
         {
             _intervalMs = intervalMs;
+            _lastCheck = DateTime.Now;
+            foreach (Galtenex.Data.Settings.Device device in RegdDeviceInfo.Instance.GetDeviceRegisterList().Devices.ToArray())
+            {
+                List<TimeSpan> ts = RegdDeviceInfo.Instance.GetTimeSpanList(device.DeviceNo);
+                Add(ts[0], ts[1]);
+            }
             Printer.PrinterRegisterManager.GetInstance().UpdatePrinterInfoEvent();
-            _timer = new Timer(_ => Acquire(), null, 0, intervalMs);
+            _timer = new Timer(_ => { Acquire(); AcquireScheduled(); }, null, 0, intervalMs);
         }
 
         public void Add(TimeSpan backupTime, TimeSpan acquisitionTime)
@@ -41,7 +58,7 @@ namespace MainCtrl
             lock (_schedules) { _schedules.Remove(Tuple.Create(backupTime, acquisitionTime)); }
         }
 
-        /// <summary>After sleep, the status is taken at once.</summary>
+        /// <summary>After sleep, the status is taken at once, and an acquisition time that passed during it is run once.</summary>
         public void CallSleepWakeupEvent()
         {
             _timer?.Change(0, _intervalMs);
@@ -86,6 +103,119 @@ namespace MainCtrl
                 }
             }
         }
+
+        /// <summary>Each schedule entry whose acquisition time passed since the last check acquires its printers' job records.</summary>
+        internal void AcquireScheduled()
+        {
+            List<Tuple<TimeSpan, TimeSpan>> due;
+            lock (_schedules)
+            {
+                DateTime now = DateTime.Now, last = _lastCheck;
+                _lastCheck = now;
+                due = _schedules.Distinct().Where(entry =>
+                {
+                    // The latest time of day of the entry at or before now.
+                    DateTime at = now.Date + entry.Item2;
+                    return (at <= now ? at : at.AddDays(-1)) > last;
+                }).ToList();
+            }
+            foreach (Tuple<TimeSpan, TimeSpan> entry in due)
+            {
+                Task.Run(() => AcquireJobData(entry));
+            }
+        }
+
+        /// <summary>
+        /// The job records, since their last acquisition, of each registered dashboard printer whose device settings hold
+        /// the entry (the AppSetting retries while it does not answer): each goes to the hub's status sessions (STS_job),
+        /// and with the local data output on, to the job, daily and current error CSV files in its folder.
+        /// </summary>
+        internal void AcquireJobData(Tuple<TimeSpan, TimeSpan> entry)
+        {
+            var errors = new Dictionary<string, (JsonErrorHistoryInfo hist, int hourDiff)>();
+            OutputLocalDataSettings output = OutputLocalDataSettings.Instance;
+            foreach (Galtenex.Data.Settings.Device device in RegdDeviceInfo.Instance.GetDeviceRegisterList().Devices.ToArray())
+            {
+                List<TimeSpan> ts = RegdDeviceInfo.Instance.GetTimeSpanList(device.DeviceNo);
+                if (!device.IsSupportDashBoard || ts[0] != entry.Item1 || ts[1] != entry.Item2 || !IPAddress.TryParse(device.Address, out IPAddress address))
+                {
+                    continue;
+                }
+                AcqDevInfoHistory history = AcqDevInfoHistory.CreateInstance(device.DeviceNo);
+                DateTime since = DateTime.ParseExact(history.AcquisitionLastDate, HistoryDateFormat, CultureInfo.InvariantCulture);
+                DateTime asked = DateTime.Now;
+                List<JsonJobData> jobs;
+                using (var manager = new prtDBStatPortMgr.PrinterDashboardStatusManager(address))
+                {
+                    for (int retry = 0; !manager.AskJobData(since, out jobs) && retry < AppSetting.Instance.AcqDevInfoRetryCount; retry++)
+                    {
+                        Thread.Sleep(AppSetting.Instance.AcqDevInfoRetryInterval * 1000);
+                    }
+                    if (jobs == null)
+                    {
+                        Log.InfoLog("No job records from " + device.Serial);
+                        continue;
+                    }
+                    var status = new JsonStatusData();
+                    if (manager.AskDashBoardStatus(out byte[] answer) && DashBoardStatusUtility.CreateDashBoardStatus(answer, out DashBoardStatus dashBoard)
+                        && status.Import(dashBoard, device.Serial, device.Model))
+                    {
+                        errors[device.Serial] = (status.ErrorHistoryInfo, 0);
+                    }
+                }
+                history.AcquisitionLastDate = asked.ToString(HistoryDateFormat, CultureInfo.InvariantCulture);
+                history.SaveFile();
+                foreach (JsonJobData job in jobs)
+                {
+                    PHStatusEventManager.GetInstance().AddNotifyJobInfoToQueue(job, device);
+                }
+                if (output.LocalDataOutputEnable)
+                {
+                    ExportJobData(device.Serial, jobs, output.SaveDirectory);
+                }
+            }
+            if (output.LocalDataOutputEnable && errors.Count > 0)
+            {
+                new CurrentErrorCsvExporter(errors, DateTime.Today).CreateCsv(output.SaveDirectory);
+            }
+        }
+
+        /// <summary>A job CSV per record (with the external job file of its job id, when there is one) and a daily CSV per day.</summary>
+        private static void ExportJobData(string serial, List<JsonJobData> jobs, string dir)
+        {
+            var days = new SortedDictionary<DateTime, DailyAggregateData>();
+            foreach (IGrouping<string, JsonJobData> records in jobs.GroupBy(job => job.JobID))
+            {
+                string file = DashBoardDBOperator.Instance?.SelectIUPJobDataJson(records.Key);
+                IUP_JobData iupJobData = file == null ? null : JsonConvert.DeserializeObject<IUP_JobData>(file);
+                int step = 0;
+                foreach (JsonJobData job in records)
+                {
+                    new PrintJobCsvExporter(serial, ++step, iupJobData, job).CreateCsv(dir);
+                    DateTime day = DateTimeOffset.Parse(job.PrintEndTime, CultureInfo.InvariantCulture).LocalDateTime.Date;
+                    if (!days.TryGetValue(day, out DailyAggregateData sum))
+                    {
+                        days[day] = sum = new DailyAggregateData();
+                    }
+                    sum.PrintAggregateData.PrintArea += Number(job.PrintSize.GetPrintArea());
+                    sum.PrintAggregateData.PrintLength += Number(job.PrintSize.Length);
+                    sum.PrintAggregateData.PrintHeight += Number(job.PrintSize.Height);
+                    sum.PrintAggregateData.PrintVolume += Number(job.PrintSize.GetPrintVolume());
+                    foreach (JsonInkUsage ink in job.InkUsageInfo.InkUsage)
+                    {
+                        sum.InkAggregateData.Usages.TryGetValue(ink.ColorCode, out double usage);
+                        sum.InkAggregateData.Usages[ink.ColorCode] = usage + Number(ink.Usage);
+                    }
+                }
+            }
+            foreach (KeyValuePair<DateTime, DailyAggregateData> day in days)
+            {
+                new DailyAggregateCsvExporter(serial, day.Value, day.Key).CreateCsv(dir);
+            }
+        }
+
+        private static double Number(string value) =>
+            double.TryParse(value, NumberStyles.Float, CultureInfo.InvariantCulture, out double number) ? number : 0;
     }
 
     /// <summary>
