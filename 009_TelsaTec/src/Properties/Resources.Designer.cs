@@ -290,6 +290,15 @@ namespace TelsaTec.Properties {
         }
         
         /// <summary>
+        ///   Looks up a localized string similar to Serial number.
+        /// </summary>
+        public static string Serial {
+            get {
+                return ResourceManager.GetString("Serial", resourceCulture);
+            }
+        }
+        
+        /// <summary>
         ///   Looks up a localized string similar to Show Camera.
         /// </summary>
         public static string Show_Camera {
