@@ -98,11 +98,12 @@ namespace CommandManager
 
         private async Task AnswerAsync(string payload)
         {
-            JObject answer;
+            JObject answer, request = null;
+            string type = null;
             try
             {
-                JObject request = JObject.Parse(payload);
-                string type = (string)request["type"];
+                request = JObject.Parse(payload);
+                type = (string)request["type"];
                 MQTTLogger.Info(LogEventType.COMM, $"RECV {_device.Serial}: {payload}");
                 if (type == CommonConst.ControlRequest)
                 {
@@ -121,7 +122,7 @@ namespace CommandManager
             catch (Exception ex)
             {
                 MQTTLogger.Error(LogEventType.COMM, $"Request failed: {_device.Serial}, {ex.Message}");
-                answer = Answer(null, null, false, CommonConst.RemoteUnexpectedError);
+                answer = Answer(type, request, false, CommonConst.RemoteUnexpectedError);
             }
             string response = answer.ToString(Newtonsoft.Json.Formatting.None);
             await _client.PublishStringAsync(Topic(CommonConst.ResponseTopic), response, MqttQualityOfServiceLevel.AtLeastOnce);

@@ -20,8 +20,7 @@ public sealed class RalteniaUpHub : IDisposable
 
     public RalteniaUpHub(TelsaTecStart start)
     {
-        string repo = AppContext.BaseDirectory;
-        while (!File.Exists(Path.Combine(repo, "Printers.slnx"))) repo = Path.GetDirectoryName(repo);
+        string repo = Repo();
         string exe = Path.Combine(repo, "RALTENIAUp/bin/Debug/RALTENIAUp.exe");
         Assert.True(File.Exists(exe), $"RALTENIA Up's build {exe} is missing: build RALTENIAUp/RALTENIAUp.csproj first");
 
@@ -41,6 +40,13 @@ public sealed class RalteniaUpHub : IDisposable
         DataStore.SystemConfig.Connection.RALTENIAUpPort = operation;
         DataStore.SystemConfig.Connection.RALTENIAUpStatusPort = status;
         Wait(() => Accepts(operation) && Accepts(status), 60, "RALTENIA Up's hub ports");
+    }
+
+    public static string Repo()
+    {
+        string repo = AppContext.BaseDirectory;
+        while (!File.Exists(Path.Combine(repo, "Printers.slnx"))) repo = Path.GetDirectoryName(repo);
+        return repo;
     }
 
     public static void Wait(Func<bool> done, int seconds, string what)
@@ -183,16 +189,77 @@ public class AWSIoTCoreClientTests(TelsaTecStart start, MqttBroker broker) : ICl
     [Fact]
     public async Task ControlRequest_IsAnsweredAndRecorded_AndTheConnectionFollowsTheBroker()
     {
-        new SignInDashBoard(start.Auth).SignIn(out string login, out _);
-        start.WriteAccount((string)JObject.Parse(login)["organization_id"]);
+        var answers = await Ask("{\"type\":\"CONTROL_REQUEST\",\"operationId\":\"op-t1\",\"controlType\":\"Cleaning\"}",
+            "{\"type\":\"CONTROL_REQUEST\",\"controlType\":\"Pause\"}", "{\"type\":\"UNKNOWN_REQUEST\",\"operationId\":\"op-t3\"}");
+
+        // No printer controller (MDC) answers here, so the control fails; its result is recorded all the same.
+        var control = answers.Single(a => (string)a["operationId"] == "op-t1");
+        Assert.Equal(("CONTROL_RESPONSE", false), ((string)control["type"], (bool)control["result"]));
+        Assert.Contains("Control history recorded: {\"operationId\":\"op-t1\"", start.Log("RALTENIACloudCommand"));
+        Assert.Contains(answers, a => (string)a["errorCode"] == CommonConst.RemoteInvalidParam);
+        Assert.Contains(answers, a => (string)a["operationId"] == "op-t3" && (string)a["errorCode"] == CommonConst.RemoteCommandNotFound);
+
         var states = new List<bool>();
         Action<string, bool> onState = (serial, up) => { lock (states) states.Add(up); };
         AWSIoTCoreClient.OnAwsConnectionStateChanged += onState;
         try
         {
+            broker.StopBroker();
+            RalteniaUpHub.Wait(() => { lock (states) return states.Contains(false); }, 10, "state event after the broker stop");
+            Assert.False(AWSIoTCoreClient.AwsClientPool.IsConnected(RalteniaUpHub.Serial));
+            broker.StartBroker();
+            RalteniaUpHub.Wait(() => { lock (states) return states.LastOrDefault(); }, 20, "state event after the broker start");
+            Assert.True(AWSIoTCoreClient.AwsClientPool.IsConnected(RalteniaUpHub.Serial));
+        }
+        finally
+        {
+            AWSIoTCoreClient.OnAwsConnectionStateChanged -= onState;
+        }
+    }
+
+    [Fact]
+    public async Task ControlRequest_ThroughTheMdc_IsAnsweredTrue_AndRecordedAsSuccess()
+    {
+        int port = RalteniaUpHub.FreePort();
+        using var mdc = Process.Start(new ProcessStartInfo("mono", $"{RalteniaUpHub.Repo()}/stubs/Mdc/bin/Debug/Mdc.exe {port}") { RedirectStandardOutput = true });
+        DataStore.SystemConfig.Connection.MDCPort = port;
+        List<JObject> answers;
+        try
+        {
+            RalteniaUpHub.Wait(() => RalteniaUpHub.Accepts(port), 30, "the MDC stand-in");
+            answers = await Ask("{\"type\":\"CONTROL_REQUEST\",\"operationId\":\"op-m1\",\"controlType\":\"Cleaning\"}");
+        }
+        finally { mdc.Kill(); }
+
+        Assert.Equal("{\"type\":\"CONTROL_RESPONSE\",\"operationId\":\"op-m1\",\"result\":true}", answers.Single().ToString(Newtonsoft.Json.Formatting.None));
+        Assert.Contains("TOOK {\"HEADER\":{\"Id\":\"FC\",\"Cmd\":\"ACTCLN\"", mdc.StandardOutput.ReadToEnd());
+        Assert.Contains("Control history recorded: {\"operationId\":\"op-m1\",\"serial_number\":\"SIM10001\",\"controlType\":\"Cleaning\",\"result\":true",
+            start.Log("RALTENIACloudCommand"));
+    }
+
+    [Fact]
+    public async Task FailedRequest_IsAnsweredWithItsTypeAndOperationId()
+    {
+        // The printer has a linked camera, and the camera list needs WinRT, which this machine lacks: handling fails.
+        var answer = (await Ask("{\"type\":\"VIDEO_START_REQUEST\",\"operationId\":\"op-v1\",\"channelName\":\"ch\"}")).Single();
+        Assert.Equal(("VIDEO_START_RESPONSE", "op-v1", false, CommonConst.RemoteUnexpectedError),
+            ((string)answer["type"], (string)answer["operationId"], (bool)answer["result"], (string)answer["errorCode"]));
+    }
+
+    /// <summary>
+    /// Signs in (the REST stand-in's organisation), connects the printer's client (with a linked camera) and a cloud client
+    /// to the broker, sends the requests and gives back the answers, one for each.
+    /// </summary>
+    async Task<List<JObject>> Ask(params string[] requests)
+    {
+        new SignInDashBoard(start.Auth).SignIn(out string login, out _);
+        start.WriteAccount((string)JObject.Parse(login)["organization_id"]);
+        try
+        {
+            AWSIoTCoreClient.AwsClientPool.StopHealthCheck();
             AWSIoTCoreClient.AwsClientPool.StartHealthCheck();
             DataStore.DeviceRegisterList = new XmlDeviceRegisterList { Devices = { DeviceList = {
-                new Device { PrinterName = RalteniaUpHub.PrinterName, Serial = RalteniaUpHub.Serial } } } };
+                new Device { PrinterName = RalteniaUpHub.PrinterName, Serial = RalteniaUpHub.Serial, ContainerId = Guid.NewGuid() } } } };
             RalteniaUpHub.Wait(() => AWSIoTCoreClient.AwsClientPool.IsConnected(RalteniaUpHub.Serial), 20, "connection to the broker");
 
             string org = CloudAuthenticationManager.GetInstance().GetStoredAuthOrganizaionId();
@@ -204,30 +271,13 @@ public class AWSIoTCoreClientTests(TelsaTecStart start, MqttBroker broker) : ICl
             await cloud.ConnectAsync(new MqttClientOptionsBuilder().WithTcpServer("127.0.0.1", broker.BrokerPort).WithClientId("cloud")
                 .WithTlsOptions(tls => tls.UseTls().WithClientCertificates(new[] { certificate }).WithCertificateValidationHandler(_ => true)).Build());
             await cloud.SubscribeAsync($"response/{org}/{RalteniaUpHub.Serial}/realtime_control");
-            string action = $"action/{org}/{RalteniaUpHub.Serial}/realtime_control";
-            await cloud.PublishStringAsync(action, "{\"type\":\"CONTROL_REQUEST\",\"operationId\":\"op-t1\",\"controlType\":\"Cleaning\"}");
-            await cloud.PublishStringAsync(action, "{\"type\":\"CONTROL_REQUEST\",\"controlType\":\"Pause\"}");
-            await cloud.PublishStringAsync(action, "{\"type\":\"UNKNOWN_REQUEST\",\"operationId\":\"op-t3\"}");
-            RalteniaUpHub.Wait(() => { lock (answers) return answers.Count == 3; }, 20, "three answers");
-
-            // No printer controller (MDC) answers here, so the control fails; its result is recorded all the same.
-            var control = answers.Single(a => (string)a["operationId"] == "op-t1");
-            Assert.Equal(("CONTROL_RESPONSE", false), ((string)control["type"], (bool)control["result"]));
-            Assert.Contains("Control history recorded: {\"operationId\":\"op-t1\"", start.Log("RALTENIACloudCommand"));
-            Assert.Contains(answers, a => (string)a["errorCode"] == CommonConst.RemoteInvalidParam);
-            Assert.Contains(answers, a => (string)a["operationId"] == "op-t3" && (string)a["errorCode"] == CommonConst.RemoteCommandNotFound);
-
-            lock (states) states.Clear();
-            broker.StopBroker();
-            RalteniaUpHub.Wait(() => { lock (states) return states.Contains(false); }, 10, "state event after the broker stop");
-            Assert.False(AWSIoTCoreClient.AwsClientPool.IsConnected(RalteniaUpHub.Serial));
-            broker.StartBroker();
-            RalteniaUpHub.Wait(() => { lock (states) return states.LastOrDefault(); }, 20, "state event after the broker start");
-            Assert.True(AWSIoTCoreClient.AwsClientPool.IsConnected(RalteniaUpHub.Serial));
+            foreach (string request in requests)
+                await cloud.PublishStringAsync($"action/{org}/{RalteniaUpHub.Serial}/realtime_control", request);
+            RalteniaUpHub.Wait(() => { lock (answers) return answers.Count == requests.Length; }, 20, $"{requests.Length} answer(s)");
+            return answers;
         }
         finally
         {
-            AWSIoTCoreClient.OnAwsConnectionStateChanged -= onState;
             start.WriteAccount("org-test");
         }
     }
