@@ -46,7 +46,7 @@ namespace prtPHEventCtrl
             }
         }
 
-        /// <summary>Calls the window's handler; the reply</summary>
+        /// <summary>Calls the window's handler and returns the reply frame.</summary>
         protected abstract byte[] Process();
 
         protected abstract byte[] Reply(Result result, JsonStatusData status);

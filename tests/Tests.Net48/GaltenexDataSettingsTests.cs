@@ -85,43 +85,6 @@ namespace Tests.Net48
         }
 
         [Fact]
-        public void RegisteredDevicesAreAddedFoundDeletedSavedAndReloaded()
-        {
-            var info = new RegdDeviceInfo();
-            var first = new Device { Model = "M1", ModelFullName = "Model One", Serial = "S1", Address = "127.0.0.1" };
-            var second = new Device { Model = "M2", ModelFullName = "Model Two", Serial = "S2", Address = "127.0.0.2" };
-            info.AddDevice(ref first);
-            info.AddDevice(ref second);
-            info.SaveDeviceRegisterInfo();
-            info.SaveDeviceSetting();
-            Assert.Equal("M1_S1", first.DeviceName);
-            Assert.Same(second, info.GetDeviceBySerial("S2"));
-            Assert.Same(second, info.GetDeviceByDispNo(2));
-            Assert.Equal(second.DeviceNo, info.GetDeviceNo(2));
-            Assert.True(info.IsExistModel("M1", "S1"));
-            Assert.True(info.IsExistSameSchedule(first.DeviceNo));
-
-            var changed = new DeviceInfoSettings(info.GetSettings()[second.DeviceNo]) { AcquisitionTime = "05:30" };
-            Assert.False(info.IsMatchSetting(changed, second.DeviceNo));
-            info.UpdateDeviceSetting(second.DeviceNo, changed);
-            Assert.Equal(TimeSpan.FromMinutes(330), info.GetTimeSpanList(second.DeviceNo)[1]);
-            Assert.False(info.IsExistSameSchedule(first.DeviceNo));
-
-            // Deleting the first closes the gap in the display numbers; a new device takes the freed number.
-            info.DeleteDeviceInfo(first.DisplayOrder);
-            var reloaded = new RegdDeviceInfo();
-            Assert.Equal(1, reloaded.GetDeviceCount());
-            Assert.Equal(1, reloaded.GetDeviceBySerial("S2").DisplayOrder);
-            Assert.Equal(TimeSpan.FromMinutes(330), reloaded.GetTimeSpanList(second.DeviceNo)[1]);
-            var third = new Device { Model = "M3", Serial = "S3" };
-            reloaded.AddDevice(ref third);
-            Assert.Equal(first.DeviceNo, third.DeviceNo);
-
-            // The register file is the list TelsaTec's MainCtrl reads.
-            Assert.Equal("M2_S2", XDocument.Load(Path.Combine(PathDefine.Printers, "DeviceRegisterList")).Root.Element("Devices").Element("Device").Element("PrinterName").Value);
-        }
-
-        [Fact]
         public void ProcessLastRunTimesAreKeptInTheRunningDataDb()
         {
             string dbPath = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".db");

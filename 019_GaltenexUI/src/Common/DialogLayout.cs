@@ -63,7 +63,10 @@ namespace Galtenex.UI.Common
             form.AcceptButton = okButton;
             if (cancelText != null)
             {
-                form.CancelButton = Add(form, new Button { Height = 28, DialogResult = DialogResult.Cancel }, right - 96, y, 96, cancelText);
+                // Close() as well: a dialog opened with Show() (Device settings from the hub) is not closed by DialogResult.
+                Button cancelButton = Add(form, new Button { Height = 28, DialogResult = DialogResult.Cancel }, right - 96, y, 96, cancelText);
+                cancelButton.Click += (s, e) => form.Close();
+                form.CancelButton = cancelButton;
             }
             return okButton;
         }
