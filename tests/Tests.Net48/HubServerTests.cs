@@ -287,7 +287,7 @@ namespace Tests.Net48
         {
             string root = Path.Combine(Path.GetTempPath(), "acquisition-" + Guid.NewGuid().ToString("N")), output = Path.Combine(root, "out");
             Directory.CreateDirectory(root);
-            string end = DateTimeOffset.Now.AddMinutes(-30).ToString("yyyy-MM-ddTHH:mm:sszzz");
+            string end = DateTimeOffset.Now.ToString("yyyy-MM-ddTHH:mm:sszzz");   // today, so the error counts as current
             File.WriteAllText(Path.Combine(root, "printers.json"), "[{'Ip':'127.0.0.2','Model':'SIM-100','Serial':'SIM10001','State':3," +
                 "'Errors':[{'Level':'E','Code':'0101','Detail':'Ink end','Date':'" + end + "'}],'Jobs':[{'JobID':'J1','Result':'1','PrintEndTime':'" + end +
                 "','PrintSize':{'Width':'1000','Length':'2000'},'InkUsageInfo':{'InkUsage':[{'ColorCode':'1','Usage':'1.5'}]}}]}]");
