@@ -34,13 +34,14 @@ namespace Tests.Net48
         public void JobFileBecomesARowAndIsDeleted_WrongCommandAndBadJsonAreLeft()
         {
             string dir = Path.Combine(root, "ExtJobReceive");
+            Directory.CreateDirectory(dir);
             ExtJobFileWatcher watcher = new ExtJobFileWatcher(dir);
-            watcher.StartWatching();
             string job = "{\"HEADER\":{\"Id\":\"FC\",\"Cmd\":\"{0}\",\"Seq\":\"1\",\"Res\":\"N\"},\"PARA\":{\"JobId\":\"J1\",\"ApplicationCode\":\"3101\",\"ProductCount\":2,\"JobCount\":3,"
                 + "\"StartDateTime\":\"2026-01-02T03:04:05+09:00\",\"MediaThickness\":0.5,\"ProductClass\":1,\"ProductName\":\"Sign\"}}";
             File.WriteAllText(Path.Combine(dir, "other.json"), job.Replace("{0}", "IUP_OTHER"));
             File.WriteAllText(Path.Combine(dir, "broken.json"), "{\"HEADER\":");
             File.WriteAllText(Path.Combine(dir, "job.json"), job.Replace("{0}", "IUP_JOBDATA"));
+            watcher.StartWatching();
 
             WaitUntil(() => !File.Exists(Path.Combine(dir, "job.json")));
             watcher.StopWatching();

@@ -185,9 +185,11 @@ namespace Tests.Net48
                         }
                     }
 
-                    // A job file dropped into the job folder becomes a row of iup_job_data.
+                    // A job file dropped into the job folder becomes a row of iup_job_data. It is
+                    // written beside the folder and moved in whole, so the watcher never reads it half written.
                     string job = Path.Combine(work, "ExtJobReceive", "job1.json");
-                    File.WriteAllText(job, "{\"HEADER\":{\"Id\":\"FC\",\"Cmd\":\"IUP_JOBDATA\",\"Seq\":\"1\",\"Res\":\"N\"},\"PARA\":{\"JobId\":\"J1\",\"ApplicationCode\":\"3101\",\"ProductCount\":2,\"JobCount\":1,\"StartDateTime\":\"2026-01-02T03:04:05+09:00\",\"MediaThickness\":0.5,\"ProductClass\":1,\"ProductName\":\"Sign\"}}");
+                    File.WriteAllText(Path.Combine(work, "job1.json"), "{\"HEADER\":{\"Id\":\"FC\",\"Cmd\":\"IUP_JOBDATA\",\"Seq\":\"1\",\"Res\":\"N\"},\"PARA\":{\"JobId\":\"J1\",\"ApplicationCode\":\"3101\",\"ProductCount\":2,\"JobCount\":1,\"StartDateTime\":\"2026-01-02T03:04:05+09:00\",\"MediaThickness\":0.5,\"ProductClass\":1,\"ProductName\":\"Sign\"}}");
+                    File.Move(Path.Combine(work, "job1.json"), job);
                     for (int i = 0; i < 40 && File.Exists(job); i++)
                         Thread.Sleep(250);
                     Assert.False(File.Exists(job));
