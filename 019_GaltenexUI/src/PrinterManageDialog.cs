@@ -857,8 +857,6 @@ namespace Galtenex.UI
 					return;
 				}
 
-				string confirmText = "";
-
 				foreach (int deviceNo in RegdDeviceInfo.Instance.GetDeviceNoList())
 				{
 					Device device =
@@ -874,7 +872,7 @@ namespace Galtenex.UI
 					if (!device.IsPriorityUpload)
 					{
 						// メッセージを作成する
-						confirmText = confirmText + "[" + device.ModelFullName + "_" + device.Serial + "]" + Environment.NewLine;
+						string confirmText = "[" + device.ModelFullName + "_" + device.Serial + "]" + Environment.NewLine;
 
 						confirmText = LocalizeResource.MsgAllowPriorityUploadSetting + Environment.NewLine + Environment.NewLine + confirmText;
 

@@ -288,9 +288,11 @@ namespace Tests.Net48
             string root = Path.Combine(Path.GetTempPath(), "acquisition-" + Guid.NewGuid().ToString("N")), output = Path.Combine(root, "out");
             Directory.CreateDirectory(root);
             string end = DateTimeOffset.Now.ToString("yyyy-MM-ddTHH:mm:sszzz");   // today, so the error counts as current
-            File.WriteAllText(Path.Combine(root, "printers.json"), "[{'Ip':'127.0.0.2','Model':'SIM-100','Serial':'SIM10001','State':3," +
-                "'Errors':[{'Level':'E','Code':'0101','Detail':'Ink end','Date':'" + end + "'}],'Jobs':[{'JobID':'J1','Result':'1','PrintEndTime':'" + end +
-                "','PrintSize':{'Width':'1000','Length':'2000'},'InkUsageInfo':{'InkUsage':[{'ColorCode':'1','Usage':'1.5'}]}}]}]");
+            string Job(string id, string at, string usage) => "{'JobID':'" + id + "','Result':'1','PrintEndTime':'" + at +
+                "','PrintSize':{'Width':'1000','Length':'2000'},'InkUsageInfo':{'InkUsage':[{'ColorCode':'1','Usage':'" + usage + "'}]}}";
+            void Printer(string jobs) => File.WriteAllText(Path.Combine(root, "printers.json"), "[{'Ip':'127.0.0.2','Model':'SIM-100','Serial':'SIM10001'," +
+                "'State':3,'Errors':[{'Level':'E','Code':'0101','Detail':'Ink end','Date':'" + end + "'}],'Jobs':[" + jobs + "]}]");
+            Printer(Job("J1", end, "1.5"));
             Environment.SetEnvironmentVariable("LAN_PRINTERS_FILE", Path.Combine(root, "printers.json"));
             MainCtrl.DashBoardDBOperator.CreateInstance(Path.Combine(root, "RunningDataDB.db")).CreateNewDatabaseFile();
             var commands = new MainCtrl.DashBoardDBCommandCreator();   // the job file's row, as a job file gives it
@@ -324,15 +326,25 @@ namespace Tests.Net48
                     settings.SetLocalDataOutputEnable(true);
                     acquisition.AcquireJobData(Tuple.Create(times[0], times[1]));
                     Assert.True(WaitFor(() => hub.Count("STS_job") == 2));
+
+                    // A second acquisition on the same day brings one more record: the day's CSV sums both.
+                    Printer(Job("J1", end, "1.5") + "," + Job("J2", DateTimeOffset.Parse(end).AddSeconds(1).ToString("yyyy-MM-ddTHH:mm:sszzz"), "1.0"));
+                    history.AcquisitionLastDate = DateTimeOffset.Parse(end).LocalDateTime.ToString("yyyy/MM/dd HH:mm:ss");
+                    history.SaveFile();
+                    acquisition.AcquireJobData(Tuple.Create(times[0], times[1]));
+                    Assert.True(WaitFor(() => hub.Count("STS_job") == 3));
                     Thread.Sleep(500);
-                    Assert.Equal(2, hub.Count("STS_job"));
+                    Assert.Equal(3, hub.Count("STS_job"));
                 }
                 string[] files = Directory.GetFiles(output).Select(Path.GetFileName).OrderBy(f => f).ToArray();
+                Assert.StartsWith("CurrentErrorData_", files[0]);   // one an acquisition, named to the second
+                files = files.SkipWhile(f => f.StartsWith("CurrentErrorData_")).ToArray();
                 Assert.Equal(3, files.Length);
-                Assert.StartsWith("CurrentErrorData_", files[0]);
-                Assert.Equal("DailyAggregateData_SIM10001_" + DateTimeOffset.Parse(end).LocalDateTime.ToString("yyyyMMdd") + ".csv", files[1]);
-                Assert.Equal("JobData_J1_001.csv", files[2]);
-                Assert.EndsWith(",1,2", File.ReadAllLines(Path.Combine(output, files[2]))[1]);
+                Assert.Equal("DailyAggregateData_SIM10001_" + DateTimeOffset.Parse(end).LocalDateTime.ToString("yyyyMMdd") + ".csv", files[0]);
+                Assert.EndsWith(",4.000,4.000,2.500", File.ReadAllLines(Path.Combine(output, files[0]))[1]);
+                Assert.Equal("JobData_J1_001.csv", files[1]);
+                Assert.EndsWith(",1,2", File.ReadAllLines(Path.Combine(output, files[1]))[1]);
+                Assert.StartsWith("JobData_J2_", files[2]);
             }
             finally
             {

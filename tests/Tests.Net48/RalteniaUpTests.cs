@@ -86,7 +86,7 @@ namespace Tests.Net48
 
         private static ListView PrinterList(PrinterManageDialog form) => Field<ListView>(form, "listViewPrinterList");
 
-        /// <summary>Answers each message box the window opens while the returned timer runs, with the button of that text (their captions go to answered).</summary>
+        /// <summary>Answers each message box the window opens while the returned timer runs, with the button of that text (their messages go to answered).</summary>
         private static System.Windows.Forms.Timer AnswerMessageBoxes(PrinterManageDialog form, string button, List<string> answered = null)
         {
             var answer = new System.Windows.Forms.Timer { Interval = 200 };
@@ -94,7 +94,7 @@ namespace Tests.Net48
             {
                 foreach (Form box in Application.OpenForms.Cast<Form>().Where(f => f != form && !f.InvokeRequired && f.Visible).ToList())
                 {
-                    answered?.Add(box.Text);
+                    answered?.Add((string)box.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance)?.GetValue(box));
                     box.Controls.OfType<Button>().FirstOrDefault(b => b.Text.Replace("&", "") == button)?.PerformClick();
                 }
             };
@@ -314,15 +314,18 @@ namespace Tests.Net48
                     Assert.True(form.AddPrinterFromRALTENIAHub(Sim100(), out _) && form.AddPrinterFromRALTENIAHub(sim200, out _));
                     var account = MainCtrl.CloudAuthenticationManager.GetInstance();
                     Assert.True(account.TrySignIn("user@example.com", "pw", false));
-                    // Another PC asked about SIM20001 first: it uploads that printer's data.
-                    Assert.True(MainCtrl.WebAPIs.CheckPriorityUpload(new MainCtrl.AuthorizationHeader("key", "user@example.com", "pw"),
-                        account.GetStoredAuthOrganizaionId(), "SIM20001", "0000AAAA0000", out _));
+                    // Another PC asked about both printers first: it uploads their data.
+                    foreach (string serial in new[] { "SIM10001", "SIM20001" })
+                        Assert.True(MainCtrl.WebAPIs.CheckPriorityUpload(new MainCtrl.AuthorizationHeader("key", "user@example.com", "pw"),
+                            account.GetStoredAuthOrganizaionId(), serial, "0000AAAA0000", out _));
                     var asked = new List<string>();
                     using (AnswerMessageBoxes(form, "No", asked))
                         Call(form, "btnReload_Click", null, EventArgs.Empty);
-                    Assert.Single(asked);
+                    // A box a printer, each with the question once and its own printer alone.
+                    string question = asked[0].Substring(0, asked[0].IndexOf('['));
+                    Assert.Equal(new[] { question + "[SIM-100 Simulated Printer_SIM10001]" + Environment.NewLine, question + "[SIM-200 Simulated Printer_SIM20001]" + Environment.NewLine }, asked);
                     RegdDeviceInfo.Instance.UpdateDeviceInformation();
-                    Assert.True(RegdDeviceInfo.Instance.GetDeviceBySerial("SIM10001").IsPriorityUpload);
+                    Assert.False(RegdDeviceInfo.Instance.GetDeviceBySerial("SIM10001").IsPriorityUpload);
                     Assert.False(RegdDeviceInfo.Instance.GetDeviceBySerial("SIM20001").IsPriorityUpload);
                     Assert.All(RegdDeviceInfo.Instance.GetDeviceRegisterList().Devices, d => Assert.False(d.IsNeedWarningMultipleRegister));
                     Assert.Equal("user@example.com", Field<Label>(form, "lblSignInStatus").Text);

@@ -144,7 +144,7 @@ namespace MainCtrl
                 AcqDevInfoHistory history = AcqDevInfoHistory.CreateInstance(device.DeviceNo);
                 DateTime since = DateTime.ParseExact(history.AcquisitionLastDate, HistoryDateFormat, CultureInfo.InvariantCulture);
                 DateTime asked = DateTime.Now;
-                List<JsonJobData> jobs;
+                List<JsonJobData> jobs, dayJobs = null;
                 using (var manager = new prtDBStatPortMgr.PrinterDashboardStatusManager(address))
                 {
                     for (int retry = 0; !manager.AskJobData(since, out jobs) && retry < AppSetting.Instance.AcqDevInfoRetryCount; retry++)
@@ -155,6 +155,11 @@ namespace MainCtrl
                     {
                         Log.InfoLog("No job records from " + device.Serial);
                         continue;
+                    }
+                    // A day's CSV sums all of that day's records: the printer is asked again from the first new record's day.
+                    if (output.LocalDataOutputEnable && jobs.Count > 0)
+                    {
+                        manager.AskJobData(jobs.Min(EndDay), out dayJobs);
                     }
                     var status = new JsonStatusData();
                     if (manager.AskDashBoardStatus(out byte[] answer) && DashBoardStatusUtility.CreateDashBoardStatus(answer, out DashBoardStatus dashBoard)
@@ -171,7 +176,7 @@ namespace MainCtrl
                 }
                 if (output.LocalDataOutputEnable)
                 {
-                    ExportJobData(device.Serial, jobs, output.SaveDirectory);
+                    ExportJobData(device.Serial, jobs, dayJobs ?? jobs, output.SaveDirectory);
                 }
             }
             if (output.LocalDataOutputEnable && errors.Count > 0)
@@ -180,10 +185,12 @@ namespace MainCtrl
             }
         }
 
-        /// <summary>A job CSV per record (with the external job file of its job id, when there is one) and a daily CSV per day.</summary>
-        private static void ExportJobData(string serial, List<JsonJobData> jobs, string dir)
+        /// <summary>
+        /// A job CSV per new record (with the external job file of its job id, when there is one), and a daily CSV per day
+        /// of a new record, summing that day's records.
+        /// </summary>
+        private static void ExportJobData(string serial, List<JsonJobData> jobs, List<JsonJobData> dayJobs, string dir)
         {
-            var days = new SortedDictionary<DateTime, DailyAggregateData>();
             foreach (IGrouping<string, JsonJobData> records in jobs.GroupBy(job => job.JobID))
             {
                 string file = DashBoardDBOperator.Instance?.SelectIUPJobDataJson(records.Key);
@@ -192,20 +199,27 @@ namespace MainCtrl
                 foreach (JsonJobData job in records)
                 {
                     new PrintJobCsvExporter(serial, ++step, iupJobData, job).CreateCsv(dir);
-                    DateTime day = DateTimeOffset.Parse(job.PrintEndTime, CultureInfo.InvariantCulture).LocalDateTime.Date;
-                    if (!days.TryGetValue(day, out DailyAggregateData sum))
-                    {
-                        days[day] = sum = new DailyAggregateData();
-                    }
-                    sum.PrintAggregateData.PrintArea += Number(job.PrintSize.GetPrintArea());
-                    sum.PrintAggregateData.PrintLength += Number(job.PrintSize.Length);
-                    sum.PrintAggregateData.PrintHeight += Number(job.PrintSize.Height);
-                    sum.PrintAggregateData.PrintVolume += Number(job.PrintSize.GetPrintVolume());
-                    foreach (JsonInkUsage ink in job.InkUsageInfo.InkUsage)
-                    {
-                        sum.InkAggregateData.Usages.TryGetValue(ink.ColorCode, out double usage);
-                        sum.InkAggregateData.Usages[ink.ColorCode] = usage + Number(ink.Usage);
-                    }
+                }
+            }
+            var days = new SortedDictionary<DateTime, DailyAggregateData>();
+            foreach (DateTime day in jobs.Select(EndDay))
+            {
+                days[day] = new DailyAggregateData();
+            }
+            foreach (JsonJobData job in dayJobs)
+            {
+                if (!days.TryGetValue(EndDay(job), out DailyAggregateData sum))
+                {
+                    continue;
+                }
+                sum.PrintAggregateData.PrintArea += Number(job.PrintSize.GetPrintArea());
+                sum.PrintAggregateData.PrintLength += Number(job.PrintSize.Length);
+                sum.PrintAggregateData.PrintHeight += Number(job.PrintSize.Height);
+                sum.PrintAggregateData.PrintVolume += Number(job.PrintSize.GetPrintVolume());
+                foreach (JsonInkUsage ink in job.InkUsageInfo.InkUsage)
+                {
+                    sum.InkAggregateData.Usages.TryGetValue(ink.ColorCode, out double usage);
+                    sum.InkAggregateData.Usages[ink.ColorCode] = usage + Number(ink.Usage);
                 }
             }
             foreach (KeyValuePair<DateTime, DailyAggregateData> day in days)
@@ -213,6 +227,9 @@ namespace MainCtrl
                 new DailyAggregateCsvExporter(serial, day.Value, day.Key).CreateCsv(dir);
             }
         }
+
+        private static DateTime EndDay(JsonJobData job) =>
+            DateTimeOffset.Parse(job.PrintEndTime, CultureInfo.InvariantCulture).LocalDateTime.Date;
 
         private static double Number(string value) =>
             double.TryParse(value, NumberStyles.Float, CultureInfo.InvariantCulture, out double number) ? number : 0;
