@@ -305,8 +305,9 @@ namespace Tests.Net48
         {
             RalteniaUpDialogTests.AtTheCloud(() =>
             {
-                string db = Path.Combine(Path.GetTempPath(), "printers-tests", "RunningDataDB.db");
-                MainCtrl.DashBoardDBOperator.CreateInstance(db).CreateNewDatabaseFile(true);
+                // The program's database, as its start makes it (a registration makes none then).
+                Directory.CreateDirectory(Path.GetDirectoryName(MainCtrl.CommonConst.RunningDataDBPath));
+                MainCtrl.DashBoardDBOperator.CreateInstance(MainCtrl.CommonConst.RunningDataDBPath).CreateNewDatabaseFile(true);
                 Assert.Matches("^[0-9A-F]{12}$", MainCtrl.NetworkUtility.GetDeviceCodeFromDB());
                 OnUiThread(form =>
                 {
