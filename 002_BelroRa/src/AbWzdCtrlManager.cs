@@ -497,7 +497,7 @@ namespace BelroRa
                 this.m_intNowProgress--;
 
                 //さらに前の画面が戻る指定がされるまで削除していく
-                while (this.m_alstProcPage.Count != 0)
+                while (this.m_alstProcPage.Count > 1)
                 {
                     awc = this.getCurrentPanelPage();
 
@@ -511,6 +511,7 @@ namespace BelroRa
                     // 画面遷移の減少
                     this.m_intNowProgress--;
                 }
+                awc = this.getCurrentPanelPage();
                 //次のパネルを表示する
                 panel = awc.getPanelPageInstance();
             }
