@@ -105,7 +105,7 @@ namespace AppLaunchers
                 //Argument of RegistryKey.
                 fileName += AppSettings.Instance.getArgRipReg() + AppSettings.Instance.getArgMiwsReg();
 
-                AppSettings.Instance.getArgBat();
+                fileName += AppSettings.Instance.getArgBat();
 
                 //Save path the most recent file.
                 fileName += AppSettings.Instance.getArgBackupPath(AppSettings.Instance.BackupProgramFilePath);
