@@ -162,6 +162,8 @@ namespace KVSManager
                     if (!_capture.IsOpened())
                     {
                         OnVideoSourceError?.Invoke($"Failed to open camera at index {_cameraIndex}");
+                        _capture.Dispose();
+                        _capture = null;
                         throw new InvalidOperationException($"Failed to open camera at index {_cameraIndex}");
                     }
 
@@ -298,9 +300,8 @@ namespace KVSManager
             _cts?.Cancel();
             try
             {
-                // Waits at most one second; if the loop has not finished, the device is still
-                // released underneath it.
-                _captureTask?.Wait(1000);
+                // Waits for the loop to finish, so the device is not released underneath it.
+                _captureTask?.Wait();
             }
             catch (AggregateException)
             {
