@@ -304,6 +304,16 @@ namespace KVSManager
                     throw new InvalidOperationException("AWS credentials are not set");
                 }
 
+                // Release a master left over from a lost connection before creating a new one
+                if (_master != null)
+                {
+                    _master.OnConnectionLost -= OnMasterConnectionLost;
+                    _master.OnViewerConnected -= OnMasterViewerConnected;
+                    _master.OnViewerDisconnected -= OnMasterViewerDisconnected;
+                    await _master.CleanupAsync();
+                    _master = null;
+                }
+
                 // Initialize KVS-WebRTC Master
                 _master = new KvsWebRtcMaster(
                     _channelName,
@@ -436,7 +446,8 @@ namespace KVSManager
                 }
 
                 _currentSession = null;
-                // The viewer count is not reset here.
+                // The viewer count is reset, since detached handlers miss the final disconnects.
+                _viewerCount = 0;
                 _isStreaming = false;
 
                 // Show stopped indicator with Streaming ID (only for explicit stop, not auto-recovery)
