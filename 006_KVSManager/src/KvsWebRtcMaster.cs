@@ -937,7 +937,7 @@ public class KvsWebRtcMaster
                                 return;
                             }
 
-                            ((RTPSession)_peerConnection).SendVideo((uint)frameInterval.TotalMilliseconds, encodedFrame);
+                            ((RTPSession)_peerConnection).SendVideo((uint)(frameInterval.TotalSeconds * 90000), encodedFrame);
                             frameCount++;
 
                             // 첫 번째 비디오 프레임 전송 완료 신호
