@@ -60,6 +60,7 @@ namespace MainCtrl
             Size = (UInt32)size;
             Prefix = (char)data[0];
             Kind = data[5];
+            ExCode = (ushort)((data[6] << 8) | data[7]);
             DataFormat = data[8];
             Data = String.Empty;
             Chksum = data[size + 16];
