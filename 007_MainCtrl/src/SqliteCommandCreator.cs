@@ -117,10 +117,9 @@ namespace MainCtrl
         protected const string DropTableCommnadFormat = "drop table if exists {0};";
 
         /// <summary>
-        /// The foreign key clause is fixed text, so any table built from this format must have a
-        /// SerialNo column and the master_printer_identification table must already exist.
+        /// 外部キー指定付きテーブル作成コマンドフォーマット
         /// </summary>
-        protected const string CreateTableCommandFormatWithForeignKey = "create table {0} ({1}, primary key({2}), FOREIGN KEY(SerialNo) REFERENCES master_printer_identification(SerialNo))";
+        protected const string CreateTableCommandFormatWithForeignKey = "create table {0} ({1}, primary key({2}), FOREIGN KEY({3}) REFERENCES {4}({5}))";
 
         /// <summary>
         /// (Android用)テーブル削除コマンドフォーマット
@@ -284,8 +283,8 @@ namespace MainCtrl
         }
 
         /// <summary>
-        /// Only tableName, culumns and primaryKeys are used by the format; foreignKey, masterTable
-        /// and referenceCulumn are passed to Format but have no placeholder.
+        /// foreignKey, masterTable and referenceCulumn give the foreign key column, the master
+        /// table and the referenced column.
         /// </summary>
         public string CreateTableCommand(string tableName, string culumns, string primaryKeys, string foreignKey, string masterTable, string referenceCulumn)
         {
