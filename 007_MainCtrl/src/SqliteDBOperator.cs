@@ -273,8 +273,7 @@ namespace MainCtrl
                                     {
                                         Dictionary<string, object> data = new Dictionary<string, object>();
                                         // With "*", the columns are keyed Culumn1, Culumn2 and so
-                                        // on by position, and only the first row is read because
-                                        // of the break.
+                                        // on by position, and every row is read.
                                         if (culumnNames[0] == "*")
                                         {
                                             for (int i = 0; i < reader.FieldCount; i++)
@@ -282,7 +281,7 @@ namespace MainCtrl
                                                 data.Add("Culumn" + (i + 1).ToString(), reader[i]);
                                             }
                                             readData.Add(data);
-                                            break;
+                                            continue;
                                         }
 
                                         foreach (string name in culumnNames)
@@ -489,9 +488,9 @@ namespace MainCtrl
         {
             SqliteCommandCreator creator = new SqliteCommandCreator();
             string command = creator.DropTableCommand(tableName);
-            // A DROP reports 0 affected rows, so this usually returns false even when the drop
-            // succeeded.
-            return (this.ExecuteCommand(command) > 0);
+            // A DROP reports 0 affected rows, so success is judged by whether the table is gone.
+            this.ExecuteCommand(command);
+            return !this.IsTableExists(tableName);
         }
 
         /// <summary>
