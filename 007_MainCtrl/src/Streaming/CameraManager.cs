@@ -116,13 +116,19 @@ namespace MainCtrl.Streaming
             }
 
             // Looks for an existing session for the same physical camera and moves it to the new
-            // index rather than opening a second one. A null containerId matches any session whose
-            // id is also null.
+            // index rather than opening a second one. A null containerId never matches another
+            // session.
             var matched = _sessions.Values.FirstOrDefault(x =>
-            x.ContainerId == containerId);
+            containerId != null && x.ContainerId == containerId);
 
             if (matched != null)
             {
+                var oldKey = _sessions.FirstOrDefault(kv => kv.Value == matched).Key;
+                if (oldKey != cameraIndex)
+                {
+                    _sessions.TryRemove(oldKey, out _);
+                    _sessions[cameraIndex] = matched;
+                }
                 matched.UpdateCameraIndex(cameraIndex);
                 return matched;
             }
