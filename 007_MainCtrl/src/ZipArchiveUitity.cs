@@ -35,9 +35,8 @@ namespace MainCtrl
                 File.Delete(outputPath);
             }
 
-            // Subfolders are searched, but entries are stored by file name only. Two files with
-            // the same name in different folders both go in as separate entries with the same
-            // name.
+            // Subfolders are searched, and entries are stored by their path relative to the
+            // source folder, so files with the same name in different folders stay distinct.
             string[] pathList = Directory.GetFiles(targetDirPath, filter, SearchOption.AllDirectories);
 
             using (ZipArchive archive = ZipFile.Open(outputPath, ZipArchiveMode.Update))
@@ -46,7 +45,10 @@ namespace MainCtrl
                 {
                     // Exceptions from reading a file or writing the zip are not caught here. They
                     // reach the caller instead of a false return.
-                    archive.CreateEntryFromFile(filePath, Path.GetFileName(filePath), CompressionLevel.Optimal);
+                    string entryName = filePath.Substring(targetDirPath.Length)
+                        .TrimStart(Path.DirectorySeparatorChar, Path.AltDirectorySeparatorChar)
+                        .Replace(Path.DirectorySeparatorChar, '/');
+                    archive.CreateEntryFromFile(filePath, entryName, CompressionLevel.Optimal);
                 }
             }
 
