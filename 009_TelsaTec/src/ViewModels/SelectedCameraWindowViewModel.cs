@@ -88,6 +88,7 @@ namespace TelsaTec.ViewModels
         private MainCtrl.Streaming.CameraSession? _currentSession;
         private bool _isStarted = false;
         private long _receivedFrames = 0;           // ← 受信フレーム数
+        private int _cameraChangeVersion = 0;       // 最新のカメラ変更処理の識別用
         private int _previewUpdatePending = 0;      // バックプレッシャー用
         private CameraDeviceItem? _initialSelectedCamera;   // 初期値のカメラ情報(変更監視用)
 
@@ -488,6 +489,7 @@ namespace TelsaTec.ViewModels
         private async Task OnCameraChangedAsync()
         {
             // 表示するカメラが変更されたり、カメラを初回起動したときの処理を記載する
+            int version = ++_cameraChangeVersion;
             try
             {
                 StopPreview();
@@ -507,6 +509,9 @@ namespace TelsaTec.ViewModels
                 // カメラセッションが存在しなかった場合は、画面描画できない。
                 // そのためにセッションを再取得する必要がある
                 var cameras = await CameraManager.Instance.GetCamerasAsync();
+                // 新しいカメラ変更処理が開始されていれば、この処理は破棄する
+                if (version != _cameraChangeVersion)
+                    return;
                 // The camera list is read again because the device may have been unplugged since
                 // the list was built; matching is by ContainerId only.
                 var currentCam = cameras.FirstOrDefault(c => c.ContainerId == SelectedCamera.ContainerId);
@@ -571,7 +576,13 @@ namespace TelsaTec.ViewModels
 
                     // StartCapture gets 5 s; on timeout the session is removed, but the start task
                     // is not cancelled and may still finish later.
-                    if (await Task.WhenAny(captureStartTask, Task.Delay(TimeSpan.FromSeconds(5))) != captureStartTask)
+                    var captureCompleted = await Task.WhenAny(captureStartTask, Task.Delay(TimeSpan.FromSeconds(5)));
+
+                    // 新しいカメラ変更処理が開始されていれば、この処理は破棄する
+                    if (version != _cameraChangeVersion)
+                        return;
+
+                    if (captureCompleted != captureStartTask)
                     {
                         SystemLogger.Warn(LogEventType.CameraManagement,
                             $"StartCapture timed out. camera='{currentCam.DeviceName}' index={currentCam.Index}");
