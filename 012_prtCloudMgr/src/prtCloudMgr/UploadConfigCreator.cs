@@ -28,7 +28,7 @@ namespace prtCloudMgr
             
             try
             {       
-                using (var fs = new FileStream(filePath, FileMode.Open))
+                using (var fs = new FileStream(filePath, FileMode.Open, FileAccess.Read, FileShare.Read))
                 using (var reader = XmlReader.Create(fs, new XmlReaderSettings { DtdProcessing = DtdProcessing.Prohibit, XmlResolver = null }))
                 {                    
                     var serializer = new XmlSerializer(typeof(UploadConfig));
