@@ -43,6 +43,7 @@ namespace prtExtJobProcessor
         /// runs returns at once and relies on the running loop to take the new item.
         /// </summary>
         private bool _processingAppDataQueue;
+        private readonly object _queueLock = new object();
         private bool _isWatching;
 
         // Overridden properties
@@ -183,12 +184,15 @@ namespace prtExtJobProcessor
         private void ProcessNewAppDataFileQueue()
         {
             // Once watching has stopped, queued work is dropped instead of processed.
-            if (_processingAppDataQueue || !_isWatching)
+            lock (_queueLock)
             {
-                return;
-            }
+                if (_processingAppDataQueue || !_isWatching)
+                {
+                    return;
+                }
 
-            _processingAppDataQueue = true;
+                _processingAppDataQueue = true;
+            }
 
             while (_newAppDataFileQueue.TryDequeue(out FileSystemEventArgs eventArgs))
             {
@@ -250,7 +254,15 @@ namespace prtExtJobProcessor
 
             // If an exception escaped before this line the flag would stay set and block all later
             // drains; the per-item catch keeps that from happening.
-            _processingAppDataQueue = false;
+            lock (_queueLock)
+            {
+                _processingAppDataQueue = false;
+            }
+
+            if (!_newAppDataFileQueue.IsEmpty)
+            {
+                _ = Task.Run(() => ProcessNewAppDataFileQueue());
+            }
         }
 
         private static string ExtractApplicationCodeFromFileName(string fileName)
