@@ -22,7 +22,7 @@ namespace prtExtJobProcessor
             {
                 string directory = Path.GetDirectoryName(filePath);
 
-                if (!Directory.Exists(directory))
+                if (!string.IsNullOrEmpty(directory) && !Directory.Exists(directory))
                 {
                     Directory.CreateDirectory(directory);
                 }
