@@ -85,7 +85,7 @@ namespace prtExtJobProcessor
             if (IsLocalTimeZoneSupportingDST())
             {
                 // If daylight saving time is used, correct because there is a seasonal shift in the offset
-                d = ConvertToDaylightSavingsTime(d.DateTime);
+                d = TimeZoneInfo.ConvertTime(d, TimeZoneInfo.Local);
             }
 
             // Returns the local wall-clock time; the offset is dropped.
