@@ -100,9 +100,9 @@ namespace prtPHCommandCreator
             {
                 // Stored before decoding, so it is set even when parsing then fails.
                 _source = source;
-                // ASCII decoding turns every byte above 0x7F into '?', so non-ASCII text in the
-                // payload does not survive.
-                string jsonString = System.Text.Encoding.ASCII.GetString(source);
+                // UTF-8 decoding keeps non-ASCII text in the payload intact; ASCII-only payloads
+                // decode the same as before.
+                string jsonString = System.Text.Encoding.UTF8.GetString(source);
                 result = JsonConvert.DeserializeObject<U>(jsonString);
                 return true;
             }
