@@ -31,17 +31,17 @@ namespace prtPHCommandCreator
             // HEADERがnullの場合は、不正なメッセージとしてFalse
             if (HEADER is null)
             {
-                // Accepts only FR ids with INF commands and Res of M or C. The header set in
-                // SetJsonHeader (FN, STS_keep_alive, N) therefore fails this check.
+                // Accepts only FN ids with the STS_keep_alive command and Res of N,
+                // matching the header set in SetJsonHeader.
                 return false;
             }
-            // IDがFRの場合は、プリンターからホストへの通知メッセージのみ送信、認められているため、それ以外はFalse
-            if (HEADER.Id != "FR")
+            // IDがFNの場合は、プリンターからホストへの通知メッセージのみ送信、認められているため、それ以外はFalse
+            if (HEADER.Id != "FN")
             {
                 return false;
             }
-            // Cmdがリクエストコマンドでない場合は、ホストから何かで受け取るため、それ以外はFalse
-            if (!HEADER.Cmd.StartsWith("INF"))
+            // CmdがSTS_keep_aliveでない場合は、False
+            if (HEADER.Cmd != "STS_keep_alive")
             {
                 return false;
             }
@@ -51,7 +51,7 @@ namespace prtPHCommandCreator
                 return false;
             }
             //　Resが左記以外の場合は、無効なのでエラー
-            if (HEADER.Res != "M" && HEADER.Res != "C")
+            if (HEADER.Res != "N")
             {
                 return false;
             }
