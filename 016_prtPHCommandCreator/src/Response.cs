@@ -265,10 +265,9 @@ namespace prtPHCommandCreator
         [JsonProperty(Order = 1)]
         public JsonStatusData? RALTENIA_upload_status { get; set; }
         /// <summary>
-        /// Newtonsoft only calls ShouldSerializeXxx when Xxx matches a property name; this method's
-        /// name is kept as it stands.
+        /// Name matches the property, so Newtonsoft calls this before writing RALTENIA_upload_status.
         /// </summary>
-        public bool ShouldSerializeRALTENIAUploadStatus() { return shouldSerializeRALTENIAUploadStatus; }
+        public bool ShouldSerializeRALTENIA_upload_status() { return shouldSerializeRALTENIAUploadStatus; }
         /// <summary>
         /// Defaults to true; each constructor recalculates it from the cloned status.
         /// </summary>
