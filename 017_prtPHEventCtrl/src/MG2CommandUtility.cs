@@ -349,7 +349,7 @@ namespace prtPHEventCtrl
 
             // The JSON body starts at offset 16, so a frame is complete only when it holds 16
             // header bytes plus the full body; trailing bytes are ignored.
-            if (srcData.Length < 16 + dataSize)   // +16バイトはヘッダ部サイズ分
+            if (dataSize < 0 || srcData.Length < 16L + dataSize)   // +16バイトはヘッダ部サイズ分
                 return false;
 
             dataPart = new byte[dataSize];
