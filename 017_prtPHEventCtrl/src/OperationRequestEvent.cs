@@ -75,6 +75,9 @@ namespace prtPHEventCtrl
                     _port.Send(recv);
                 }
 
+                // Surface any exception raised by the event processing
+                await processEvent;
+
                 Common.Log.InfoLog("Send Operation Server Response command.");
 
                 // Send the set event response.
