@@ -141,14 +141,13 @@ namespace prtPHEventCtrl
                 RecvResult result;
                 if (!_Mg2PortOperationSever.Receive(client, out bufferData, out result))
                 {
-                    // On a timeout the client is left open; every other receive failure closes it.
+                    // A timeout is not logged; every receive failure closes the client.
                     if (result != RecvResult.TimeOut)
                     {
                         Log.InfoLog($"Receive failed.");
-
-                        client.Close();
                     }
 
+                    client.Close();
                     return;
                 }
 
@@ -164,6 +163,7 @@ namespace prtPHEventCtrl
                     // A frame whose data part cannot be extracted gets a NAK and no event is
                     // created.
                     _Mg2PortOperationSever.Send(client, commandCreator.ResponseNakCommand());
+                    client.Close();
                     return;
                 }
 
