@@ -128,7 +128,14 @@ namespace prtPHEventCtrl
                             continue;
                         }
 
-                        StartEvent();
+                        try
+                        {
+                            StartEvent();
+                        }
+                        catch (Exception)
+                        {
+                            // Unknown exception; keep polling.
+                        }
                     }
                 }
                 catch (OperationCanceledException e)
@@ -164,6 +171,10 @@ namespace prtPHEventCtrl
                     return;
                 }
 
+                // Registered before Task.Run, so the worker's removal always finds it. The
+                // duplicate check for the next dequeue sees it from this line on.
+                _runQueue.AddOrUpdate(reqEvent.EventID, reqEvent, (key, oldValue) => reqEvent);
+
                 // The cleanup waits on the same worker task after Run returns, polling IsFinish
                 // once per second.
                 Task.Run(() => {
@@ -171,11 +182,6 @@ namespace prtPHEventCtrl
 
                     RemoveRunEvent(reqEvent);
                 });
-
-                // Registered after Task.Run, so a very short event may try to remove itself before
-                // it is added and stay in _runQueue. The duplicate check for the next dequeue only
-                // sees it after this line.
-                _runQueue.AddOrUpdate(reqEvent.EventID, reqEvent, (key, oldValue) => reqEvent);
             }
         }
 
