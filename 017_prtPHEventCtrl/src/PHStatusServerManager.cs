@@ -129,10 +129,9 @@ namespace prtPHEventCtrl
                     if (result != RecvResult.TimeOut)
                     {
                         Log.InfoLog($"Receive failed.");
-
-                        client.Close();
                     }
 
+                    client.Close();
                     return;
                 }
 
@@ -146,6 +145,7 @@ namespace prtPHEventCtrl
                     Log.InfoLog($"Send Nak response.");
 
                     _Mg2PortStatusSever.Send(client, commandCreator.ResponseNakCommand());
+                    client.Close();
                     return;
                 }
 
