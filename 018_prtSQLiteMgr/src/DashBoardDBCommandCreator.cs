@@ -2101,8 +2101,9 @@ namespace prtSQLiteMgr
         {
             try
             {
-                return StringTable.Ј() + organizationId + StringTable.Є() + data + StringTable.Є() + timestamp +
-                    StringTable.Љ() + data + StringTable.Њ() + timestamp + StringTable.Ђ();
+                string escapedData = data?.Replace("'", "''");
+                return StringTable.Ј() + organizationId + StringTable.Є() + escapedData + StringTable.Є() + timestamp +
+                    StringTable.Љ() + escapedData + StringTable.Њ() + timestamp + StringTable.Ђ();
             }
             catch
             {
