@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using Microsoft.Data.Sqlite;
 using prtSQLiteMgr.Common;
@@ -70,24 +71,24 @@ namespace prtSQLiteMgr
             // fails is not retried on the next start.
             if (!System.String.IsNullOrEmpty(formatVersion)) { if (formatVersion != StringTable.Π()) { commandText = commandCreator.CreateDeleteCommand(StringTable.Β()); ExecuteCommand(commandText); commandText = commandCreator.CreateInsertCommandToFormatVersion(new List<string>() { StringTable.Π() }); ExecuteCommand(commandText); } }
             // double.Parse runs on each line and throws if the version is empty or not a number;
-            // it also follows the current culture's decimal separator.
-            if (double.Parse(formatVersion) <= 1.0) { if (IsTableExists(StringTable.Text4958Len16())) { DeleteTable(StringTable.Text4958Len16()); } using (var command = cv.CreateCommand()) { commandText = commandCreator.BuildJobDataTable(); ExecuteCommand(commandText); } }
-            if (double.Parse(formatVersion) <= 1.1) { using (var command = cv.CreateCommand()) { CreateHistoryTables(); } }
-            if (double.Parse(formatVersion) <= 1.2) { if (IsTableExists(StringTable.Text3820Len26())) { DeleteTable(StringTable.Text3820Len26()); } using (var command = cv.CreateCommand()) { commandText = commandCreator.BuildErrorHistoryTable(); ExecuteCommand(commandText); } }
-            if (double.Parse(formatVersion) <= 1.3) { using (var command = cv.CreateCommand()) { AddSerialIndexes(); } }
-            if (double.Parse(formatVersion) <= 1.4) { using (var command = cv.CreateCommand()) { UpdateExchangeHistoryIndexes(); } }
-            if (double.Parse(formatVersion) <= 1.5) { AddJobIdTimeIndex(); }
+            // it always reads '.' as the decimal separator, whatever the current culture.
+            if (double.Parse(formatVersion, CultureInfo.InvariantCulture) <= 1.0) { if (IsTableExists(StringTable.Text4958Len16())) { DeleteTable(StringTable.Text4958Len16()); } using (var command = cv.CreateCommand()) { commandText = commandCreator.BuildJobDataTable(); ExecuteCommand(commandText); } }
+            if (double.Parse(formatVersion, CultureInfo.InvariantCulture) <= 1.1) { using (var command = cv.CreateCommand()) { CreateHistoryTables(); } }
+            if (double.Parse(formatVersion, CultureInfo.InvariantCulture) <= 1.2) { if (IsTableExists(StringTable.Text3820Len26())) { DeleteTable(StringTable.Text3820Len26()); } using (var command = cv.CreateCommand()) { commandText = commandCreator.BuildErrorHistoryTable(); ExecuteCommand(commandText); } }
+            if (double.Parse(formatVersion, CultureInfo.InvariantCulture) <= 1.3) { using (var command = cv.CreateCommand()) { AddSerialIndexes(); } }
+            if (double.Parse(formatVersion, CultureInfo.InvariantCulture) <= 1.4) { using (var command = cv.CreateCommand()) { UpdateExchangeHistoryIndexes(); } }
+            if (double.Parse(formatVersion, CultureInfo.InvariantCulture) <= 1.5) { AddJobIdTimeIndex(); }
             // Recreating a table drops the rows it held; the table is deleted first so the build
             // command meets no existing table.
-            if (double.Parse(formatVersion) <= 1.6) { if (IsTableExists(StringTable.Text15092Len42())) { DeleteTable(StringTable.Text15092Len42()); } commandText = commandCreator.BuildHeadExchangeTable(); ExecuteCommand(commandText); }
-            if (double.Parse(formatVersion) <= 1.7) { AddDeviceInfoTables(); }
-            if (double.Parse(formatVersion) <= 1.8) { AddSubscriptionTables(); }
+            if (double.Parse(formatVersion, CultureInfo.InvariantCulture) <= 1.6) { if (IsTableExists(StringTable.Text15092Len42())) { DeleteTable(StringTable.Text15092Len42()); } commandText = commandCreator.BuildHeadExchangeTable(); ExecuteCommand(commandText); }
+            if (double.Parse(formatVersion, CultureInfo.InvariantCulture) <= 1.7) { AddDeviceInfoTables(); }
+            if (double.Parse(formatVersion, CultureInfo.InvariantCulture) <= 1.8) { AddSubscriptionTables(); }
             // No step checks 1.9; a file at 1.9 starts from the 2.0 step.
-            if (double.Parse(formatVersion) <= 2.0) { AddInkExchangeSerialColumn(); }
-            if (double.Parse(formatVersion) <= 2.1) { AddIupAndAggregateTables(); }
-            if (double.Parse(formatVersion) <= 2.2) { AddSerialNoTimeColumns(); }
-            if (double.Parse(formatVersion) <= 2.3) { AddIupAppDataTable(); }
-            if (double.Parse(formatVersion) <= 2.4) { AddUploadFileHashTable(); }
+            if (double.Parse(formatVersion, CultureInfo.InvariantCulture) <= 2.0) { AddInkExchangeSerialColumn(); }
+            if (double.Parse(formatVersion, CultureInfo.InvariantCulture) <= 2.1) { AddIupAndAggregateTables(); }
+            if (double.Parse(formatVersion, CultureInfo.InvariantCulture) <= 2.2) { AddSerialNoTimeColumns(); }
+            if (double.Parse(formatVersion, CultureInfo.InvariantCulture) <= 2.3) { AddIupAppDataTable(); }
+            if (double.Parse(formatVersion, CultureInfo.InvariantCulture) <= 2.4) { AddUploadFileHashTable(); }
             return true;
         }
         /// <summary>
