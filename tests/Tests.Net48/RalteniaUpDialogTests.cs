@@ -134,6 +134,25 @@ namespace Tests.Net48
         }
 
         [Fact]
+        public void UploadPriorityTurnsOnForTheSelectedPrinterWhoseModelEndsInH()
+        {
+            var device = new Device { Model = "SIM-100H", ModelFullName = "SIM-100H Simulated Printer", Serial = "SIM10001", Address = "127.0.0.2" };
+            RegdDeviceInfo.Instance.AddDevice(ref device);
+            RegdDeviceInfo.Instance.SaveDeviceRegisterInfo();
+            Assert.Equal(DialogResult.OK, Run(() => new UploadPrioritySettings(), d =>
+            {
+                // The row shows the name without the model's H.
+                ListViewItem row = RalteniaUpTests.Field<ListView>(d, "printerListView").Items.Cast<ListViewItem>().Single();
+                Assert.Equal("SIM-100_SIM10001", row.SubItems[1].Text);
+                row.Selected = true;
+                using (RalteniaUpTests.AnswerMessageBoxes(d, "OK"))
+                    RalteniaUpTests.Field<Button>(d, "updateButton").PerformClick();
+            }));
+            RegdDeviceInfo.Instance.UpdateDeviceInformation();
+            Assert.True(RegdDeviceInfo.Instance.GetDeviceBySerial("SIM10001").IsPriorityUpload);
+        }
+
+        [Fact]
         public void PrinterAddListsTheUnregisteredPrintersAndHandsOnTheCheckedOnes()
         {
             AddSim100();

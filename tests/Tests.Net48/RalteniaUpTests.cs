@@ -81,13 +81,13 @@ namespace Tests.Net48
                 throw new Exception("on the UI thread", failure);
         }
 
-        private static T Field<T>(PrinterManageDialog form, string name) =>
-            (T)typeof(PrinterManageDialog).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form);
+        internal static T Field<T>(Form form, string name) =>
+            (T)form.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form);
 
         private static ListView PrinterList(PrinterManageDialog form) => Field<ListView>(form, "listViewPrinterList");
 
         /// <summary>Answers each message box the window opens while the returned timer runs, with the button of that text (their messages go to answered).</summary>
-        private static System.Windows.Forms.Timer AnswerMessageBoxes(PrinterManageDialog form, string button, List<string> answered = null)
+        internal static System.Windows.Forms.Timer AnswerMessageBoxes(Form form, string button, List<string> answered = null)
         {
             var answer = new System.Windows.Forms.Timer { Interval = 200 };
             answer.Tick += (s, e) =>

@@ -63,6 +63,8 @@ namespace Galtenex.UI.Sources
                     // 削除済みプリンター、または未優先プリンターのとき
                     if (m_device.IsDeletedPrinter || m_device.IsPriorityUpload == false)
                     {
+                        item.Tag = m_device.DeviceName;
+
                         // 名称
                         string[] modelList = m_device.DeviceName.Split('_');
 
@@ -92,8 +94,8 @@ namespace Galtenex.UI.Sources
                         item.SubItems.Add(m_device.Serial);
 
                         // The item's own text is blank, so SubItems[0] is the priority column.
-                        // Name, model and serial follow at 1, 2 and 3. OnUpdate depends on the
-                        // name being at index 1.
+                        // Name, model and serial follow at 1, 2 and 3. OnUpdate matches on the
+                        // stored DeviceName kept in Tag.
                         this.printerListView.Items.Add(item);
                     }
                 }
@@ -130,8 +132,8 @@ namespace Galtenex.UI.Sources
                         Device m_device = RegdDeviceInfo.Instance.GetDeviceByDeviceNo(deviceNo);
 
                         // For each selected row, every registered device is scanned and matched by
-                        // DeviceName against the name column.
-                        if (m_device.DeviceName == item.SubItems[1].Text)
+                        // DeviceName against the name kept in the row's Tag.
+                        if (m_device.DeviceName == (string)item.Tag)
                         {
                             // A deleted printer is registered again. A listed printer is otherwise
                             // only updated while it is still not set for priority upload.
