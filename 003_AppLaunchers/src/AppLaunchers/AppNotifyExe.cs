@@ -21,7 +21,7 @@ namespace AppLaunchers
         /// </summary>
         public AppNotifyExe()
         {
-            s = "AppNotifyExe";
+            m_strClsName = "AppNotifyExe";
             iswait = true;
         }
 
@@ -40,7 +40,7 @@ namespace AppLaunchers
 			int iRet = 0;
 			
 			//Exception class
-			MiwsException miwsEx = new MiwsException(s + "(processStart)");
+			MiwsException miwsEx = new MiwsException(m_strClsName + "(processStart)");
 			try
 			{
                 miwsEx.NtLogOut(1, "Start--->");

@@ -20,7 +20,7 @@ namespace AppLaunchers
         /// </summary>
         public AppProfileExe()
         {
-            s = "AppProfileExe";
+            m_strClsName = "AppProfileExe";
         }
 
         public AppProfileExe(bool iswait)
@@ -38,7 +38,7 @@ namespace AppLaunchers
 			int iRet = 0;
 			
 			//Exception class
-			MiwsException miwsEx = new MiwsException(s + "(processStart)");
+			MiwsException miwsEx = new MiwsException(m_strClsName + "(processStart)");
 			try
 			{
                 miwsEx.NtLogOut(1, "Start--->");

@@ -19,7 +19,7 @@ namespace AppLaunchers
         /// </summary>
         public AppProfileManagerExe()
         {
-            s = "AppProfileManagerExe";
+            m_strClsName = "AppProfileManagerExe";
         }
 
         /// <summary>
@@ -31,7 +31,7 @@ namespace AppLaunchers
             bool ret = false;
 
             //Exception class
-            MiwsException miwsEx = new MiwsException(s + "(processStart)");
+            MiwsException miwsEx = new MiwsException(m_strClsName + "(processStart)");
             try
             {
                 //Split file name.
@@ -66,7 +66,7 @@ namespace AppLaunchers
             RegFileAccess regFileAcs = null;
 
             //Exception class
-            MiwsException miwsEx = new MiwsException(s + "(processStart)");
+            MiwsException miwsEx = new MiwsException(m_strClsName + "(processStart)");
             try
             {
                 //Install the Profile.
@@ -112,7 +112,7 @@ namespace AppLaunchers
             int iRet = 0;
 
             //Exception class
-            MiwsException miwsEx = new MiwsException(s + "(InstallProfile)");
+            MiwsException miwsEx = new MiwsException(m_strClsName + "(InstallProfile)");
             try
             {
                 miwsEx.NtLogOut(1, "Start--->");

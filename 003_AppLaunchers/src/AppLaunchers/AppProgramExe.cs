@@ -18,7 +18,7 @@ namespace AppLaunchers
         /// </summary>
         public AppProgramExe()
         {
-            s = "AppProgramExe";
+            m_strClsName = "AppProgramExe";
         }
 
         /// <summary>
@@ -31,7 +31,7 @@ namespace AppLaunchers
 			int iRet = 0;
 			
 			//Exception class
-			MiwsException miwsEx = new MiwsException(s + "(processStart)");
+			MiwsException miwsEx = new MiwsException(m_strClsName + "(processStart)");
 			try
 			{
                 miwsEx.NtLogOut(1, "Start--->");

@@ -18,7 +18,7 @@ namespace AppLaunchers
         /// </summary>
         public AppProgramUpExe()
         {
-            s = "AppProgramUp";
+            m_strClsName = "AppProgramUp";
         }
 
         /// <summary>
@@ -33,7 +33,7 @@ namespace AppLaunchers
             DateTime saveDay = DateTime.Now;
 
             //Exception class
-            MiwsException miwsEx = new MiwsException(s + "(initializeApp)");
+            MiwsException miwsEx = new MiwsException(m_strClsName + "(initializeApp)");
             try
             {
                 //Directory creation within the Temporary folder update files.
@@ -79,7 +79,7 @@ namespace AppLaunchers
 			int iRet = 0;
 
             //Exception class
-            MiwsException miwsEx = new MiwsException(s + "(processStart)");
+            MiwsException miwsEx = new MiwsException(m_strClsName + "(processStart)");
             try
             {
                 miwsEx.NtLogOut(1, "Start--->");

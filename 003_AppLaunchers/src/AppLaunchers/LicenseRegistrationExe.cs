@@ -21,7 +21,7 @@ namespace AppLaunchers
         /// </summary>
         public LicenseRegistrationExe() 
         { 
-            this.s = "AppUserRegistLicenseExe"; 
+            this.m_strClsName = "AppUserRegistLicenseExe"; 
         }
         #endregion
 
@@ -37,7 +37,7 @@ namespace AppLaunchers
             int lastargs = 0;
             
             
-            MiwsException oMiwsException = new MiwsException(s + "(processStart)");
+            MiwsException oMiwsException = new MiwsException(m_strClsName + "(processStart)");
             try
             {
                 oMiwsException.NtLogOut((int)MiwsException.LOGLV.LOG_DBG, "Start--->");

@@ -24,7 +24,7 @@ namespace AppLaunchers
         /// </summary>
         public SimplePopExe() 
         { 
-            this.s = "AppSimplePOPExe";
+            this.m_strClsName = "AppSimplePOPExe";
         }
         #endregion
 
@@ -36,7 +36,7 @@ namespace AppLaunchers
         public override bool initializeApp()
         {
             bool blResult = false;
-            MiwsException oMiwsException = new MiwsException(s + "(initializeApp)");
+            MiwsException oMiwsException = new MiwsException(m_strClsName + "(initializeApp)");
 
             try
             {
@@ -81,7 +81,7 @@ namespace AppLaunchers
         public override bool processStart()
         {
             int retVal = 0;
-            MiwsException oMiwsException = new MiwsException(s + "(processStart)");
+            MiwsException oMiwsException = new MiwsException(m_strClsName + "(processStart)");
 
             try
             {
@@ -153,7 +153,7 @@ namespace AppLaunchers
 
         private string getCmdArg()
         {
-            MiwsException oMiwsException = new MiwsException(s + "(processStart)");
+            MiwsException oMiwsException = new MiwsException(m_strClsName + "(processStart)");
             string cmdarg = "";
             try
             {

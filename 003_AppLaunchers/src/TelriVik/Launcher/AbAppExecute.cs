@@ -21,7 +21,7 @@ namespace TelriVik.Launcher
         private const int INSTALL_WAIT = 3000;
 
         /// <summary>The launcher's name in its log lines.</summary>
-        protected string s;
+        protected string m_strClsName;
 
         public virtual bool initializeApp()
         {
@@ -54,7 +54,7 @@ namespace TelriVik.Launcher
         /// </summary>
         protected int AppExecute(string exe, string args, string workDir, bool wait, bool useShell)
         {
-            MiwsException mex = new MiwsException(s + "(AppExecute)");
+            MiwsException mex = new MiwsException(m_strClsName + "(AppExecute)");
             mex.NtLogOut(1, "Start " + exe + " " + args + (workDir != null ? " in " + workDir : "") + (wait ? ", waits" : ""));
             try
             {

@@ -18,12 +18,12 @@ namespace TelriVik.Launcher
         /// </summary>
         public AppMcgExe()
         {
-            s = "AppMcgExe";
+            m_strClsName = "AppMcgExe";
         }
 
         public AppMcgExe(bool licenseCheck)
         {
-            s = "AppMcgExe";
+            m_strClsName = "AppMcgExe";
             this.CheckLicenseOnStart = licenseCheck;
         }
 
@@ -35,7 +35,7 @@ namespace TelriVik.Launcher
         {
             bool ret = false;
 
-            MiwsException miwsEx = new MiwsException(s + "(processStart)");
+            MiwsException miwsEx = new MiwsException(m_strClsName + "(processStart)");
             try
             {
                 miwsEx.NtLogOut(1, "Start--->");
@@ -82,7 +82,7 @@ namespace TelriVik.Launcher
             int iRet = 0;
 
             //Exception class
-            MiwsException miwsEx = new MiwsException(s + "(processStart)");
+            MiwsException miwsEx = new MiwsException(m_strClsName + "(processStart)");
             try
             {
                 miwsEx.NtLogOut(1, "Start--->");
@@ -127,7 +127,7 @@ namespace TelriVik.Launcher
         protected override void InstallProfile()
         {
             //Get the List.txt file path.
-            MiwsException miwsEx = new MiwsException(s + "(InstallProfile)");
+            MiwsException miwsEx = new MiwsException(m_strClsName + "(InstallProfile)");
             try
             {
                 miwsEx.NtLogOut(1, "Start--->");

@@ -32,14 +32,14 @@ namespace TelriVik.Launcher
         /// コンストラクタ
         /// </summary>
         public AppProgramUpMulti() { 
-            this.s = "AppProgramUpMulti"; 
+            this.m_strClsName = "AppProgramUpMulti"; 
             this.checkLicenseInProcess = true;
         }
         /// <summary>
         /// コンストラクタ
         /// </summary>
         public AppProgramUpMulti(bool checklicense) { 
-            this.s = "AppProgramUpMulti"; 
+            this.m_strClsName = "AppProgramUpMulti"; 
             this.checkLicenseInProcess = checklicense;
         }
         #endregion
@@ -53,7 +53,7 @@ namespace TelriVik.Launcher
         /// <returns>True(正常),False(異常)</returns>
         public override bool processStart()
         {
-            MiwsException oMiwsException = new MiwsException(s + "(processStart)");
+            MiwsException oMiwsException = new MiwsException(m_strClsName + "(processStart)");
             bool blResult = false;
             try
             {
@@ -103,7 +103,7 @@ namespace TelriVik.Launcher
         /// <returns></returns>
         private bool IsLicense()
         {
-            MiwsException oMiwsException = new MiwsException(s + "(IsLicense)");
+            MiwsException oMiwsException = new MiwsException(m_strClsName + "(IsLicense)");
             bool blReturn = false;
             try
             {
@@ -144,7 +144,7 @@ namespace TelriVik.Launcher
         /// <returns>List<UpdateLaunchCtrl></returns>
         public List<UpdateLaunchCtrl> LoadSettingXml()
         {
-            MiwsException oMiwsException = new MiwsException(s + "(LoadSettingXml)");
+            MiwsException oMiwsException = new MiwsException(m_strClsName + "(LoadSettingXml)");
 
             List<UpdateLaunchCtrl> listReturn = null;
             try 
@@ -277,7 +277,7 @@ namespace TelriVik.Launcher
         /// <param name="list">UpdateLaunchCtrl List</param>
         public void AppUpdate(List<UpdateLaunchCtrl> list )
         {
-            MiwsException oMiwsException = new MiwsException(s + "(AppUpdate)");
+            MiwsException oMiwsException = new MiwsException(m_strClsName + "(AppUpdate)");
 
             try
             {

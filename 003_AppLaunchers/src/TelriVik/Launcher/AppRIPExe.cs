@@ -29,12 +29,12 @@ namespace TelriVik.Launcher
         /// </summary>
         public AppRIPExe()
         {
-            s = "AppRIPExe";
+            m_strClsName = "AppRIPExe";
         }
 
         public AppRIPExe(bool pr_licenseCheck)
         {
-            s = "AppRIPExe";
+            m_strClsName = "AppRIPExe";
             CheckLicenseOnStart = pr_licenseCheck;
         }
 		
@@ -49,7 +49,7 @@ namespace TelriVik.Launcher
             string bat = null;
             string banner = null;
 
-            MiwsException mex = new MiwsException(s + "(initializeApp)");
+            MiwsException mex = new MiwsException(m_strClsName + "(initializeApp)");
             try
             {
                 mex.NtLogOut(1, "Start--->");
@@ -133,7 +133,7 @@ namespace TelriVik.Launcher
             string numlk = null;
             string dlrnum = null;
 
-            MiwsException mex = new MiwsException(s + "(processStart)");
+            MiwsException mex = new MiwsException(m_strClsName + "(processStart)");
             try
             {
                 mex.NtLogOut(1, "Start--->");
@@ -299,7 +299,7 @@ namespace TelriVik.Launcher
 			args = null;
 			
 			//Exception class
-			MiwsException miwsEx = new MiwsException(s + "(splitFileName)");
+			MiwsException miwsEx = new MiwsException(m_strClsName + "(splitFileName)");
 			
 			try
 			{
@@ -350,7 +350,7 @@ namespace TelriVik.Launcher
             string pathDLProgram, pathDLFile, pathBackUp;
 
             //Exception class
-            MiwsException miwsEx = new MiwsException(s + "(checkDLProgram)");
+            MiwsException miwsEx = new MiwsException(m_strClsName + "(checkDLProgram)");
             try
             {
                 miwsEx.NtLogOut(1, "Start--->");
@@ -424,7 +424,7 @@ namespace TelriVik.Launcher
             bool ret = false;
 
             //Exception class
-            MiwsException miwsEx = new MiwsException(s + "(checkCancelKey)");
+            MiwsException miwsEx = new MiwsException(m_strClsName + "(checkCancelKey)");
             try
             {
                 miwsEx.NtLogOut(1, "Start--->");

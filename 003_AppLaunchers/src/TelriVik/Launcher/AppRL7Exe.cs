@@ -29,11 +29,11 @@ namespace TelriVik.Launcher
         /// <summary>
         /// コンストラクタ
         /// </summary>
-        public AppRL7Exe() { this.s = "AppRL7Exe"; }
+        public AppRL7Exe() { this.m_strClsName = "AppRL7Exe"; }
         /// <summary>
         /// コンストラクタ
         /// </summary>
-        public AppRL7Exe(bool licenseCheck) { this.s = "AppRL7Exe"; this.CheckLicenseOnStart = licenseCheck; }
+        public AppRL7Exe(bool licenseCheck) { this.m_strClsName = "AppRL7Exe"; this.CheckLicenseOnStart = licenseCheck; }
         #endregion
 
         #region wellknownMethods
@@ -47,7 +47,7 @@ namespace TelriVik.Launcher
             //プロセス名
             string processModeName = "processStart";
           
-            MiwsException oMiwsException = new MiwsException(s + "(" + processModeName + ")");
+            MiwsException oMiwsException = new MiwsException(m_strClsName + "(" + processModeName + ")");
             PropResourceIO oPropResource = null;
             string ErrMsg = null;
             ConfirmLicense oConfLicense = null;
@@ -109,7 +109,7 @@ namespace TelriVik.Launcher
 
             int retVal = 0;
 
-            MiwsException oMiwsException = new MiwsException(s + "(processStart)");
+            MiwsException oMiwsException = new MiwsException(m_strClsName + "(processStart)");
             try
             {
 
@@ -283,7 +283,7 @@ namespace TelriVik.Launcher
         #region ProtectedMethods
         protected override void InstallProfile()
         {
-            MiwsException oMiwsException = new MiwsException(s + "(InstallProfile)");
+            MiwsException oMiwsException = new MiwsException(m_strClsName + "(InstallProfile)");
             try
             {
                 oMiwsException.NtLogOut((int)MiwsException.LOGLV.LOG_DBG, "Start--->");

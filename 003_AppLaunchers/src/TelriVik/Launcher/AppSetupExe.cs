@@ -33,7 +33,7 @@ namespace TelriVik.Launcher
         /// <summary>
         /// コンストラクタ
         /// </summary>
-        public AppSetupExe() { this.s = "AppSetupExe"; }
+        public AppSetupExe() { this.m_strClsName = "AppSetupExe"; }
 
         /// <summary>
         /// プロセス起動
@@ -41,7 +41,7 @@ namespace TelriVik.Launcher
         /// <returns>True(正常),False(異常)</returns>
         public override bool processStart()
         {
-            MiwsException oMiwsException = new MiwsException(s + "(processStart)");
+            MiwsException oMiwsException = new MiwsException(m_strClsName + "(processStart)");
             bool blResult = false;
             try
             {
@@ -83,7 +83,7 @@ namespace TelriVik.Launcher
 
         private void Setup_Online()
         {
-            MiwsException oMiwsException = new MiwsException(s + "(Setup_Online)");
+            MiwsException oMiwsException = new MiwsException(m_strClsName + "(Setup_Online)");
             try
             {
                 oMiwsException.NtLogOut((int)MiwsException.LOGLV.LOG_DBG, "Start--->");
@@ -187,7 +187,7 @@ namespace TelriVik.Launcher
 
         private void Launch_ClientApplication()
         {
-            MiwsException oMiwsException = new MiwsException(s + "(Launch_ClientApplication)");
+            MiwsException oMiwsException = new MiwsException(m_strClsName + "(Launch_ClientApplication)");
             try {
                 string productNameMajorVersion = PropLocalize.propLiteral.getString("RLPShortName") + PropLocalize.propLiteral.getString("RLPMajorVersion");
                 string msg = string.Format(PropLocalize.propMessage.getString("QCOM:001") , productNameMajorVersion);
