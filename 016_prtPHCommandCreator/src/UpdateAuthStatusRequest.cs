@@ -56,8 +56,7 @@ namespace prtPHCommandCreator
 
         }
         /// <summary>
-        /// Throws ArgumentNullException-free NullReferenceException? No: a null argument produces a
-        /// PARA whose Auth_config is null.
+        /// A null argument gives a PARA whose Auth_config is null; nothing is thrown.
         /// </summary>
         public UpdateAuthStatusRequest(NotifyAuthStatusReqParam notifyAuthStatusReqParam) : base()
         {
