@@ -349,11 +349,11 @@ namespace prtPHEventCtrl
 
             // The JSON body starts at offset 16, so a frame is complete only when it holds 16
             // header bytes plus the full body; trailing bytes are ignored.
-            if (dataSize < 0 || srcData.Length < 16L + dataSize)   // +16バイトはヘッダ部サイズ分
+            if (dataSize < 0 || srcData.Length < MG2CommandFormat.HeaderSize + (long)dataSize)   // +16バイトはヘッダ部サイズ分
                 return false;
 
             dataPart = new byte[dataSize];
-            Array.Copy(srcData, 16, dataPart, 0, dataSize);
+            Array.Copy(srcData, MG2CommandFormat.HeaderSize, dataPart, 0, dataSize);
             return true;
         }
 
@@ -368,7 +368,7 @@ namespace prtPHEventCtrl
             if (data == null)
                 return (MG2CommandFormat.DataType)0xFF;
 
-            if (data.Length < 16)
+            if (data.Length < MG2CommandFormat.HeaderSize)
                 return (MG2CommandFormat.DataType)0xFF;
 
             // Byte 5 holds the data type; IsDefined rejects values with no enum member so callers
@@ -389,7 +389,7 @@ namespace prtPHEventCtrl
             if (data == null)
                 return false;
 
-            if (data.Length < 16)
+            if (data.Length < MG2CommandFormat.HeaderSize)
                 return false;
 
             // Only the first byte is checked; any frame of at least 16 bytes starting with ASCII
