@@ -305,14 +305,7 @@ namespace KVSManager
                 }
 
                 // Release a master left over from a lost connection before creating a new one
-                if (_master != null)
-                {
-                    _master.OnConnectionLost -= OnMasterConnectionLost;
-                    _master.OnViewerConnected -= OnMasterViewerConnected;
-                    _master.OnViewerDisconnected -= OnMasterViewerDisconnected;
-                    await _master.CleanupAsync();
-                    _master = null;
-                }
+                await ReleaseMasterAsync();
 
                 // Initialize KVS-WebRTC Master
                 _master = new KvsWebRtcMaster(
@@ -432,18 +425,7 @@ namespace KVSManager
                 _cancellationTokenSource?.Cancel();
 
                 // Cleanup KVS Master
-                if (_master != null)
-                {
-                    // Handlers detach before cleanup so teardown events do not change the viewer
-                    // count or the failure flag.
-                    _master.OnConnectionLost -= OnMasterConnectionLost;
-                    _master.OnViewerConnected -= OnMasterViewerConnected;
-                    _master.OnViewerDisconnected -= OnMasterViewerDisconnected;
-                    await _master.CleanupAsync();
-                    // The camera session is dropped but not stopped, since other users may share
-                    // it.
-                    _master = null;
-                }
+                await ReleaseMasterAsync();
 
                 _currentSession = null;
                 // The viewer count is reset, since detached handlers miss the final disconnects.
@@ -503,6 +485,25 @@ namespace KVSManager
         /// <summary>
         /// WebRTC connection lost event handler
         /// </summary>
+        /// <summary>
+        /// Cleans up the KVS master, if any, and forgets it
+        /// </summary>
+        private async Task ReleaseMasterAsync()
+        {
+            if (_master != null)
+            {
+                // Handlers detach before cleanup so teardown events do not change the viewer
+                // count or the failure flag.
+                _master.OnConnectionLost -= OnMasterConnectionLost;
+                _master.OnViewerConnected -= OnMasterViewerConnected;
+                _master.OnViewerDisconnected -= OnMasterViewerDisconnected;
+                await _master.CleanupAsync();
+                // The camera session is dropped but not stopped, since other users may share
+                // it.
+                _master = null;
+            }
+        }
+
         private void OnMasterConnectionLost(object sender, EventArgs e)
         {
             // Ignored after Dispose so a late event does not raise state changes on a disposed
@@ -616,14 +617,7 @@ namespace KVSManager
                             $"[KvsStreamingService] Reconnection attempt {attempt}: WebRTC connection failed (TURN server mismatch likely)");
 
                         // Clean up the current failed attempt and retry
-                        if (_master != null)
-                        {
-                            _master.OnConnectionLost -= OnMasterConnectionLost;
-                            _master.OnViewerConnected -= OnMasterViewerConnected;
-                            _master.OnViewerDisconnected -= OnMasterViewerDisconnected;
-                            await _master.CleanupAsync();
-                            _master = null;
-                        }
+                        await ReleaseMasterAsync();
 
                         // On the last attempt the throw happens inside the try, so the catch below
                         // logs it a second time, raises state changed again and rethrows.
