@@ -240,9 +240,10 @@ public class AWSIoTCoreClientTests(TelsaTecStart start, MqttBroker broker) : ICl
     [Fact]
     public async Task FailedRequest_IsAnsweredWithItsTypeAndOperationId()
     {
-        // The printer has a linked camera, and the camera list needs WinRT, which this machine lacks: handling fails.
-        var answer = (await Ask("{\"type\":\"VIDEO_START_REQUEST\",\"operationId\":\"op-v1\",\"channelName\":\"ch\"}")).Single();
-        Assert.Equal(("VIDEO_START_RESPONSE", "op-v1", false, CommonConst.RemoteUnexpectedError),
+        // A control type that is not a string: handling fails. (A camera request would need WinRT, which this machine lacks;
+        // its failure ends the test host when WinRT's module is finalized.)
+        var answer = (await Ask("{\"type\":\"CONTROL_REQUEST\",\"operationId\":\"op-v1\",\"controlType\":{}}")).Single();
+        Assert.Equal(("CONTROL_RESPONSE", "op-v1", false, CommonConst.RemoteUnexpectedError),
             ((string)answer["type"], (string)answer["operationId"], (bool)answer["result"], (string)answer["errorCode"]));
     }
 
