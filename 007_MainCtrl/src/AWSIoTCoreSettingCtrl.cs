@@ -274,7 +274,7 @@ namespace MainCtrl
 
         /// <summary>
         /// Puts the printer name in place of "[printer_name]". A null or empty path is returned
-        /// unchanged. A null or whitespace printer name returns that printer name, not the path.
+        /// unchanged. A null or whitespace printer name also returns the path unchanged.
         /// </summary>
         private static string ReplacePrinterNameIfNeeded(string path, string printerName)
         {
@@ -288,7 +288,7 @@ namespace MainCtrl
             }
             else
             {
-                return printerName;
+                return path;
             }
         }
 

@@ -20,6 +20,7 @@ public class MainCtrlTests(TelsaTecStart start)
         Assert.Contains("<FrameRate>500</FrameRate>", File.ReadAllText("../Configs/CameraSetting"));
         Assert.Equal(240, CameraSettingCtrl.GetFrameRate());
         Assert.Contains("<BrokerPort>", File.ReadAllText("../Configs/AWSIoTCoreSetting"));
+        Assert.Equal(DataStore.AWSIoTCoreSetting.DevicePrivateKey, AWSIoTCoreSettingCtrl.GetAwsDevicePrivateKey(""));
         Assert.True(File.Exists("../Printers/DeviceRegisterList"));
     }
 
