@@ -81,6 +81,12 @@ namespace Tests.Net48
             var row = grid.Rows[0];
             Assert.Equal(new object[] { null, null, "x", "y", "z" },
                 new[] { row.Cells[0].Value, row.Cells[1].Value, row.Cells[2].Value, row.Cells[3].Value, row.Cells[4].Value });
+
+            // A sort compares the empty cell as the grid raises it on Windows (Mono's sort does not raise SortCompare).
+            var compare = new DataGridViewSortCompareEventArgs(grid.Columns[1], null, "b", 0, 1);
+            typeof(DataGridView).GetMethod("OnSortCompare", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+                .Invoke(grid, new object[] { compare });
+            Assert.True(compare.SortResult < 0);
         }
     }
 }

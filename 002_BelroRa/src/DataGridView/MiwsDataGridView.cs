@@ -135,7 +135,7 @@ namespace BelroRa.DataGridView
             else
             {
                 // Text sort of ToString, so "10" sorts before "9".
-                e.SortResult = String.Compare(e.CellValue1.ToString(), e.CellValue2.ToString());
+                e.SortResult = String.Compare(e.CellValue1?.ToString(), e.CellValue2?.ToString());
             }
         }
 
