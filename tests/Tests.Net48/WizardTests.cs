@@ -100,7 +100,8 @@ namespace Tests.Net48
                 WaitFor<WzdPanelPageStart>(form);
                 Click(form, "btnNext");
                 grid = (DataGridView)WaitFor<WzdPanelPageListFile>(form).Controls.Find("MiwsDataGrid1", true)[0];
-                grid.Rows[0].Cells[0].Value = false;
+                grid.Sort(grid.Columns[1], System.ComponentModel.ListSortDirection.Descending);
+                grid.Rows[1].Cells[0].Value = false;
                 Click(form, "btnNext");
                 Assert.Contains("1 program(s)", EndMessage(form));
 

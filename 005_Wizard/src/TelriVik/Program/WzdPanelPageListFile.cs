@@ -16,7 +16,6 @@ namespace TelriVik.Program
     public class WzdPanelPageListFile : UserControl, IfMiwsDataGridViewEvents
     {
         private readonly MiwsDataGridView grid = new MiwsDataGridView(840, 260);
-        private List<DownloadProgram> programs = new List<DownloadProgram>();
 
         public WzdPanelPageListFile()
         {
@@ -32,14 +31,14 @@ namespace TelriVik.Program
             Controls.Add(grid);
         }
 
-        /// <summary>Shows the programs, all chosen.</summary>
+        /// <summary>Shows the programs, all chosen; each row keeps its program, so a sort by a column keeps them together.</summary>
         public void SetPrograms(List<DownloadProgram> list)
         {
-            programs = new List<DownloadProgram>(list);
             grid.Rows.Clear();
-            foreach (DownloadProgram p in programs)
+            foreach (DownloadProgram p in list)
             {
                 grid.AddData(new[] { p.Version, p.Title, p.Size, p.RequireVersion, p.InfoUrl });
+                grid.Rows[grid.RowCount - 1].Tag = p;
             }
             grid.SetOnOffValueAll(true);
         }
@@ -53,7 +52,7 @@ namespace TelriVik.Program
             {
                 if (true.Equals(grid.Rows[i].Cells[0].Value))
                 {
-                    selected.Add(programs[i]);
+                    selected.Add((DownloadProgram)grid.Rows[i].Tag);
                 }
             }
             return selected;
@@ -61,7 +60,7 @@ namespace TelriVik.Program
 
         public void doLinkClickEvent(int index)
         {
-            Process.Start(programs[index].InfoUrl);
+            Process.Start(((DownloadProgram)grid.Rows[index].Tag).InfoUrl);
         }
     }
 }
